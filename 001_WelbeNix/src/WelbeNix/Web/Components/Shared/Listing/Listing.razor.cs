@@ -1,0 +1,151 @@
+using GaldeZa.Dto;
+using GaldeZa.Enums;
+using GaldeZa.Helpers;
+using GaldeZa.Models;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.JSInterop;
+using WelbeNix.Web.Components.Shared.ContentLoading;
+using WelbeNix.Web.Components.Shared.ToolTip;
+
+namespace WelbeNix.Web.Components.Shared.Listing
+{
+    public partial class Listing
+    {
+        public Listing()
+        {
+            ListingData = null;
+            CssClass = string.Empty;
+            IsReadOnly = false;
+
+            // The page-size panel starts closed, and each component gets its own id so several
+            // listings on one page stay apart.
+            ResultPerPageIsVisible = false;
+            ResultPerPageClickOutsideId = GuidHelper.GenerateWithoutHyphen().ToString();
+        }
+
+        [Inject]
+        private IJSRuntime JsRuntime { get; set; }
+
+        [Parameter]
+        public EventCallback<OnListingActionClickArgs> OnListingActionClick { get; set; }
+
+        [Parameter]
+        public EventCallback<OnListingSortClickArgs> OnListingSortClick { get; set; }
+
+        [Parameter]
+        public EventCallback<OnListingGotoPageClickArgs> OnListingGotoPageClick { get; set; }
+
+        [Parameter]
+        public EventCallback<OnListingSetResultPerPageClickArgs> OnListingSetResultPerPageClick { get; set; }
+
+        [Parameter]
+        public ListingData ListingData { get; set; }
+
+        [Parameter]
+        public string CssClass { get; set; }
+
+        [Parameter]
+        public bool IsReadOnly { get; set; }
+
+        protected bool ResultPerPageIsVisible { get; set; }
+        protected string ResultPerPageClickOutsideId { get; set; }
+        protected override async Task OnInitializedAsync()
+        {
+            // Registers this panel's element id with the JS outside-click handler and passes a
+            // reference to this component, so the script can call InvokeClickOutside.
+            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ResultPerPageClickOutsideId, DotNetObjectReference.Create(this));
+            await base.OnInitializedAsync();
+        }
+        [JSInvokable]
+        public void InvokeClickOutside(string senderClickOutsideId)
+        {
+            // Only the panel whose id matches reacts, and only while it is open, which avoids a
+            // re-render on every click elsewhere.
+            if ((senderClickOutsideId == ResultPerPageClickOutsideId) && ResultPerPageIsVisible)
+            {
+                ResultPerPageIsVisible = false;
+                StateHasChanged();
+            }
+        }
+        protected void DefaultActionClick(string RowIdentifierValue)
+        {
+            // The default action is sent with empty tool tip and CSS values, so handlers should
+            // rely on its name only.
+            ActionClick(new ListingAction(ListingData.DefaultAction, string.Empty, string.Empty), RowIdentifierValue);
+        }
+        protected void ActionClick(ListingAction action, string RowIdentifierValue)
+        {
+            // The event is not awaited, so this method returns before the parent's handler
+            // finishes.
+            OnListingActionClick.InvokeAsync(new OnListingActionClickArgs()
+            {
+                Action = action,
+                RowIdentifierValue = RowIdentifierValue,
+            });
+        }
+        protected void SortClick(string columnName, SortDirectionEnum sortDirection)
+        {
+            OnListingSortClick.InvokeAsync(new OnListingSortClickArgs()
+            {
+                ColumnName = columnName,
+                SortDirection = sortDirection
+            });
+        }
+        protected void GotoPageClick(int pageIndex)
+        {
+            OnListingGotoPageClick.InvokeAsync(new OnListingGotoPageClickArgs()
+            {
+                PageIndex = pageIndex
+            });
+        }
+        protected void SetResultPerPageClick(ResultPerPageEnum resultPerPage)
+        {
+            // Choosing the size already in use raises no event; the panel closes either way.
+            if (ListingData.Paging.ResultPerPage != resultPerPage)
+            {
+                OnListingSetResultPerPageClick.InvokeAsync(new OnListingSetResultPerPageClickArgs()
+                {
+                    ResultPerPage = resultPerPage
+                });
+            }
+            ResultPerPageIsVisible = false;
+        }
+        protected async Task ToggleResultPerPageClickAsync()
+        {
+            // The pause lets a stray click from another tool's select fire first; without it that
+            // click can reopen the other panel after the outside-click handler has closed it.
+            await Task.Delay(100); //Rajouter delay pour laisser le temps au mauvais click du ListingToolSelect de firer pour le MonoSelect de la tool, sinon il réouvre le listing toolsaprès que le outsideClickHandler eu fermé le panel de la tool
+            ResultPerPageIsVisible = BooleanExtension.Reverse(ResultPerPageIsVisible);
+        }
+        public void SetReadOnly(bool isReadOnly)
+        {
+            IsReadOnly = isReadOnly;
+        }
+        public void CheckAll(object checkValue)
+        {
+            var isChecked= (bool)checkValue;
+            // Clearing first means a checked header ends with exactly one entry per row and an
+            // unchecked header ends with none.
+            ListingData.CheckedValues.Clear();
+            if (isChecked)
+            {
+                ListingData.CheckedValues.AddRange(ListingData.Rows.ConvertAll(x => x.RowIdentifierValue));
+            }
+        }
+        public void CheckRow(ChangeEventArgs e, string rowIdentifierValue)
+        {
+            var isChecked = (bool)e.Value;
+            // The Contains checks keep CheckedValues free of duplicates and make repeated events
+            // harmless.
+            if (isChecked && !ListingData.CheckedValues.Contains(rowIdentifierValue))
+            {
+                ListingData.CheckedValues.Add(rowIdentifierValue);
+            }
+            else if (!isChecked && ListingData.CheckedValues.Contains(rowIdentifierValue))
+            {
+                ListingData.CheckedValues.Remove(rowIdentifierValue);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace GaldeZa.Dto;
+
+/// <summary>
+/// Serves as T when a listing needs no extra parameters.
+/// </summary>
+public class ListingRequestEmptyParametersDto
+{
+}

@@ -1,0 +1,8 @@
+namespace GaldeZa.Dto;
+
+/// <summary>
+/// The rows on the current page.
+/// </summary>
+public class ListingRowResponseListDto : List<ListingRowResponseDto>
+{
+}

@@ -1,0 +1,6 @@
+namespace GaldeZa.Enums;
+
+public enum ConfigDecEnum : byte
+{
+    NotUsed = 1
+}

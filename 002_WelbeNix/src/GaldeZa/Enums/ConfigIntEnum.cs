@@ -1,0 +1,6 @@
+namespace GaldeZa.Enums;
+
+public enum ConfigIntEnum : byte
+{
+    NotUsed = 1
+}

@@ -1,0 +1,8 @@
+namespace GaldeZa.Enums;
+
+public enum IndexRedirectionEnum : byte
+{
+    UtilisateurNew = 1,
+    UtilisateurApplicationNew = 2,
+    OneTimeSecret = 3
+}

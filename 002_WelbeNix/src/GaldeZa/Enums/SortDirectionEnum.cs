@@ -1,0 +1,10 @@
+namespace GaldeZa.Enums;
+
+/// <summary>
+/// The values map to ASC and DESC in SortDirection.ToSql.
+/// </summary>
+public enum SortDirectionEnum : byte
+{
+    Ascending = 1,
+    Descending = 2
+}

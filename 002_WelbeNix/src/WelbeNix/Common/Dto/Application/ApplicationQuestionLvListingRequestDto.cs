@@ -1,0 +1,9 @@
+namespace WelbeNix.Common.Dto.Application;
+
+public class ApplicationQuestionLvListingRequestDto
+{
+	/// <summary>
+	/// Guid.Empty until set to the parent question.
+	/// </summary>
+	public Guid ApplicationQuestionUid { get; set; } = Guid.Empty;
+}

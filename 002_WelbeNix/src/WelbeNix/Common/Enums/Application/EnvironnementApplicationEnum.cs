@@ -1,0 +1,7 @@
+namespace WelbeNix.Common.Enums.Application;
+
+public enum EnvironnementApplicationEnum : byte
+{
+    Production = 1,
+    Test = 2
+}
