@@ -10,10 +10,10 @@ namespace GaldeZa.Models
         public string ColumnName { get; set; } = string.Empty;
         public int WidthInPercent { get; set; }
         public int RealWidthInPercent { get; set; }
-        public Enums.DataTypeEnum DataType { get; set; } = Enums.DataTypeEnum.Text;
+        public Enums.DataTypeEnum DataType { get; set; } = Enums.DataTypeEnum.String;
         public string DataFormat { get; set; } = string.Empty;
         public Enums.HorizontalAlignmentEnum HorizontalAlignment { get; set; } = Enums.HorizontalAlignmentEnum.Default;
-        public Enums.DrillDownFormulaEnum Formula { get; set; } = Enums.DrillDownFormulaEnum.SUM;
+        public Enums.DrillDownFormulaEnum Formula { get; set; } = Enums.DrillDownFormulaEnum.Sum;
         public string WidthInPixels { get; set; } = string.Empty;
     }
 
@@ -33,7 +33,7 @@ namespace GaldeZa.Models
             , string? dataFormat = null
             , Enums.HorizontalAlignmentEnum? horizontalAlignment = null
             , int widthInPercent = 0
-            , Enums.DrillDownFormulaEnum formula = Enums.DrillDownFormulaEnum.SUM
+            , Enums.DrillDownFormulaEnum formula = Enums.DrillDownFormulaEnum.Sum
         )
         {
             DrillDownValueColumn drillDownValueColumn = new DrillDownValueColumn()

@@ -32,7 +32,7 @@ namespace GaldeZa.Services
         /// Adds a rule whose outcome the caller has already computed; the message applies when that
         /// result fails.
         /// </summary>
-        void AddRule(string errorMessage, bool customTestResult, ValidationRuleBase? ruleIfSuccesful = null, ValidationRuleBase? ruleIfFailed = null);
+        void AddRule(string errorMessage, bool customTestResult = false, ValidationRuleBase? ruleIfSuccesful = null, ValidationRuleBase? ruleIfFailed = null);
 
 
 

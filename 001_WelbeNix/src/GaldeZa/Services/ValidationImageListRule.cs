@@ -38,7 +38,7 @@ public class ValidationImageListRule : ValidationRuleBase
     public override void SetErrorState(bool hasError)
     {
         Component.SetErrorState(hasError);
-        base.InheritedSetErrorState(this, hasError);
+        InheritedSetErrorState(this, hasError);
     }
 
     public override ValidationCheckResult Check()
@@ -73,6 +73,6 @@ public class ValidationImageListRule : ValidationRuleBase
 
         // Every check passes its result through InheritedCheck so the base can run the success or
         // failure follow-up rule.
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 }

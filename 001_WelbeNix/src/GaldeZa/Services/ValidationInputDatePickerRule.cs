@@ -43,7 +43,7 @@ public class ValidationInputDatePickerRule : ValidationRuleBase
     public override void SetErrorState(bool hasError)
     {
         Component.SetErrorState(hasError);
-        base.InheritedSetErrorState(this, hasError);
+        InheritedSetErrorState(this, hasError);
     }
 
     /// <summary>
@@ -100,7 +100,7 @@ public class ValidationInputDatePickerRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être une date.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDatesMin()
@@ -122,7 +122,7 @@ public class ValidationInputDatePickerRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être supérieure ou égale à {date.FormatDate()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDatesMinToday()
@@ -138,7 +138,7 @@ public class ValidationInputDatePickerRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être supérieure ou égale à la date du jour.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDatesMax()
@@ -156,7 +156,7 @@ public class ValidationInputDatePickerRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être inférieur ou égale à {date.FormatDate()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDatesBetween()
@@ -177,7 +177,7 @@ public class ValidationInputDatePickerRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être supérieur à {date1.FormatDate()} et inférieur à {date2.FormatDate()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDatesEqual()
@@ -195,7 +195,7 @@ public class ValidationInputDatePickerRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être égal à {date.FormatDate()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDatesNotEqual()
@@ -213,6 +213,6 @@ public class ValidationInputDatePickerRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être différente de {date.FormatDate()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 }

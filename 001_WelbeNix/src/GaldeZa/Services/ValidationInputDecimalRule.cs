@@ -44,7 +44,7 @@ public class ValidationInputDecimalRule : ValidationRuleBase
     public override void SetErrorState(bool hasError)
     {
         Component.SetErrorState(hasError);
-        base.InheritedSetErrorState(this, hasError);
+        InheritedSetErrorState(this, hasError);
     }
 
     public override ValidationCheckResult Check()
@@ -105,7 +105,7 @@ public class ValidationInputDecimalRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être un nombre décimal.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDecimalMin()
@@ -121,7 +121,7 @@ public class ValidationInputDecimalRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être supérieure ou égale à {value.Format(2)}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDecimalMax()
@@ -135,7 +135,7 @@ public class ValidationInputDecimalRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être inférieur ou égale à {value.Format(2)}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDecimalBetween()
@@ -151,7 +151,7 @@ public class ValidationInputDecimalRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être supérieur ou égal à {value1.Format(2)} et inférieur ou égal à {value2.Format(2)}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDecimalEqual()
@@ -165,7 +165,7 @@ public class ValidationInputDecimalRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être égal à {value.Format(2)}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDecimalNotEqual()
@@ -179,7 +179,7 @@ public class ValidationInputDecimalRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' ne doit pas être égal à {value.Format(2)}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDecimalGreaterThanZero()
@@ -192,7 +192,7 @@ public class ValidationInputDecimalRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être supérieur à 0.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckDecimalNotNegative()
@@ -204,6 +204,6 @@ public class ValidationInputDecimalRule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être un nombre positif.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 }

@@ -41,7 +41,7 @@ public class ValidationInputInt32Rule : ValidationRuleBase
     public override void SetErrorState(bool hasError)
     {
         Component.SetErrorState(hasError);
-        base.InheritedSetErrorState(this, hasError);
+        InheritedSetErrorState(this, hasError);
     }
 
     public override ValidationCheckResult Check()
@@ -91,7 +91,7 @@ public class ValidationInputInt32Rule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être un nombre entier.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckMinValue()
@@ -106,7 +106,7 @@ public class ValidationInputInt32Rule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être supérieure ou égale à {value.Format()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckMaxValue()
@@ -120,7 +120,7 @@ public class ValidationInputInt32Rule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"La valeur de '{Component.LabelText}' doit être inférieur ou égale à {value.Format()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckBetweenValue()
@@ -137,7 +137,7 @@ public class ValidationInputInt32Rule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être supérieur ou égal à {value1.Format()} et inférieur ou égal à {value2.Format()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckEqualValue()
@@ -151,7 +151,7 @@ public class ValidationInputInt32Rule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être égal à {value.Format()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
     private ValidationCheckResult CheckNotEqualValue()
@@ -165,7 +165,7 @@ public class ValidationInputInt32Rule : ValidationRuleBase
             result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' ne doit pas être égal à {value.Format()}.");
         }
 
-        return base.InheritedCheck(this, result);
+        return InheritedCheck(this, result);
     }
 
 }

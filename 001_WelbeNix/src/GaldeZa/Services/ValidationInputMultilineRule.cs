@@ -227,7 +227,7 @@ namespace GaldeZa.Services
             var result = new ValidationCheckResult();
             // Whitespace-only or empty input fails here even though the pattern alone would accept
             // an empty string; a null Value is also rejected by this guard before the regex runs.
-            if (string.IsNullOrWhiteSpace(Component.Value) || !Regex.Match(Component.Value, "^[0-9]*$", RegexOptions.None, Constants.RegexTimeout).Success)
+            if (string.IsNullOrWhiteSpace(Component.Value) || !Regex.Match(Component.Value, "^[0-9]*$", RegexOptions.None, Constants.Constants.RegexTimeout).Success)
                 result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être composé uniquement de chiffres.");
             return InheritedCheck(this, result);
         }
@@ -238,7 +238,7 @@ namespace GaldeZa.Services
             // Same guard as the digits check: empty or whitespace-only input fails before the
             // regex. The pattern accepts only ASCII letters and digits, so accented letters such
             // as "é" fail this check.
-            if (string.IsNullOrWhiteSpace(Component.Value) || !Regex.Match(Component.Value, "^[a-zA-Z0-9]*$", RegexOptions.None, Constants.RegexTimeout).Success)
+            if (string.IsNullOrWhiteSpace(Component.Value) || !Regex.Match(Component.Value, "^[a-zA-Z0-9]*$", RegexOptions.None, Constants.Constants.RegexTimeout).Success)
                 result = new ValidationCheckResult(this, "Erreur de saisie", $"Le champ '{Component.LabelText}' doit être composé uniquement de chiffres et de lettres.");
             return InheritedCheck(this, result);
         }

@@ -169,7 +169,7 @@ namespace GaldeZa.Services
         /// </summary>
         public void AddRule(
             string errorMessage
-            , bool customTestResult
+            , bool customTestResult = false
             , ValidationRuleBase? ruleIfSuccesful = null
             , ValidationRuleBase? ruleIfFailed = null
         )

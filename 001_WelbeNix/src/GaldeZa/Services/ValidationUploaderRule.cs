@@ -85,7 +85,7 @@ namespace GaldeZa.Services
         private ValidationCheckResult CheckHasNewFile()
         {
             ValidationCheckResult result = new ValidationCheckResult();
-            if (Component.FileState != Enums.FileStateEnum.NewFileSelected)
+            if (Component.FileState != Enums.FileStateEnum.NewFile)
             {
                 result = new ValidationCheckResult(this, "Erreur de sélection", "Veuillez sélectionner un fichier pour le champ '" + Component.LabelText + "'.");
             }

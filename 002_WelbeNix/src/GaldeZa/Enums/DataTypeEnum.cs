@@ -6,6 +6,7 @@ namespace GaldeZa.Enums;
 /// </summary>
 public enum DataTypeEnum : byte
 {
+    Unknown = 0,
     Byte = 1,
     Short = 2,
     Int = 3,

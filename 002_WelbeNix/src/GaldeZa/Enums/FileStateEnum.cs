@@ -8,5 +8,6 @@ public enum FileStateEnum : byte
     NoFile = 1,
     ExistingFile = 2,
     NewFile = 3,
-    Removed = 4
+    Removed = 4,
+    Erreur = 5
 }

@@ -5,6 +5,7 @@ namespace GaldeZa.Enums;
 /// </summary>
 public enum HorizontalAlignmentEnum : byte
 {
+    Default = 0,
     Left = 1,
     Center = 2,
     Right = 3

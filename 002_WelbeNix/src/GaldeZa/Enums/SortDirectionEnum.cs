@@ -5,6 +5,7 @@ namespace GaldeZa.Enums;
 /// </summary>
 public enum SortDirectionEnum : byte
 {
+    None = 0,
     Ascending = 1,
     Descending = 2
 }

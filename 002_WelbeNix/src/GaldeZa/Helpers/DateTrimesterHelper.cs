@@ -12,15 +12,15 @@ namespace GaldeZa.Helpers
     /// </summary>
     public static int GetTrimesterNumber(int monthNumber)
     {
-      if (monthNumber <= (int) Enums.MonthEnum.March)
+      if (monthNumber <= (int) Enums.MonthEnum.Mars)
       {
         return 1;
       }
-      else if (monthNumber <= (int) Enums.MonthEnum.June)
+      else if (monthNumber <= (int) Enums.MonthEnum.Juin)
       {
         return 2;
       }
-      else if (monthNumber <= (int) Enums.MonthEnum.September)
+      else if (monthNumber <= (int) Enums.MonthEnum.Septembre)
       {
         return 3;
       }

@@ -159,49 +159,49 @@ namespace GaldeZa.Helpers
     public static int GetFirstWeekNumberOfTheTrimester(DateTime value)
     {
       //Months 1 to 3
-      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.March, 31))
+      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.Mars, 31))
       {
-        return GetFirstWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.January, 1));
+        return GetFirstWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.Janvier, 1));
       }
       
       //Months 4 to 6
-      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.June, 30))
+      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.Juin, 30))
       {
-        return GetFirstWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.April, 1));
+        return GetFirstWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.Avril, 1));
       }
       
       //Months 7 to 9
-      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.September, 30))
+      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.Septembre, 30))
       {
-        return GetFirstWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.July, 1)); 
+        return GetFirstWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.Juillet, 1)); 
       }
       
       //Months 10 to 12
-      return GetFirstWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.October, 1));
+      return GetFirstWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.Octobre, 1));
     }
     
     public static int GetLastWeekNumberOfTheTrimester(DateTime value)
     {
       //Months 1 to 3
-      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.March, 31))
+      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.Mars, 31))
       {
-        return GetLastWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.March, 1));
+        return GetLastWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.Mars, 1));
       }
       
       //Months 4 to 6
-      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.June, 30))
+      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.Juin, 30))
       {
-        return GetLastWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.June, 1));
+        return GetLastWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.Juin, 1));
       }
       
       //Months 7 to 9
-      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.September, 30))
+      if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.Septembre, 30))
       {
-        return GetLastWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.September, 1)); 
+        return GetLastWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.Septembre, 1)); 
       }
       
       //Months 10 to 12
-      return GetLastWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.December, 1));
+      return GetLastWeekNumberOfTheMonth(new DateTime(value.Year, (int) Enums.MonthEnum.Decembre, 1));
     }
   }
 }

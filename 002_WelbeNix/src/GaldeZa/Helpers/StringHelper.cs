@@ -11,7 +11,7 @@ namespace GaldeZa.Helpers
         /// <summary>
         /// Formatte les codes xxx : dddddd ==> "xxx - dddddd"
         /// </summary>
-        public static string FormatCode(string code, string text, string separator = " - ")
+        public static string FormatCode(this string code, string text, string separator = " - ")
         {
             // Blank or whitespace-only parts are dropped, so the separator only appears when both
             // sides carry text; both blank gives an empty string, never null.

@@ -19,7 +19,7 @@ public class GenericContentResult<T>
 		this.Content = content;
 		this.Message = null;
 	}
-	public GenericContentResult(bool isOk, T content, string message)
+	public GenericContentResult(bool isOk, T content, string message = null)
 	{
 		this.IsOk = isOk;
 		this.Content = content;

@@ -11,6 +11,10 @@ public class GenericStringItem
 	public GenericStringItem()
 	{
 	}
+	public GenericStringItem(string id)
+	{
+		this.Id = id;
+	}
 	public GenericStringItem(string id, string text)
 	{
 		this.Id = id;

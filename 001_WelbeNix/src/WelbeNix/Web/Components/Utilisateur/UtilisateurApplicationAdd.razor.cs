@@ -6,7 +6,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using WelbeNix.Common;
 using WelbeNix.Common.Dto.Utilisateur;
-using WelbeNix.Common.Enums;
+using WelbeNix.Common.Enums.FormatQuestion;
+using WelbeNix.Common.Enums.StatutUtilisateurApplication;
 using WelbeNix.Common.Enums.Application;
 using WelbeNix.Web.Components.Shared.CheckBox;
 using WelbeNix.Web.Components.Shared.CheckBoxList;
@@ -119,7 +120,7 @@ namespace WelbeNix.Web.Components.Utilisateur
             // format is never looked up here.
             foreach (UtilisateurApplicationQuestionEditDto utilisateurApplicationQuestionEditDto in PopupContent.Content.UtilisateurApplicationQuestionEditDtos.FindAll(x=>x.UtilisateurApplicationQuestionObligatoireIs))
             {
-                if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.TexteCourt)
+                if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestionEnum.Texte)
                 {
                     // The indexer throws KeyNotFoundException if no input was captured for this
                     // question's uid, for instance when the question list changed and no render
@@ -127,15 +128,15 @@ namespace WelbeNix.Web.Components.Utilisateur
                     // the same way.
                     ValidationService.AddRule(ValidationInputStringRule.TestEnum.ValueNotEmpty, UtilisateurApplicationQuestionTexteReponseValeurInputString[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid]);
                 } 
-                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.TexteLong)
+                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestionEnum.TexteMultiligne)
                 {
                     ValidationService.AddRule(ValidationInputMultilineRule.TestEnum.ValueNotEmpty, UtilisateurApplicationQuestionTexteReponseValeurInputMultiline[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid]);
                 }
-                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.ListeUniqueDeValeurs)
+                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestionEnum.ListeDeValeurs)
                 {
                     ValidationService.AddRule(ValidationRadioButtonListRule.TestEnum.HasSeletedItem, UtilisateurApplicationQuestionLvReponseRadioButtonList[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid]);
                 }
-                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.ListeMultipleDeValeurs)
+                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestionEnum.QuestionAChoixMultiple)
                 {
                     ValidationService.AddRule(ValidationCheckBoxListRule.TestEnum.HasSeletedItem, UtilisateurApplicationQuestionQcmReponseCheckBoxList[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid]);
                 }
@@ -219,7 +220,7 @@ namespace WelbeNix.Web.Components.Utilisateur
             // Sequence numbers are fixed literals, one per call site, so Blazor's diff can match
             // elements between renders. Inside the question loop the same numbers repeat on
             // purpose for each item.
-            builder.OpenComponent<Popup>(0);
+            builder.OpenComponent<Shared.Popup.Popup>(0);
             builder.AddAttribute(1, "IsVisible", PopupContent.IsVisible);
             builder.AddAttribute(2, "Title", PopupContent.Title);
             builder.AddAttribute(3, "Size", PopupContent.Size);
@@ -245,7 +246,7 @@ namespace WelbeNix.Web.Components.Utilisateur
             builder.OpenComponent<DropDownList>(11);
             builder.AddAttribute(12, "LabelText", "Application");
             builder.AddAttribute(13, "IsRequired", true);
-            builder.AddAttribute(14, "Gender", GenderEnum.Feminin);
+            builder.AddAttribute(14, "Gender", GenderEnum.Female);
             builder.AddAttribute(15, "ApiRequestUri", ApplicationApiRequestUri);
             builder.AddAttribute(16, "IsReadOnly", PopupContent.Content.ApplicationForceIs);
             builder.AddAttribute(17, "SelectedItem", PopupContent.Content.Application);
@@ -282,7 +283,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                 {
                     builder.OpenElement(26, "div");
                     builder.AddAttribute(27, "class", "inputlabel txt-bold");
-                    builder.AddContent(28, EnvironnementApplication.ToString(EnvironnementApplicationEnum.Prod));
+                    builder.AddContent(28, EnvironnementApplication.ToString(EnvironnementApplicationEnum.Production));
                     builder.CloseElement();
                 }
                 else
@@ -290,7 +291,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                     builder.OpenElement(29, "div");
                     builder.AddAttribute(30, "class", "col-4");
                     builder.OpenComponent<CheckBox>(31);
-                    builder.AddAttribute(32, "Text", EnvironnementApplication.ToString(EnvironnementApplicationEnum.Prod));
+                    builder.AddAttribute(32, "Text", EnvironnementApplication.ToString(EnvironnementApplicationEnum.Production));
                     // IsDisabled is always false in this branch, since it is reached only when
                     // neither environment exists.
                     builder.AddAttribute(33, "IsDisabled", PopupContent.Content.EnvironnementApplicationProdExist);
@@ -348,7 +349,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                     builder.CloseElement();
                 }
 
-                if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.TexteCourt)
+                if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestionEnum.Texte)
                 {
                     builder.OpenComponent<InputString>(58);
                     builder.AddAttribute(59, "LabelText", utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionNom);
@@ -369,7 +370,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                     builder.AddComponentReferenceCapture(65, value => UtilisateurApplicationQuestionTexteReponseValeurInputString[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid] = (InputString)value);
                     builder.CloseComponent();
                 }
-                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.TexteLong)
+                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestionEnum.TexteMultiligne)
                 {
                     builder.OpenComponent<InputMultiline>(66);
                     builder.AddAttribute(67, "LabelText", utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionNom);
@@ -383,7 +384,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                     builder.AddComponentReferenceCapture(72, value => UtilisateurApplicationQuestionTexteReponseValeurInputMultiline[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid] = (InputMultiline)value);
                     builder.CloseComponent();
                 }
-                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.ListeUniqueDeValeurs)
+                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestionEnum.ListeDeValeurs)
                 {
                     builder.OpenComponent<RadioButtonList>(73);
                     builder.AddAttribute(74, "LabelText", utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionNom);
@@ -398,7 +399,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                     builder.AddComponentReferenceCapture(80, value => UtilisateurApplicationQuestionLvReponseRadioButtonList[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid] = (RadioButtonList)value);
                     builder.CloseComponent();
                 }
-                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.ListeMultipleDeValeurs)
+                else if (utilisateurApplicationQuestionEditDto.FormatQuestionId == FormatQuestionEnum.QuestionAChoixMultiple)
                 {
                     builder.OpenComponent<CheckBoxList>(81);
                     builder.AddAttribute(82, "LabelText", utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionNom);

@@ -1,10 +1,8 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using GaldeZa.Interfaces;
 using GaldeZa.Enums;
 using GaldeZa.Models;
-using WelbeNix.Web.Components.Shared.Input;
 using GaldeZa.Services;
 using WelbeNix.Common.Dto.Utilisateur;
 using WelbeNix.Common.Enums.FormatQuestion;
@@ -14,7 +12,6 @@ using WelbeNix.Common.Enums.StatutUtilisateurApplication;
 using WelbeNix.Web.Models.Layout;
 using WelbeNix.Web.Components.Shared.Popup;
 using WelbeNix.Web.Components.Shared.InputLabel;
-using WelbeNix.Web.Resources;
 using WelbeNix.Web.Components.Shared.InputString;
 using WelbeNix.Web.Components.Shared.InputMultiline;
 using WelbeNix.Web.Components.Shared.RadioButtonList;
@@ -124,17 +121,17 @@ namespace WelbeNix.Web.Components.Utilisateur
                     ValidationService.AddRule(ValidationInputStringRule.TestEnum.ValueNotEmpty, 
                         UtilisateurApplicationQuestionTexteReponseValeurInputString[item.UtilisateurApplicationQuestionUid]);
                 }
-                else if (item.FormatQuestionId == FormatQuestionEnum.ParagrapheTexte)
+                else if (item.FormatQuestionId == FormatQuestionEnum.TexteMultiligne)
                 {
                     ValidationService.AddRule(ValidationInputMultilineRule.TestEnum.ValueNotEmpty,
                         UtilisateurApplicationQuestionTexteReponseValeurInputMultiline[item.UtilisateurApplicationQuestionUid]);
                 }
-                else if (item.FormatQuestionId == FormatQuestionEnum.ListeValeur)
+                else if (item.FormatQuestionId == FormatQuestionEnum.ListeDeValeurs)
                 {
                     ValidationService.AddRule(ValidationRadioButtonListRule.TestEnum.HasSeletedItem,
                         UtilisateurApplicationQuestionLvReponseRadioButtonList[item.UtilisateurApplicationQuestionUid]);
                 }
-                else if (item.FormatQuestionId == FormatQuestionEnum.ChoixMultiple)
+                else if (item.FormatQuestionId == FormatQuestionEnum.QuestionAChoixMultiple)
                 {
                     ValidationService.AddRule(ValidationCheckBoxListRule.TestEnum.HasSeletedItem,
                         UtilisateurApplicationQuestionQcmReponseCheckBoxList[item.UtilisateurApplicationQuestionUid]);
@@ -191,7 +188,7 @@ namespace WelbeNix.Web.Components.Utilisateur
 
             // Sequence numbers are fixed literals, not computed values, so Blazor's diffing can
             // match each frame across renders.
-            builder.OpenComponent<Popup>(0);
+            builder.OpenComponent<Shared.Popup.Popup>(0);
             builder.AddComponentParameter(1, "IsVisible", PopupContent.IsVisible);
             builder.AddComponentParameter(2, "Title", PopupContent.Title);
             builder.AddComponentParameter(3, "Size", PopupContent.Size);
@@ -290,7 +287,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                         UtilisateurApplicationQuestionTexteReponseValeurInputString[question.UtilisateurApplicationQuestionUid] = (InputString)reference);
                     builder.CloseComponent();
                 }
-                else if (question.FormatQuestionId == FormatQuestionEnum.ParagrapheTexte)
+                else if (question.FormatQuestionId == FormatQuestionEnum.TexteMultiligne)
                 {
                     builder.OpenComponent<InputMultiline>(45);
                     builder.AddComponentParameter(46, "LabelText", question.UtilisateurApplicationQuestionNom);
@@ -305,7 +302,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                         UtilisateurApplicationQuestionTexteReponseValeurInputMultiline[question.UtilisateurApplicationQuestionUid] = (InputMultiline)reference);
                     builder.CloseComponent();
                 }
-                else if (question.FormatQuestionId == FormatQuestionEnum.ListeValeur)
+                else if (question.FormatQuestionId == FormatQuestionEnum.ListeDeValeurs)
                 {
                     builder.OpenComponent<RadioButtonList>(52);
                     builder.AddComponentParameter(53, "LabelText", question.UtilisateurApplicationQuestionNom);
@@ -321,7 +318,7 @@ namespace WelbeNix.Web.Components.Utilisateur
                         UtilisateurApplicationQuestionLvReponseRadioButtonList[question.UtilisateurApplicationQuestionUid] = (RadioButtonList)reference);
                     builder.CloseComponent();
                 }
-                else if (question.FormatQuestionId == FormatQuestionEnum.ChoixMultiple)
+                else if (question.FormatQuestionId == FormatQuestionEnum.QuestionAChoixMultiple)
                 {
                     builder.OpenComponent<CheckBoxList>(60);
                     builder.AddComponentParameter(61, "LabelText", question.UtilisateurApplicationQuestionNom);

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components.Routing;
 using WelbeNix.Common.Dto.Actualite;
 using WelbeNix.Common.Dto.Utilisateur;
 using WelbeNix.Common.Enums.PredefinedColor;
-using WelbeNix.Common.Extensions;
 using WelbeNix.Web.Models.Layout;
 using WelbeNix.Web.Services.Actualite;
 using WelbeNix.Web.Services.Authentication;

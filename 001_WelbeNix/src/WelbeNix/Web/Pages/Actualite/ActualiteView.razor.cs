@@ -79,7 +79,7 @@ public class ActualiteView : ComponentBase
         GenericContentResult<ActualitePortailViewDto> dataGenericContentResult = await ActualiteService.GetPortailViewDtoAsync(ActualiteUid);
         if (!dataGenericContentResult.IsOk)
         {
-            await JavascriptService.ShowNotificationAsync(dataGenericContentResult.Message!, "Erreur", Enums.NotificationIconEnum.Error, Enums.NotificationColorEnum.OrangeLight);
+            await JavascriptService.ShowNotificationAsync(dataGenericContentResult.Message!, "Erreur", GaldeZa.Enums.NotificationIconEnum.Error, GaldeZa.Enums.NotificationColorEnum.OrangeLight);
             ActualiteViewDto = null;
             return;
         }
@@ -94,18 +94,18 @@ public class ActualiteView : ComponentBase
             return;
         }
 
-        if (Enums.FileFormat.GetExtensions(Enums.FileFormatEnum.Image).Contains(ActualiteViewDto.ActualiteDocumentFichierExtension))
+        if (GaldeZa.Enums.FileFormat.GetExtensions(GaldeZa.Enums.FileFormatEnum.Photo).Contains(ActualiteViewDto.ActualiteDocumentFichierExtension))
         {
             PhotoViewerImageUrl = GetFinalUrl(ActualiteViewDto.ActualiteDocumentFichierPath);
         }
-        else if (Enums.FileFormat.GetExtensions(Enums.FileFormatEnum.Pdf).Contains(ActualiteViewDto.ActualiteDocumentFichierExtension))
+        else if (GaldeZa.Enums.FileFormat.GetExtensions(GaldeZa.Enums.FileFormatEnum.Pdf).Contains(ActualiteViewDto.ActualiteDocumentFichierExtension))
         {
             PdfViewerUrl = ActualiteViewDto.ActualiteDocumentFichierPath;
-            PdfViewerUserFileName = FileHelper.Format($"{ActualiteViewDto.ActualiteDocumentFichierNom} {DateTime.Today.ToString("dd-MM-yyyy")}.pdf", separator: "_");
+            PdfViewerUserFileName = FileHelper.Format($"{ActualiteViewDto.ActualiteDocumentFichierNom} {DateTime.Today.ToString("dd-MM-yyyy")}.pdf", replacementCharacter: "_");
         }
         else
         {
-            await JavascriptService.DownloadFileAsync(ActualiteViewDto.ActualiteDocumentFichierPath, FileHelper.Format(ActualiteViewDto.ActualiteNom, separator: "_"));
+            await JavascriptService.DownloadFileAsync(ActualiteViewDto.ActualiteDocumentFichierPath, FileHelper.Format(ActualiteViewDto.ActualiteNom, replacementCharacter: "_"));
             return;
         }
     }

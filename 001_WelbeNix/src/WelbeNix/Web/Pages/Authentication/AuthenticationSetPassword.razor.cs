@@ -101,43 +101,20 @@ namespace WelbeNix.Web.Pages.Authentication
             // attempt; without this a previous mismatch rule would keep failing later submissions.
             ValidationService.Rules.Clear();
 
-            ValidationService.AddRule(
-                rule: ValidationInputStringRule.TestEnum.Email,
-                inputString: UtilisateurMailInputString,
-                validationRuleProperty: null,
-                validationRuleWhen: null,
-                validationRuleProperties: null
-            );
+            ValidationService.AddRule(ValidationInputStringRule.TestEnum.Email, UtilisateurMailInputString);
 
-            ValidationService.AddRule(
-                rule: ValidationInputStringRule.TestEnum.ValueNotEmpty,
-                inputString: UtilisateurPasswordInputString,
-                validationRuleProperty: null,
-                validationRuleWhen: null,
-                validationRuleProperties: null
-            );
+            ValidationService.AddRule(ValidationInputStringRule.TestEnum.ValueNotEmpty, UtilisateurPasswordInputString);
 
-            ValidationService.AddRule(
-                rule: ValidationInputStringRule.TestEnum.ValueNotEmpty,
-                inputString: UtilisateurPasswordConfirmInputString,
-                validationRuleProperty: null,
-                validationRuleWhen: null,
-                validationRuleProperties: null
-            );
+            ValidationService.AddRule(ValidationInputStringRule.TestEnum.ValueNotEmpty, UtilisateurPasswordConfirmInputString);
 
             // Ordinal comparison makes the confirmation case- and culture-sensitive, so "Abc" and
             // "abc" count as different. The confirmation lives outside the DTO and is never sent
             // to the server.
             if (!AuthenticationSetPasswordDto!.UtilisateurPassword.Equals(UtilisateurPasswordConfirm, StringComparison.Ordinal))
             {
-                // This rule is added already failed (checkIs false) only when the two values
+                // This rule is added already failed (customTestResult false) only when the two values
                 // differ, so CheckAsync reports the message alongside any field rules.
-                ValidationService.AddRule(
-                    message: $"Les mots de passe saisis ne correspondent pas",
-                    checkIs: false,
-                    validationRuleWhen: null,
-                    validationRuleProperties: null
-                );
+                ValidationService.AddRule($"Les mots de passe saisis ne correspondent pas", false);
             }
 
             // Only when every rule passes does SubmitAsync go on to call the server; otherwise

@@ -12,7 +12,6 @@ using WelbeNix.Common.Dto.Utilisateur;
 using WelbeNix.Common.Enums.TypeDocumentFichier;
 using WelbeNix.Web.Components.Layout;
 using WelbeNix.Web.Components.Shared.InputString;
-using WelbeNix.Web.Components.Shared.ParentLink;
 using WelbeNix.Web.Components.Shared.PdfViewer;
 using WelbeNix.Web.Components.Shared.PhotoViewer;
 using WelbeNix.Web.Components.Shared.ToolTip;
@@ -187,13 +186,13 @@ public class DocumentList : ComponentBase
     protected async Task ShowDocumentAsync(DocumentFichierPortailDto documentFichierPortailDto)
     {
         // Any type other than Fichier is handled as a video link.
-        if (documentFichierPortailDto.TypeDocumentFichierId == TypeDocumentFichierEnum.Fichier)
+        if (documentFichierPortailDto.TypeDocumentFichierId == TypeDocumentFichierEnum.Document)
         {
             // Only extensions listed for the GIF picture format open in the photo viewer. PDFs
             // open in the PDF viewer and everything else is downloaded.
-            if (FileFormat.GetExtensions(FileFormatEnum.MicrosoftGifPicture).Contains(documentFichierPortailDto.DocumentFichierFichierExtension))
+            if (FileFormat.GetExtensions(FileFormatEnum.Gif).Contains(documentFichierPortailDto.DocumentFichierFichierExtension))
                 await ShowDocumentFichierImageAsync(documentFichierPortailDto.DocumentFichierUid);
-            else if (FileFormat.GetExtensions(FileFormatEnum.AdobeAcrobatPdf).Contains(documentFichierPortailDto.DocumentFichierFichierExtension))
+            else if (FileFormat.GetExtensions(FileFormatEnum.Pdf).Contains(documentFichierPortailDto.DocumentFichierFichierExtension))
                 await ShowDocumentFichierPdfAsync(documentFichierPortailDto);
             else
                 await DownloadDocumentFichierAsync(documentFichierPortailDto);
@@ -497,7 +496,7 @@ public class DocumentList : ComponentBase
             string extension = documentFichierPortailDto.DocumentFichierFichierExtension;
             bool hasExtension = !string.IsNullOrEmpty(extension);
             bool hasThumbnail = !string.IsNullOrEmpty(documentFichierPortailDto.DocumentFichierFichierMiniatureNom);
-            bool isFichier = documentFichierPortailDto.TypeDocumentFichierId == TypeDocumentFichierEnum.Fichier;
+            bool isFichier = documentFichierPortailDto.TypeDocumentFichierId == TypeDocumentFichierEnum.Document;
 
             builder.OpenElement(88, "article");
             // The extension is expected to start with a dot and have at least two more characters.

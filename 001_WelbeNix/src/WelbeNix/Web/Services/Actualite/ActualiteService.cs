@@ -239,12 +239,12 @@ public class ActualiteService : IActualiteService
         ListingData listingData = new ListingData();
         // After the data type come an optional format, the alignment, the width and three flags.
         // The widths 65 + 15 + 10 + 10 add up to 100.
-        listingData.Columns.Add("Titre", null, $"{nameof(ActualiteListingResultDto.ActualiteNom)}", DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 65.0, true, false, true);
-        listingData.Columns.Add("Tag", null, $"{nameof(ActualiteListingResultDto.ActualiteTagValeur)}", DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 15.0, true, false, true);
+        listingData.Columns.Add("Titre", null, $"{nameof(ActualiteListingResultDto.ActualiteNom)}", DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 65, true, false, true);
+        listingData.Columns.Add("Tag", null, $"{nameof(ActualiteListingResultDto.ActualiteTagValeur)}", DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 15, true, false, true);
         // Both date columns share the "Visible" heading and are told apart by the "du" and "au"
         // sub-headings.
-        listingData.Columns.Add("Visible", "du", $"{nameof(ActualiteListingResultDto.ActualiteVisibiliteDebutDate)}", DataTypeEnum.Date, null, HorizontalAlignmentEnum.Left, 10.0, true, false, true);
-        listingData.Columns.Add("Visible", "au", $"{nameof(ActualiteListingResultDto.ActualiteVisibiliteFinDate)}", DataTypeEnum.Date, null, HorizontalAlignmentEnum.Left, 10.0, true, false, true);
+        listingData.Columns.Add("Visible", "du", $"{nameof(ActualiteListingResultDto.ActualiteVisibiliteDebutDate)}", DataTypeEnum.Date, null, HorizontalAlignmentEnum.Left, 10, true, false, true);
+        listingData.Columns.Add("Visible", "au", $"{nameof(ActualiteListingResultDto.ActualiteVisibiliteFinDate)}", DataTypeEnum.Date, null, HorizontalAlignmentEnum.Left, 10, true, false, true);
 
         // Row actions are keyed by ActualiteUid, the same Guid that MoveUp, MoveDown, Delete and
         // GetEditDto take.

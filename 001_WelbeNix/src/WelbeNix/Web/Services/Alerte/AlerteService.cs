@@ -140,11 +140,11 @@ namespace WelbeNix.Web.Services.Alerte
         private static ListingData GetListingData(UtilisateurSessionDto currentUtilisateurSessionDto)
         {
             ListingData ret = new ListingData();
-            // The "@MULTILINE" css class is passed as is to the listing, so long titles are not
+            // The "@MULTILINE" data format is passed as is to the listing, so long titles are not
             // held to one line.
-            ret.Columns.Add("Titre", dataField: "AlerteNom", dataType: DataTypeEnum.String, cssClass:"@MULTILINE", horizontalAlignment: HorizontalAlignmentEnum.Left, width: 80);
-            ret.Columns.Add("Visible", "du", dataField: "AlerteVisibiliteDebutDate", dataType: DataTypeEnum.Date, cssClass: null, horizontalAlignment: HorizontalAlignmentEnum.Left, width: 10);
-            ret.Columns.Add("Visible", "au", dataField: "AlerteVisibiliteFinDate", dataType: DataTypeEnum.Date, cssClass: null, horizontalAlignment: HorizontalAlignmentEnum.Left, width: 10);
+            ret.Columns.Add("Titre", null, columnName: "AlerteNom", dataType: DataTypeEnum.String, dataFormat: "@MULTILINE", horizontalAlignment: HorizontalAlignmentEnum.Left, widthInPercent: 80);
+            ret.Columns.Add("Visible", "du", columnName: "AlerteVisibiliteDebutDate", dataType: DataTypeEnum.Date, dataFormat: null, horizontalAlignment: HorizontalAlignmentEnum.Left, widthInPercent: 10);
+            ret.Columns.Add("Visible", "au", columnName: "AlerteVisibiliteFinDate", dataType: DataTypeEnum.Date, dataFormat: null, horizontalAlignment: HorizontalAlignmentEnum.Left, widthInPercent: 10);
             ret.RowIdentifierColumnName = "AlerteUid";
 
             // Non-administrators get no default action and no row actions, so for them the listing
@@ -152,9 +152,9 @@ namespace WelbeNix.Web.Services.Alerte
             if (currentUtilisateurSessionDto.IsAdministrateur())
             {
                 ret.DefaultAction = "edit";
-                ret.Actions.Add("moveup", icone: "ico-arrow-outline-up-black", label: "Monter");
-                ret.Actions.Add("movedown", icone: "ico-arrow-outline-down-black", label: "Descendre");
-                ret.Actions.Add("delete", icone: "ico-cross-black", label: "Supprimer");
+                ret.Actions.Add("moveup", cssClass: "ico-arrow-outline-up-black", toolTip: "Monter");
+                ret.Actions.Add("movedown", cssClass: "ico-arrow-outline-down-black", toolTip: "Descendre");
+                ret.Actions.Add("delete", cssClass: "ico-cross-black", toolTip: "Supprimer");
             }
 
             return ret;

@@ -252,7 +252,7 @@ namespace WelbeNix.Web.Services.Application
         private static ListingData GetListingData(UtilisateurSessionDto currentUtilisateurSessionDto)
         {
             ListingData ret = new ListingData();
-            ret.Columns.Add("Nom", dataField: "ApplicationNom", dataType: DataTypeEnum.String, horizontalAlignment: HorizontalAlignmentEnum.Left, width: 80);
+            ret.Columns.Add("Nom", null, columnName: "ApplicationNom", dataType: DataTypeEnum.String, horizontalAlignment: HorizontalAlignmentEnum.Left, widthInPercent: 80);
             // Each row is identified by this field, and its value is the uid passed to the row
             // actions.
             ret.RowIdentifierColumnName = "ApplicationUid";
@@ -262,9 +262,9 @@ namespace WelbeNix.Web.Services.Application
             if (currentUtilisateurSessionDto.IsAdministrateur())
             {
                 ret.DefaultAction = "edit";
-                ret.Actions.Add("moveup", icone: "ico-arrow-outline-up-black", label: "Monter");
-                ret.Actions.Add("movedown", icone: "ico-arrow-outline-down-black", label: "Descendre");
-                ret.Actions.Add("delete", icone: "ico-cross-black", label: "Supprimer");
+                ret.Actions.Add("moveup", cssClass: "ico-arrow-outline-up-black", toolTip: "Monter");
+                ret.Actions.Add("movedown", cssClass: "ico-arrow-outline-down-black", toolTip: "Descendre");
+                ret.Actions.Add("delete", cssClass: "ico-cross-black", toolTip: "Supprimer");
             }
 
             return ret;

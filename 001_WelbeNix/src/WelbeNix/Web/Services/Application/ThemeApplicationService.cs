@@ -151,7 +151,7 @@ namespace WelbeNix.Web.Services.Application
         private static ListingData GetListingData(UtilisateurSessionDto currentUtilisateurSessionDto)
         {
             ListingData ret = new ListingData();
-            ret.Columns.Add("Nom", dataField: "ThemeApplicationNom", dataType: DataTypeEnum.String, horizontalAlignment: HorizontalAlignmentEnum.Left, width: 100);
+            ret.Columns.Add("Nom", null, columnName: "ThemeApplicationNom", dataType: DataTypeEnum.String, horizontalAlignment: HorizontalAlignmentEnum.Left, widthInPercent: 100);
             ret.RowIdentifierColumnName = "ThemeApplicationUid";
 
             // Non-administrators get no default action and no row actions, so for them the listing
@@ -159,9 +159,9 @@ namespace WelbeNix.Web.Services.Application
             if (currentUtilisateurSessionDto.IsAdministrateur())
             {
                 ret.DefaultAction = "edit";
-                ret.Actions.Add("moveup", icone: "ico-arrow-outline-up-black", label: "Monter");
-                ret.Actions.Add("movedown", icone: "ico-arrow-outline-down-black", label: "Descendre");
-                ret.Actions.Add("delete", icone: "ico-cross-black", label: "Supprimer");
+                ret.Actions.Add("moveup", cssClass: "ico-arrow-outline-up-black", toolTip: "Monter");
+                ret.Actions.Add("movedown", cssClass: "ico-arrow-outline-down-black", toolTip: "Descendre");
+                ret.Actions.Add("delete", cssClass: "ico-cross-black", toolTip: "Supprimer");
             }
 
             return ret;

@@ -1,3 +1,4 @@
+using GaldeZa.Dto;
 using GaldeZa.Enums;
 using GaldeZa.Models;
 using GaldeZa.Services;

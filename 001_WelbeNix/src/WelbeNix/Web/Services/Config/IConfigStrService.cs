@@ -5,6 +5,7 @@ namespace WelbeNix.Web.Services.Config;
 
 /// <summary>
 /// Contract for reading and saving one configuration value by its byte id.
+/// Reads and saves one text setting, chosen by its byte id.
 /// </summary>
 public interface IConfigStrService
 {

@@ -119,9 +119,9 @@ namespace WelbeNix.Web.Services.Maintenance
             {
                 Columns =
                 {
-                    { "N°", null,       "ServerErrorId",        DataTypeEnum.Number, null, HorizontalAlignmentEnum.Right, 5,  true, false, true },
+                    { "N°", null,       "ServerErrorId",        DataTypeEnum.Int, null, HorizontalAlignmentEnum.Right, 5,  true, false, true },
                     { "Date", null,     "ServerErrorDate",      DataTypeEnum.DateTime, null, HorizontalAlignmentEnum.Center, 10, true, false, true },
-                    { "Objet", null,    "ServerErrorNom",       DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 85, true, false, true }
+                    { "Objet", null,    "ServerErrorNom",       DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 85, true, false, true }
                 }
             };
             // Rows get check boxes keyed by ServerErrorId, and the checked ids are what the batch

@@ -138,8 +138,8 @@ namespace WelbeNix.Web.Services.PfUtilisateur
         private static ListingData GetListingData(UtilisateurSessionDto currentUtilisateurSessionDto)
         {
             ListingData ret = new();
-            ret.Columns.Add("Code", null, nameof(PfUtilisateurListingDto.PfUtilisateurCode), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 20, true, false, true);
-            ret.Columns.Add("Libellé", null, nameof(PfUtilisateurListingDto.PfUtilisateurNom), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 80, true, false, true);
+            ret.Columns.Add("Code", null, nameof(PfUtilisateurListingDto.PfUtilisateurCode), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 20, true, false, true);
+            ret.Columns.Add("Libellé", null, nameof(PfUtilisateurListingDto.PfUtilisateurNom), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 80, true, false, true);
             ret.RowIdentifierColumnName = nameof(PfUtilisateurListingDto.PfUtilisateurUid);
 
             // Non-administrators get a read-only listing with no default action and no delete.

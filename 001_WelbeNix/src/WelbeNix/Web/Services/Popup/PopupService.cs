@@ -171,7 +171,7 @@ namespace WelbeNix.Web.Services.Popup
             ListingData ret = new();
             // The "@HTML" format lets the title cell show the popup name as markup instead of
             // plain text.
-            ret.Columns.Add("Titre", null, nameof(PopupListingDto.PopupNom), DataTypeEnum.Text, "@HTML", HorizontalAlignmentEnum.Left, 80, true, false, true);
+            ret.Columns.Add("Titre", null, nameof(PopupListingDto.PopupNom), DataTypeEnum.String, "@HTML", HorizontalAlignmentEnum.Left, 80, true, false, true);
             // The two "Visible" columns share a header and differ by sub-header ("du" and "au"),
             // giving the start and end of the visibility window.
             ret.Columns.Add("Visible", "du", nameof(PopupListingDto.PopupVisibiliteDebutDate), DataTypeEnum.Date, null, HorizontalAlignmentEnum.Left, 10, true, false, true);

@@ -126,22 +126,22 @@ namespace WelbeNix.Web.Services.Reporting
         {
             var listingData = new ListingData();
 
-            listingData.Columns.Add("Matricule", null, nameof(ReportingDelaisTraitementUtilisateurListingDto.UtilisateurMatriculeCode));
-            listingData.Columns.Add("Nom", null, nameof(ReportingDelaisTraitementUtilisateurListingDto.UtilisateurNom), width: 15);
-            listingData.Columns.Add("Prénom", null, nameof(ReportingDelaisTraitementUtilisateurListingDto.UtilisateurPrenom), width: 15);
-            listingData.Columns.Add("Profil", null, nameof(ReportingDelaisTraitementUtilisateurListingDto.ProfilUtilisateurNom));
-            listingData.Columns.Add("Société", null, nameof(ReportingDelaisTraitementUtilisateurListingDto.SocieteNom));
-            listingData.Columns.Add("Agence", null, nameof(ReportingDelaisTraitementUtilisateurListingDto.SocieteAgenceNom));
-            listingData.Columns.Add("Département", null, nameof(ReportingDelaisTraitementUtilisateurListingDto.DepartementNom));
+            listingData.Columns.Add("Matricule", null, nameof(ReportingDelaisTraitementUtilisateurDto.UtilisateurMatriculeCode), DataTypeEnum.String);
+            listingData.Columns.Add("Nom", null, nameof(ReportingDelaisTraitementUtilisateurDto.UtilisateurNom), DataTypeEnum.String, widthInPercent: 15);
+            listingData.Columns.Add("Prénom", null, nameof(ReportingDelaisTraitementUtilisateurDto.UtilisateurPrenom), DataTypeEnum.String, widthInPercent: 15);
+            listingData.Columns.Add("Profil", null, nameof(ReportingDelaisTraitementUtilisateurDto.ProfilUtilisateurNom), DataTypeEnum.String);
+            listingData.Columns.Add("Société", null, nameof(ReportingDelaisTraitementUtilisateurDto.SocieteNom), DataTypeEnum.String);
+            listingData.Columns.Add("Agence", null, nameof(ReportingDelaisTraitementUtilisateurDto.SocieteAgenceNom), DataTypeEnum.String);
+            listingData.Columns.Add("Département", null, nameof(ReportingDelaisTraitementUtilisateurDto.DepartementNom), DataTypeEnum.String);
             // The second argument is a subtitle shown under the column header; null means the
             // header has a single line.
-            listingData.Columns.Add("Environnement", "demandé", nameof(ReportingDelaisTraitementUtilisateurListingDto.EnvironnementApplicationNom));
+            listingData.Columns.Add("Environnement", "demandé", nameof(ReportingDelaisTraitementUtilisateurDto.EnvironnementApplicationNom), DataTypeEnum.String);
             // Processing delays are typed as integers and right-aligned so they line up as
             // numbers; the header states the unit as hours.
-            listingData.Columns.Add("Délais", "de traitement (h)", nameof(ReportingDelaisTraitementUtilisateurListingDto.DelaisTraitement), DataTypeEnum.Int, horizontalAlignment: HorizontalAlignmentEnum.Right);
+            listingData.Columns.Add("Délais", "de traitement (h)", nameof(ReportingDelaisTraitementUtilisateurDto.DelaisTraitement), DataTypeEnum.Int, horizontalAlignment: HorizontalAlignmentEnum.Right);
             // Rows are identified by the user's UID, not by the registration number, which is the
             // first visible column.
-            listingData.RowIdentifierColumnName = nameof(ReportingDelaisTraitementUtilisateurListingDto.UtilisateurUid);
+            listingData.RowIdentifierColumnName = nameof(ReportingDelaisTraitementUtilisateurDto.UtilisateurUid);
             listingData.IsSticky = false;
 
             return listingData;

@@ -106,7 +106,7 @@ namespace WelbeNix.Web.Services.Reporting
             drillDownData.Levels.Add("Fichier", nameof(ReportingDocumentFichierHistoriqueDrillDownDto.DocumentFichierUid), nameof(ReportingDocumentFichierHistoriqueDrillDownDto.DocumentFichierNom));
             drillDownData.Levels.Add("Utilisateur", nameof(ReportingDocumentFichierHistoriqueDrillDownDto.UtilisateurUid), nameof(ReportingDocumentFichierHistoriqueDrillDownDto.UtilisateurNomComplet));
             // The only value per row is the number of history entries for that file or user.
-            drillDownData.ValueColumns.Add("Total", string.Empty, nameof(ReportingDocumentFichierHistoriqueDrillDownDto.DocumentFichierHistoriqueNb));
+            drillDownData.ValueColumns.Add("Total", string.Empty, nameof(ReportingDocumentFichierHistoriqueDrillDownDto.DocumentFichierHistoriqueNb), GaldeZa.Enums.DataTypeEnum.Int);
             return drillDownData;
         }
 

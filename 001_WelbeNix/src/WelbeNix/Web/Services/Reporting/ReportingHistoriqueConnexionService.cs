@@ -98,10 +98,10 @@ namespace WelbeNix.Web.Services.Reporting
             // name, for example 1 March, which gives "Mars" once capitalised. The data keys stay
             // MONTH_1 to MONTH_12 whatever the year.
             for (int i=1; i<=12; i++)
-                drillDownData.ValueColumns.Add(DateTimeHelper.Format(new System.DateTime(System.DateTime.Today.Year, i, 1), "MMMM").Capitalize(), string.Empty, "MONTH_" + i.ToString(), width:7);
+                drillDownData.ValueColumns.Add(DateTimeHelper.Format(new System.DateTime(System.DateTime.Today.Year, i, 1), "MMMM").Capitalize(), string.Empty, "MONTH_" + i.ToString(), DataTypeEnum.Int, widthInPercent: 7);
             // The Total column comes after the twelve months and is bound to the per-row
             // connection total.
-            drillDownData.ValueColumns.Add("Total", string.Empty, nameof(ReportingHistoriqueConnexionDrillDownDto.UtilisateurConnexionTotal), width:16);
+            drillDownData.ValueColumns.Add("Total", string.Empty, nameof(ReportingHistoriqueConnexionDrillDownDto.UtilisateurConnexionTotal), DataTypeEnum.Int, widthInPercent: 16);
             return drillDownData;
         }
 
@@ -146,12 +146,12 @@ namespace WelbeNix.Web.Services.Reporting
         {
             var listingData = new ListingData();
 
-            listingData.Columns.Add("Matricule", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.UtilisateurMatriculeCode), width: 5);
-            listingData.Columns.Add("Nom", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.UtilisateurNom));
-            listingData.Columns.Add("Prénom", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.UtilisateurPrenom));
-            listingData.Columns.Add("Profil", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.ProfilUtilisateurNom));
+            listingData.Columns.Add("Matricule", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.UtilisateurMatriculeCode), DataTypeEnum.String, widthInPercent: 5);
+            listingData.Columns.Add("Nom", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.UtilisateurNom), DataTypeEnum.String);
+            listingData.Columns.Add("Prénom", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.UtilisateurPrenom), DataTypeEnum.String);
+            listingData.Columns.Add("Profil", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.ProfilUtilisateurNom), DataTypeEnum.String);
             for (int i = 1; i <= 12; i++)
-                listingData.Columns.Add(DateTimeHelper.Format(new System.DateTime(System.DateTime.Today.Year, i, 1), "MMMM").Capitalize(), string.Empty, "MONTH_" + i.ToString(), DataTypeEnum.Int, horizontalAlignment: HorizontalAlignmentEnum.Right, width: i == 1 ? 11 : 4);
+                listingData.Columns.Add(DateTimeHelper.Format(new System.DateTime(System.DateTime.Today.Year, i, 1), "MMMM").Capitalize(), string.Empty, "MONTH_" + i.ToString(), DataTypeEnum.Int, horizontalAlignment: HorizontalAlignmentEnum.Right, widthInPercent: i == 1 ? 11 : 4);
             listingData.Columns.Add("Total", null, nameof(ReportingHistoriqueConnexionUtilisateurListingDto.UtilisateurConnexionTotal), DataTypeEnum.Int, horizontalAlignment: HorizontalAlignmentEnum.Right);
             // Rows are keyed by user UID, which is not among the displayed columns.
             listingData.RowIdentifierColumnName = nameof(ReportingHistoriqueConnexionUtilisateurListingDto.UtilisateurUid);

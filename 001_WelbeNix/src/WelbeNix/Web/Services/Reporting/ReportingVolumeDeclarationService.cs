@@ -117,16 +117,16 @@ namespace WelbeNix.Web.Services.Reporting
             {
                 Columns =
                 {
-                    { "Matricule", null, nameof(ReportingVolumeDeclarationUtilisateurListingDto.UtilisateurMatriculeCode), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
-                    { "Nom", null, nameof(ReportingVolumeDeclarationUtilisateurListingDto.UtilisateurNom), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 20, true, false, true },
-					{ "Prénom", null, nameof(ReportingVolumeDeclarationUtilisateurListingDto.UtilisateurPrenom), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 20, true, false, true },
-					{ "Profil", null, nameof(ReportingVolumeDeclarationUtilisateurListingDto.ProfilUtilisateurNom), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
-					{ "Société", null, nameof(ReportingVolumeDeclarationUtilisateurListingDto.SocieteNom), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
-					{ "Agence", null, nameof(ReportingVolumeDeclarationUtilisateurListingDto.SocieteAgenceNom), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
-					{ "Département", null, nameof(ReportingVolumeDeclarationUtilisateurListingDto.DepartementNom), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
-					{ "Etat déclaration", null, nameof(ReportingVolumeDeclarationUtilisateurListingDto.StatutUtilisateurNom), DataTypeEnum.Text, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
+                    { "Matricule", null, nameof(ReportingVolumeDeclarationUtilisateurDto.UtilisateurMatriculeCode), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
+                    { "Nom", null, nameof(ReportingVolumeDeclarationUtilisateurDto.UtilisateurNom), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 20, true, false, true },
+					{ "Prénom", null, nameof(ReportingVolumeDeclarationUtilisateurDto.UtilisateurPrenom), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 20, true, false, true },
+					{ "Profil", null, nameof(ReportingVolumeDeclarationUtilisateurDto.ProfilUtilisateurNom), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
+					{ "Société", null, nameof(ReportingVolumeDeclarationUtilisateurDto.SocieteNom), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
+					{ "Agence", null, nameof(ReportingVolumeDeclarationUtilisateurDto.SocieteAgenceNom), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
+					{ "Département", null, nameof(ReportingVolumeDeclarationUtilisateurDto.DepartementNom), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
+					{ "Etat déclaration", null, nameof(ReportingVolumeDeclarationUtilisateurDto.StatutUtilisateurNom), DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 10, true, false, true },
                 },
-                RowIdentifierColumnName = nameof(ReportingVolumeDeclarationUtilisateurListingDto.UtilisateurUid),
+                RowIdentifierColumnName = nameof(ReportingVolumeDeclarationUtilisateurDto.UtilisateurUid),
                 IsSticky = false
             };
 

@@ -1,5 +1,4 @@
 using GaldeZa.Enums;
-using WelbeNix.Common.Enums.Actualite;
 using WelbeNix.Common.Enums.PredefinedColor;
 
 namespace WelbeNix.Common.Dto.Actualite;

@@ -28,7 +28,7 @@ namespace WelbeNix.Common.Dto.Utilisateur
         /// An empty Guid as id marks that no application is chosen yet.
         /// </summary>
         public GenericStringItem Application { get; set; } = new GenericStringItem(Guid.Empty.ToString(), String.Empty);        
-        public GenericStringItem ValidationApplication { get; set; } = ValidationApplication.ToGenericStringItem(ValidationApplicationEnum.Partielle);
+        public GenericStringItem ValidationApplication { get; set; } = Enums.Application.ValidationApplication.ToGenericStringItem(ValidationApplicationEnum.Partielle);
         /// <summary>
         /// Defaults to Realise, the status this activation produces.
         /// </summary>

@@ -1,4 +1,3 @@
-using GaldeZa.DataAccess;
 using GaldeZa.Models;
 using WelbeNix.Common.Enums.Application;
 using WelbeNix.Common.Enums.StatutUtilisateurApplication;
@@ -19,7 +18,7 @@ namespace WelbeNix.Common.Dto.Utilisateur
         public Guid UtilisateurApplicationUid { get; set; } = Guid.NewGuid();
         public Guid UtilisateurUid { get; set; } = Guid.Empty;
         public GenericStringItem Application { get; set; } = new GenericStringItem(Guid.Empty.ToString(), String.Empty);
-        public GenericStringItem ValidationApplication { get; set; } = ValidationApplication.ToGenericStringItem(ValidationApplicationEnum.Partielle);
+        public GenericStringItem ValidationApplication { get; set; } = Enums.Application.ValidationApplication.ToGenericStringItem(ValidationApplicationEnum.Partielle);
         /// <summary>
         /// Is flags hold what the user ticks for production and test; Exist flags tell whether each
         /// environment is offered.

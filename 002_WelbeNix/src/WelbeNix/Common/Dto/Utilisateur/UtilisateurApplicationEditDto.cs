@@ -17,7 +17,7 @@ namespace WelbeNix.Common.Dto.Utilisateur
         #region UtilisateurApplication
         public Guid UtilisateurApplicationUid { get; set; } = Guid.Empty;
         public GenericStringItem Application { get; set; } = new GenericStringItem(Guid.Empty.ToString(), String.Empty);
-        public GenericStringItem ValidationApplication { get; set; } = ValidationApplication.ToGenericStringItem(ValidationApplicationEnum.Partielle);
+        public GenericStringItem ValidationApplication { get; set; } = Enums.Application.ValidationApplication.ToGenericStringItem(ValidationApplicationEnum.Partielle);
         /// <summary>
         /// Constants.MinDate marks unset demand and decision dates.
         /// </summary>

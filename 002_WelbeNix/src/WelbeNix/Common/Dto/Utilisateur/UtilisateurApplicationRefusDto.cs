@@ -18,7 +18,7 @@ namespace WelbeNix.Common.Dto.Utilisateur
         /// </summary>
         public Guid UtilisateurApplicationUid { get; set; } = Guid.NewGuid();
         public string ThemeApplicationNom { get; set; } = String.Empty;        
-        public GenericStringItem ValidationApplication { get; set; } = ValidationApplication.ToGenericStringItem(ValidationApplicationEnum.Partielle);
+        public GenericStringItem ValidationApplication { get; set; } = Enums.Application.ValidationApplication.ToGenericStringItem(ValidationApplicationEnum.Partielle);
         public String ApplicationNom { get; set; } = String.Empty;
         public String UtilisateurApplicationDecisionCommentaire { get; set; } = String.Empty;
         public int UtilisateurApplicationValiditeId { get; set; }

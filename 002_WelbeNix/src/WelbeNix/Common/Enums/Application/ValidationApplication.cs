@@ -35,7 +35,7 @@ namespace WelbeNix.Common.Enums.Application
         /// Key is the numeric enum value as a string after a byte cast. The text is the label from
         /// ToString.
         /// </summary>
-        public static GenericStringItem ToGenericStringItem(ValidationApplicationEnum validationApplication)
+        public static GenericStringItem ToGenericStringItem(this ValidationApplicationEnum validationApplication)
         {
             return new GenericStringItem(((byte)validationApplication).ToString(), ToString(validationApplication));
         }

@@ -38,7 +38,7 @@ namespace WelbeNix.Common.Enums.FormatQuestion
         /// Key is the numeric enum value as a string after a byte cast, for example "2". The text
         /// is the label.
         /// </summary>
-        public static GenericStringItem ToGenericStringItem(FormatQuestionEnum formatQuestion)
+        public static GenericStringItem ToGenericStringItem(this FormatQuestionEnum formatQuestion)
         {
             return new GenericStringItem(((byte)formatQuestion).ToString(), ToString(formatQuestion));
         }

@@ -249,7 +249,7 @@ namespace WelbeNix.Common.Enums.PredefinedColor
         /// would make FromHtml return only the first one listed. An unmapped value returns an empty
         /// string.
         /// </summary>
-        public static string ToHtml(PredefinedColorEnum predefinedColor)
+        public static string ToHtml(this PredefinedColorEnum predefinedColor)
         {
             // These codes are what FromHtml matches against, character for character. Changing a
             // code here means changing the matching case in FromHtml, or stored codes will no

@@ -17,7 +17,7 @@ public static class TypeDocumentFichier
             _ => string.Empty
         };
 
-    public static GenericStringItem ToGenericStringItem(TypeDocumentFichierEnum typeDocumentFichier) =>
+    public static GenericStringItem ToGenericStringItem(this TypeDocumentFichierEnum typeDocumentFichier) =>
         new GenericStringItem(((byte)typeDocumentFichier).ToString(), ToString(typeDocumentFichier));
 
     /// <summary>

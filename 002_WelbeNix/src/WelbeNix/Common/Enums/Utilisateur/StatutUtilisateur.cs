@@ -6,7 +6,7 @@ namespace WelbeNix.Common.Enums.Utilisateur;
 public static class StatutUtilisateur
 {
     /// <summary>
-    /// Labels are French display text; a value outside the four known states yields an empty
+    /// Labels are French display text; a value outside the five known states yields an empty
     /// string.
     /// </summary>
     public static string ToString(StatutUtilisateurEnum statutUtilisateur) =>
@@ -16,6 +16,7 @@ public static class StatutUtilisateur
             StatutUtilisateurEnum.Actif => "Actif",
             StatutUtilisateurEnum.Anomalie => "Anomalie",
             StatutUtilisateurEnum.Inactif => "Inactif",
+            StatutUtilisateurEnum.Refuse => "Refusé",
             _ => string.Empty
         };
 

@@ -9,4 +9,5 @@ public enum StatutUtilisateurEnum : byte
     Actif = 2,
     Anomalie = 3,
     Inactif = 4,
+    Refuse = 5,
 }

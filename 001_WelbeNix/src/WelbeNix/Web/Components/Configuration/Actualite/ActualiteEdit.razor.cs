@@ -9,7 +9,6 @@ using WelbeNix.Web.Components.Shared.CheckBox;
 using WelbeNix.Web.Components.Shared.InputDatePicker;
 using WelbeNix.Web.Components.Shared.InputMultiline;
 using WelbeNix.Web.Components.Shared.InputString;
-using WelbeNix.Web.Components.Shared.InputSuggest;
 using WelbeNix.Web.Components.Shared.CkEditor;
 using WelbeNix.Web.Components.Shared.PredefinedColorPicker;
 using WelbeNix.Web.Components.Shared.Uploader;
@@ -115,7 +114,7 @@ public partial class ActualiteEdit : ComponentBase
         // Files are uploaded before the item is saved because the save sends the new stored file
         // names returned by the upload calls. A file is uploaded only in the Saisi state, so a
         // save that keeps the stored file sends no upload.
-        if (PopupContent.Content.ActualiteDocumentFichierFileState == FileStateEnum.Saisi)
+        if (PopupContent.Content.ActualiteDocumentFichierFileState == FileStateEnum.NewFile)
         {
             var ldo_UploadActualiteDocumentFichierResult = await ActualiteService.UploadActualiteDocumentFichierAsync(ActualiteDocumentFichierUploader.UploadedFile);
             if (!ldo_UploadActualiteDocumentFichierResult.IsOk)
@@ -132,7 +131,7 @@ public partial class ActualiteEdit : ComponentBase
 
         // The illustration is uploaded only after a document upload has succeeded. If this upload
         // fails, the document file stays on the server with no saved item referencing it.
-        if (PopupContent.Content.ActualiteIllustrationFichierFileState == FileStateEnum.Saisi)
+        if (PopupContent.Content.ActualiteIllustrationFichierFileState == FileStateEnum.NewFile)
         {
             var ldo_UploadActualiteIllustrationFichierResult = await ActualiteService.UploadActualiteIllustrationFichierAsync(ActualiteIllustrationFichierUploader.UploadedFile);
             if (!ldo_UploadActualiteIllustrationFichierResult.IsOk)
@@ -171,7 +170,7 @@ public partial class ActualiteEdit : ComponentBase
     {
         // Only a file in the Charge state can be downloaded. A file that was just chosen or that
         // failed to upload is not on the server under this item's Uid yet.
-        if (PopupContent.Content.ActualiteDocumentFichierFileState != FileStateEnum.Charge) return;
+        if (PopupContent.Content.ActualiteDocumentFichierFileState != FileStateEnum.ExistingFile) return;
         var ldo_DownloadFileResult = await ActualiteService.DownloadActualiteDocumentFichierAsync(PopupContent.Content.ActualiteUid);
         if (!ldo_DownloadFileResult.IsOk)
         {
@@ -186,7 +185,7 @@ public partial class ActualiteEdit : ComponentBase
 
     private async Task ViewActualiteIllustrationFichierAsync()
     {
-        if (PopupContent.Content.ActualiteIllustrationFichierFileState != FileStateEnum.Charge) return;
+        if (PopupContent.Content.ActualiteIllustrationFichierFileState != FileStateEnum.ExistingFile) return;
         var ldo_DownloadFileResult = await ActualiteService.DownloadActualiteIllustrationFichierAsync(PopupContent.Content.ActualiteUid);
         if (!ldo_DownloadFileResult.IsOk)
         {

@@ -212,7 +212,7 @@ namespace WelbeNix.Web.Components.Configuration.Alerte
       builder.OpenComponent<Components.Shared.InputString.InputString>(22);
       builder.AddComponentParameter(23, "LabelText", "Lien de redirection");
       builder.AddComponentParameter(24, "MaxLength", (int?)255);
-      builder.AddComponentParameter(25, "TextFormat", InputTextFormatEnum.Url);
+      builder.AddComponentParameter(25, "TextFormat", InputTextFormatEnum.WebSite);
       builder.AddComponentParameter(26, "Value", PopupContent.Content.AlerteLienUrl);
       builder.AddComponentParameter(27, "ValueChanged", EventCallback.Factory.Create<string>(this, value => PopupContent.Content.AlerteLienUrl = value));
       builder.AddComponentReferenceCapture(28, component => AlerteLienUrlInputString = (Components.Shared.InputString.InputString)component);

@@ -166,7 +166,7 @@ public class ApplicationQuestionEdit : ComponentBase
         GenericContentResult<ApplicationQuestionEditDto> genericResult = await ApplicationQuestionService.SaveEditDtoAsync(PopupContent.Content);
         if (!genericResult.IsOk)
         {
-            _ = await JavascriptService.ShowNotificationAsync(genericResult.Message, "Erreur", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
+            await JavascriptService.ShowNotificationAsync(genericResult.Message, "Erreur", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
             return false;
         }
 
@@ -242,7 +242,7 @@ public class ApplicationQuestionEdit : ComponentBase
 
         if (PopupContent.Content.ApplicationQuestionLvEditDtos.Count == 1)
         {
-            _ = await JavascriptService.ShowNotificationAsync("La question doit contenir au moins une réponse", "Suppression impossible", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
+            await JavascriptService.ShowNotificationAsync("La question doit contenir au moins une réponse", "Suppression impossible", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
             return;
         }
 
@@ -265,7 +265,7 @@ public class ApplicationQuestionEdit : ComponentBase
 
         if (PopupContent.Content.ApplicationQuestionQcmEditDtos.Count == 1)
         {
-            _ = await JavascriptService.ShowNotificationAsync("La question doit contenir au moins une réponse", "Suppression impossible", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
+            await JavascriptService.ShowNotificationAsync("La question doit contenir au moins une réponse", "Suppression impossible", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
             return;
         }
 
@@ -283,7 +283,7 @@ public class ApplicationQuestionEdit : ComponentBase
     {
         if (PopupContent is null || PopupContent.Content is null) { return; }
 
-        builder.OpenComponent<Popup>(0);
+        builder.OpenComponent<Shared.Popup.Popup>(0);
         builder.AddComponentParameter(1, "IsVisible", PopupContent.IsVisible);
         builder.AddComponentParameter(2, "Title", PopupContent.Title);
         builder.AddComponentParameter(3, "Size", PopupContent.Size);
@@ -327,7 +327,7 @@ public class ApplicationQuestionEdit : ComponentBase
         builder.AddComponentParameter(24, "IsRequired", true);
         // Yes/no choice bound to ApplicationQuestionObligatoireIs as a GenericStringItem rather
         // than a bool.
-        builder.AddComponentParameter(25, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Masculin, false, false, false));
+        builder.AddComponentParameter(25, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Male, false, false, false));
         builder.AddComponentParameter(26, "SelectedItem", PopupContent.Content.ApplicationQuestionObligatoireIs);
         builder.AddComponentParameter(27, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => PopupContent.Content.ApplicationQuestionObligatoireIs = value));
         builder.CloseComponent();

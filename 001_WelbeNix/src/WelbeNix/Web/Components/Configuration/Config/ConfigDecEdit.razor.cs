@@ -2,8 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 
-using WelbeNix.Web.Components.Library.Layout;
-using WelbeNix.Web.Components.Shared.Overlay;
 using WelbeNix.Web.Components.Shared.Popup;
 using WelbeNix.Common.Dto.Config;
 using WelbeNix.Web.Components.Shared.CheckBox;

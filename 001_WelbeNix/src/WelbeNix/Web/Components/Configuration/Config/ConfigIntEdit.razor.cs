@@ -148,7 +148,7 @@ public class ConfigIntEdit : ComponentBase
         if (PopupContent == null || PopupContent.Content == null)
             return;
 
-        builder.OpenComponent<Popup>(0);
+        builder.OpenComponent<Shared.Popup.Popup>(0);
         builder.AddComponentParameter(1, "IsVisible", PopupContent.IsVisible);
         builder.AddComponentParameter(2, "Title", PopupContent.Title);
         builder.AddComponentParameter(3, "Size", PopupContent.Size);

@@ -96,11 +96,11 @@ public class ConfigStrEdit : ComponentBase
 
         // The rule added here must follow the same ConfigStrTypeId branches as the render. Each
         // branch's input reference is captured only when that input is rendered.
-        if (PopupContent!.Content!.ConfigStrTypeId == ConfigStrTypeEnum.String)
+        if (PopupContent!.Content!.ConfigStrTypeId == ConfigStrTypeEnum.SingleLine)
         {
             ValidationService.AddRule(ValidationInputStringRule.TestEnum.ValueNotEmpty, ConfigStrValeurInputString);
         }
-        else if (PopupContent!.Content!.ConfigStrTypeId == ConfigStrTypeEnum.MultiLine)
+        else if (PopupContent!.Content!.ConfigStrTypeId == ConfigStrTypeEnum.Multiline)
         {
             // Multi-line values get the same non-empty rule as single-line values, applied to the
             // multi-line input.
@@ -160,7 +160,7 @@ public class ConfigStrEdit : ComponentBase
         if (PopupContent == null || PopupContent.Content == null)
             return;
 
-        builder.OpenComponent<Popup>(0);
+        builder.OpenComponent<Shared.Popup.Popup>(0);
         builder.AddComponentParameter(1, "IsVisible", PopupContent.IsVisible);
         builder.AddComponentParameter(2, "Title", PopupContent.Title);
         builder.AddComponentParameter(3, "Size", PopupContent.Size);
@@ -194,7 +194,7 @@ public class ConfigStrEdit : ComponentBase
 
             // Only one value editor is rendered, chosen by ConfigStrTypeId. A type that matches no
             // branch shows no value field, but the Valider button is still rendered.
-            if (PopupContent!.Content!.ConfigStrTypeId == ConfigStrTypeEnum.String)
+            if (PopupContent!.Content!.ConfigStrTypeId == ConfigStrTypeEnum.SingleLine)
             {
                 // Each branch uses its own sequence numbers, so switching type never makes the
                 // renderer reuse one editor's frames for another.
@@ -206,7 +206,7 @@ public class ConfigStrEdit : ComponentBase
                 content.AddComponentReferenceCapture(28, reference => ConfigStrValeurInputString = (InputString)reference);
                 content.CloseComponent();
             }
-            else if (PopupContent!.Content!.ConfigStrTypeId == ConfigStrTypeEnum.MultiLine)
+            else if (PopupContent!.Content!.ConfigStrTypeId == ConfigStrTypeEnum.Multiline)
             {
                 content.OpenComponent<InputMultiline>(29);
                 content.AddComponentParameter(30, "LabelText", "Valeur");

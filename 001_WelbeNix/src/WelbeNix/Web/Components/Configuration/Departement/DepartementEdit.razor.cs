@@ -158,7 +158,7 @@ public partial class DepartementEdit
     {
         if (PopupContent != null && PopupContent.Content != null)
         {
-            __builder.OpenComponent<Popup>(0);
+            __builder.OpenComponent<Shared.Popup.Popup>(0);
             __builder.AddComponentParameter(1, "IsVisible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((PopupContent.IsVisible)));
             __builder.AddComponentParameter(2, "Title", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((PopupContent.Title)));
             __builder.AddComponentParameter(3, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((PopupContent.Size)));

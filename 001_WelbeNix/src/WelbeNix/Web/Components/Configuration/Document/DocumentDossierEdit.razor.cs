@@ -11,7 +11,6 @@ using WelbeNix.Web.Components.Shared.DropDownList;
 using WelbeNix.Web.Components.Shared.InputString;
 using WelbeNix.Web.Components.Shared.Popup;
 using WelbeNix.Web.Components.Shared.RadioButtonList;
-using WelbeNix.Web.Models.Config;
 using WelbeNix.Web.Models.Layout;
 using WelbeNix.Web.Services.Document;
 
@@ -135,7 +134,7 @@ namespace WelbeNix.Web.Components.Configuration.Document
                 return;
             }
 
-            builder.OpenComponent<Popup>(0);
+            builder.OpenComponent<Shared.Popup.Popup>(0);
             builder.AddComponentParameter(1, "IsVisible", PopupContent.IsVisible);
             builder.AddComponentParameter(2, "Title", PopupContent.Title);
             builder.AddComponentParameter(3, "Size", PopupContent.Size);
@@ -165,7 +164,7 @@ namespace WelbeNix.Web.Components.Configuration.Document
                 // this API path by the DropDownList.
                 content.AddComponentParameter(18, "AllowEmpty", true);
                 content.AddComponentParameter(19, "EmptyDefaultItem", true);
-                content.AddComponentParameter(20, "Gender", GenderEnum.Masculine);
+                content.AddComponentParameter(20, "Gender", GenderEnum.Male);
                 content.AddComponentParameter(21, "ApiRequestUri", "DocumentDossier/GetListOfGenericString");
                 content.AddComponentParameter(22, "SelectedItem", PopupContent!.Content!.DocumentDossierParent);
                 content.AddComponentParameter(23, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this,
@@ -177,7 +176,7 @@ namespace WelbeNix.Web.Components.Configuration.Document
                 content.AddComponentParameter(26, "LabelText", "Visible sur le portail");
                 content.AddComponentParameter(27, "IsRequired", true);
                 content.AddComponentParameter(28, "Items",
-                    BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Masculine, false, false, false));
+                    BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Male, false, false, false));
                 content.AddComponentParameter(29, "SelectedItem", PopupContent!.Content!.DocumentDossierVisibleIs);
                 content.AddComponentParameter(30, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this,
                     value => PopupContent!.Content!.DocumentDossierVisibleIs = value));

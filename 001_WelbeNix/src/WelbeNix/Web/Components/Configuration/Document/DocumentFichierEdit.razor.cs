@@ -135,7 +135,7 @@ public partial class DocumentFichierEdit : ComponentBase
     {
         // A freshly chosen file must be uploaded first, because the save call needs the name
         // returned by the upload.
-        if (PopupContent!.Content!.DocumentFichierFileState == FileStateEnum.New)
+        if (PopupContent!.Content!.DocumentFichierFileState == FileStateEnum.NewFile)
         {
             var result = await DocumentFichierService.UploadDocumentFichierAsync(DocumentFichierUploader!.UploadedFile);
 
@@ -145,7 +145,7 @@ public partial class DocumentFichierEdit : ComponentBase
 
                 // After a failed upload the file state is set to Deleted, so the record is not
                 // saved with a file that never reached the server.
-                PopupContent.Content.DocumentFichierFileState = FileStateEnum.Deleted;
+                PopupContent.Content.DocumentFichierFileState = FileStateEnum.Removed;
 
                 return false;
             }
@@ -192,7 +192,7 @@ public partial class DocumentFichierEdit : ComponentBase
     /// </summary>
     private async Task ViewDocumentFichierAsync()
     {
-        if (PopupContent!.Content!.DocumentFichierFileState == FileStateEnum.Saved)
+        if (PopupContent!.Content!.DocumentFichierFileState == FileStateEnum.ExistingFile)
         {
             var result = await DocumentFichierService.GetDocumentFichierUrlAsync(PopupContent.Content.DocumentFichierUid);
 
@@ -205,7 +205,7 @@ public partial class DocumentFichierEdit : ComponentBase
 
             // The user's file name is passed through Format("_") before being used as the download
             // name.
-            await JavascriptService.DownloadFileAsync(result.Content, PopupContent.Content.DocumentFichierUserFileName.Format("_"));
+            await JavascriptService.DownloadFileAsync(result.Content, FileHelper.Format(PopupContent.Content.DocumentFichierUserFileName, "_"));
         }
     }
 
@@ -224,7 +224,7 @@ public partial class DocumentFichierEdit : ComponentBase
         PopupContent.Content.DocumentFichierFichierNom       = string.Empty;
         PopupContent.Content.DocumentFichierFichierExtension = string.Empty;
         PopupContent.Content.DocumentFichierUserFileName     = string.Empty;
-        PopupContent.Content.DocumentFichierFileState        = FileStateEnum.Empty;
+        PopupContent.Content.DocumentFichierFileState        = FileStateEnum.NoFile;
         PopupContent.Content.DocumentFichierNewFileName      = string.Empty;
     }
 }
@@ -236,7 +236,7 @@ public partial class DocumentFichierEdit
         // Nothing is rendered while there is no popup content, which is how Close hides the popup.
         if (PopupContent != null && PopupContent.Content != null)
         {
-            __builder.OpenComponent<Popup>(0);
+            __builder.OpenComponent<Shared.Popup.Popup>(0);
             __builder.AddComponentParameter(1, "IsVisible", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((PopupContent.IsVisible)));
             __builder.AddComponentParameter(2, "Title", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((PopupContent.Title)));
             __builder.AddComponentParameter(3, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((PopupContent.Size)));
@@ -320,7 +320,7 @@ public partial class DocumentFichierEdit
                 __builder2.OpenComponent<RadioButtonList>(48);
                 __builder2.AddComponentParameter(49, "LabelText", "Visible sur le portail");
                 __builder2.AddComponentParameter(50, "IsRequired", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((true)));
-                __builder2.AddComponentParameter(51, "Items", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.List<GaldeZa.Models.GenericStringItem>>((GenderEnum.Male.ToOuiNonListOfGenericStringItem(false))));
+                __builder2.AddComponentParameter(51, "Items", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.List<GaldeZa.Models.GenericStringItem>>((BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Male, false))));
                 __builder2.AddComponentParameter(52, "SelectedItem", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<GaldeZa.Models.GenericStringItem>((PopupContent.Content.DocumentFichierVisibleIs)));
                 __builder2.AddComponentParameter(53, "SelectedItemChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<GaldeZa.Models.GenericStringItem>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<GaldeZa.Models.GenericStringItem>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => PopupContent.Content.DocumentFichierVisibleIs = __value, PopupContent.Content.DocumentFichierVisibleIs))));
                 __builder2.CloseComponent();

@@ -9,7 +9,6 @@ using Microsoft.Extensions.Configuration;
 using WelbeNix.Common.Dto.PfUtilisateur;
 using WelbeNix.Web.Components.Shared.InputString;
 using WelbeNix.Web.Components.Shared.Popup;
-using WelbeNix.Web.Models.Config;
 using WelbeNix.Web.Models.Layout;
 using WelbeNix.Web.Services.PfUtilisateur;
 
@@ -153,7 +152,7 @@ namespace WelbeNix.Web.Components.Configuration.PfUtilisateur
                 return;
             }
 
-            builder.OpenComponent<Popup>(0);
+            builder.OpenComponent<Shared.Popup.Popup>(0);
             builder.AddComponentParameter(1, "IsVisible", PopupContent.IsVisible);
             builder.AddComponentParameter(2, "Title", PopupContent.Title);
             builder.AddComponentParameter(3, "Size", PopupContent.Size);

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using WelbeNix.Common.Dto.Popup;
-using WelbeNix.Common.Dto.Region;
 using WelbeNix.Web.Components.Shared.CheckBox;
 using WelbeNix.Web.Components.Shared.Popup;
 using WelbeNix.Web.Enums;
@@ -293,7 +292,7 @@ public class PopupEdit : ComponentBase
             body.OpenComponent<Shared.InputString.InputString>(20);
             body.AddAttribute(21, "LabelText", "Lien de redirection");
             body.AddAttribute(22, "MaxLength", (int?)255);
-            body.AddAttribute(23, "TextFormat", InputTextFormatEnum.Url);
+            body.AddAttribute(23, "TextFormat", InputTextFormatEnum.WebSite);
             body.AddAttribute(24, "Value", content.PopupLienUrl);
             body.AddAttribute(25, "ValueChanged", EventCallback.Factory.Create<string>(this, value => content.PopupLienUrl = value));
             body.AddComponentReferenceCapture(26, reference => PopupLienUrlInputString = (Shared.InputString.InputString)reference);

@@ -109,19 +109,19 @@ public class UtilisateurApplicationActivate : ComponentBase
             // listed here gets no input in the body and no rule, so it is never blocking.
             switch (utilisateurApplicationQuestionEditDto.FormatQuestionId)
             {
-                case FormatQuestionEnum.UnRepondant:
+                case FormatQuestionEnum.Texte:
                     ValidationService.AddRule(ValidationInputStringRule.TestEnum.ValueNotEmpty, UtilisateurApplicationQuestionTexteReponseValeurInputString[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid]);
                     break;
 
-                case FormatQuestionEnum.PlusieursRepondantLibre:
+                case FormatQuestionEnum.TexteMultiligne:
                     ValidationService.AddRule(ValidationInputMultilineRule.TestEnum.ValueNotEmpty, UtilisateurApplicationQuestionTexteReponseValeurInputMultiline[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid]);
                     break;
 
-                case FormatQuestionEnum.ChoixUnique:
+                case FormatQuestionEnum.ListeDeValeurs:
                     ValidationService.AddRule(ValidationRadioButtonListRule.TestEnum.HasSeletedItem, UtilisateurApplicationQuestionLvReponseRadioButtonList[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid]);
                     break;
 
-                case FormatQuestionEnum.ChoixMultiple:
+                case FormatQuestionEnum.QuestionAChoixMultiple:
                     ValidationService.AddRule(ValidationCheckBoxListRule.TestEnum.HasSeletedItem, UtilisateurApplicationQuestionQcmReponseCheckBoxList[utilisateurApplicationQuestionEditDto.UtilisateurApplicationQuestionUid]);
                     break;
             }
@@ -271,7 +271,7 @@ public class UtilisateurApplicationActivate : ComponentBase
         // Sequence numbers are fixed per call site, not per element. The renderer diffs on them,
         // so they must stay constant and in increasing order within each builder, even inside
         // loops.
-        builder.OpenComponent<Popup>(0);
+        builder.OpenComponent<Shared.Popup.Popup>(0);
         builder.AddComponentParameter(1, "IsVisible", PopupContent.IsVisible);
         builder.AddComponentParameter(2, "Title", PopupContent.Title);
         builder.AddComponentParameter(3, "Size", PopupContent.Size);
@@ -342,7 +342,7 @@ public class UtilisateurApplicationActivate : ComponentBase
 
             switch (question.FormatQuestionId)
             {
-                case FormatQuestionEnum.UnRepondant:
+                case FormatQuestionEnum.Texte:
                     builder.OpenComponent<InputString>(23);
                     builder.AddComponentParameter(24, "LabelText", question.UtilisateurApplicationQuestionNom);
                     builder.AddComponentParameter(25, "IsInFormGroup", false);
@@ -357,7 +357,7 @@ public class UtilisateurApplicationActivate : ComponentBase
                     builder.CloseComponent();
                     break;
 
-                case FormatQuestionEnum.PlusieursRepondantLibre:
+                case FormatQuestionEnum.TexteMultiligne:
                     builder.OpenComponent<InputMultiline>(31);
                     builder.AddComponentParameter(32, "LabelText", question.UtilisateurApplicationQuestionNom);
                     builder.AddComponentParameter(33, "IsInFormGroup", false);
@@ -368,7 +368,7 @@ public class UtilisateurApplicationActivate : ComponentBase
                     builder.CloseComponent();
                     break;
 
-                case FormatQuestionEnum.ChoixUnique:
+                case FormatQuestionEnum.ListeDeValeurs:
                     builder.OpenComponent<RadioButtonList>(38);
                     builder.AddComponentParameter(39, "LabelText", question.UtilisateurApplicationQuestionNom);
                     builder.AddComponentParameter(40, "IsInFormGroup", false);
@@ -380,7 +380,7 @@ public class UtilisateurApplicationActivate : ComponentBase
                     builder.CloseComponent();
                     break;
 
-                case FormatQuestionEnum.ChoixMultiple:
+                case FormatQuestionEnum.QuestionAChoixMultiple:
                     builder.OpenComponent<CheckBoxList>(46);
                     builder.AddComponentParameter(47, "LabelText", question.UtilisateurApplicationQuestionNom);
                     builder.AddComponentParameter(48, "IsInFormGroup", false);
@@ -407,7 +407,7 @@ public class UtilisateurApplicationActivate : ComponentBase
         builder.AddComponentParameter(59, "IsRequired", true);
         // Yes/no options whose selected item's Id is read with ToIntBoolean here, in the condition
         // below and in CheckAsync.
-        builder.AddComponentParameter(60, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Masculin, false, false, false));
+        builder.AddComponentParameter(60, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Male, false, false, false));
         builder.AddComponentParameter(61, "SelectedItem", content.UtilisateurApplicationActivationSendMailIs);
         builder.AddComponentParameter(62, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => content.UtilisateurApplicationActivationSendMailIs = value));
         builder.CloseComponent();
@@ -434,7 +434,7 @@ public class UtilisateurApplicationActivate : ComponentBase
 
                 builder.OpenComponent<AutoComplete>(72);
                 builder.AddComponentParameter(73, "LabelText", "Destinataire en copie");
-                builder.AddComponentParameter(74, "Gender", GenderEnum.Masculin);
+                builder.AddComponentParameter(74, "Gender", GenderEnum.Male);
                 builder.AddComponentParameter(75, "IsInFormGroup", false);
                 builder.AddComponentParameter(76, "IsRequired", true);
                 builder.AddComponentParameter(77, "CssClass", "col");
@@ -488,7 +488,7 @@ public class UtilisateurApplicationActivate : ComponentBase
             builder.OpenComponent<RadioButtonList>(106);
             builder.AddComponentParameter(107, "LabelText", "Envoyer les identifiants via ce mail d'activation ?");
             builder.AddComponentParameter(108, "IsRequired", true);
-            builder.AddComponentParameter(109, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Masculin, false, false, false));
+            builder.AddComponentParameter(109, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Male, false, false, false));
             builder.AddComponentParameter(110, "SelectedItem", content.UtilisateurApplicationActivationSendMailIdentifiantIs);
             builder.AddComponentParameter(111, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => content.UtilisateurApplicationActivationSendMailIdentifiantIs = value));
             builder.CloseComponent();

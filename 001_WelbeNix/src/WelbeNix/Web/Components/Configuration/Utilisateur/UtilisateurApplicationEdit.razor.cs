@@ -2,7 +2,8 @@ using GaldeZa.Enums;
 using GaldeZa.Services;
 using Microsoft.AspNetCore.Components;
 using WelbeNix.Common.Dto.Utilisateur;
-using WelbeNix.Common.Enums;
+using WelbeNix.Common.Enums.FormatQuestion;
+using WelbeNix.Common.Enums.StatutUtilisateurApplication;
 using WelbeNix.Web.Components.Shared.CheckBoxList;
 using WelbeNix.Web.Components.Shared.InputLabel;
 using WelbeNix.Web.Components.Shared.InputMultiline;
@@ -65,16 +66,16 @@ namespace WelbeNix.Web.Components.Configuration.Utilisateur
             // the matching @ref in the markup, so it needs that input to have rendered under the
             // same Uid. If it has not, the indexer throws KeyNotFoundException.
             foreach (UtilisateurApplicationQuestionEditDto utilisateurApplicationQuestionDto in this.PopupContent.Content.UtilisateurApplicationQuestionEditDtos.FindAll(x => x.UtilisateurApplicationQuestionObligatoireIs)) {
-                if (utilisateurApplicationQuestionDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.Text) {
+                if (utilisateurApplicationQuestionDto.FormatQuestionId == FormatQuestionEnum.Texte) {
                     this.ValidationService.AddRule(ValidationInputStringRule.TestEnum.ValueNotEmpty, this.UtilisateurApplicationQuestionTexteReponseValeurInputString[utilisateurApplicationQuestionDto.UtilisateurApplicationQuestionUid]);
                 }
-                else if (utilisateurApplicationQuestionDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.TextMultiline) {
+                else if (utilisateurApplicationQuestionDto.FormatQuestionId == FormatQuestionEnum.TexteMultiligne) {
                     this.ValidationService.AddRule(ValidationInputMultilineRule.TestEnum.ValueNotEmpty, this.UtilisateurApplicationQuestionTexteReponseValeurInputMultiline[utilisateurApplicationQuestionDto.UtilisateurApplicationQuestionUid]);
                 }
-                else if (utilisateurApplicationQuestionDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.List) {
+                else if (utilisateurApplicationQuestionDto.FormatQuestionId == FormatQuestionEnum.ListeDeValeurs) {
                     this.ValidationService.AddRule(ValidationRadioButtonListRule.TestEnum.HasSeletedItem, this.UtilisateurApplicationQuestionLvReponseRadioButtonList[utilisateurApplicationQuestionDto.UtilisateurApplicationQuestionUid]);
                 }
-                else if (utilisateurApplicationQuestionDto.FormatQuestionId == FormatQuestion.FormatQuestionEnum.MultipleChoice) {
+                else if (utilisateurApplicationQuestionDto.FormatQuestionId == FormatQuestionEnum.QuestionAChoixMultiple) {
                     this.ValidationService.AddRule(ValidationCheckBoxListRule.TestEnum.HasSeletedItem, this.UtilisateurApplicationQuestionQcmReponseCheckBoxList[utilisateurApplicationQuestionDto.UtilisateurApplicationQuestionUid]);
                 }
             }

@@ -234,7 +234,7 @@ public class UtilisateurApplicationRefus : ComponentBase
                 builder.AddContent(49, question.UtilisateurApplicationQuestionTexteReponseValeur);
                 builder.CloseElement();
             }
-            else if (question.FormatQuestionId == FormatQuestionEnum.ListeValeurs)
+            else if (question.FormatQuestionId == FormatQuestionEnum.ListeDeValeurs)
             {
                 builder.OpenComponent<Shared.RadioButtonList.RadioButtonList>(50);
                 builder.AddComponentParameter(51, "LabelText", question.UtilisateurApplicationQuestionNom);
@@ -251,7 +251,7 @@ public class UtilisateurApplicationRefus : ComponentBase
                 }));
                 builder.CloseComponent();
             }
-            else if (question.FormatQuestionId == FormatQuestionEnum.Qcm)
+            else if (question.FormatQuestionId == FormatQuestionEnum.QuestionAChoixMultiple)
             {
                 builder.OpenComponent<Shared.CheckBoxList.CheckBoxList>(58);
                 builder.AddComponentParameter(59, "LabelText", question.UtilisateurApplicationQuestionNom);

@@ -99,7 +99,7 @@ namespace WelbeNix.Web.Components.Shared.AutoComplete
         public GenericStringItem SelectedItem { get; set; }
 
         [Parameter]
-        public GenderEnum Gender { get; set; } = GenderEnum.Masculin;
+        public GenderEnum Gender { get; set; } = GenderEnum.Male;
 
         [Parameter]
         public bool HasError { get; set; } = false;

@@ -41,7 +41,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
         [Parameter] public bool EmptyDefaultItem { get; set; } = false;
         [Parameter] public bool NoneDefaultItem { get; set; } = false;
         [Parameter] public bool AllDefaultItem { get; set; } = false;
-        [Parameter] public GenderEnum Gender { get; set; } = GenderEnum.Masculine;
+        [Parameter] public GenderEnum Gender { get; set; } = GenderEnum.Male;
         [Parameter] public string ApiRequestUri { get; set; } = string.Empty;
         /// <summary>
         /// Permet de définir l'élement par défaut

@@ -1,5 +1,4 @@
 using GaldeZa.Enums;
-using GaldeZa.Utilities.ExtensionsMethods;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

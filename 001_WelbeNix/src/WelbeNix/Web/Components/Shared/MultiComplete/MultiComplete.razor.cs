@@ -2,9 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using WelbeNix.Web.Components.Shared.Pager;
 using GaldeZa.Constants;
-using GaldeZa.Converters;
 using GaldeZa.Enums;
 using GaldeZa.Helpers;
 using GaldeZa.Models;
@@ -43,7 +41,7 @@ public class MultiComplete : ComponentBase
     [Parameter] public bool HasError { get; set; }
     [Parameter] public bool IsReadOnly { get; set; }
     [Parameter] public bool IsDisabled { get; set; }
-    [Parameter] public GenderEnum Gender { get; set; } = GenderEnum.Masculine;
+    [Parameter] public GenderEnum Gender { get; set; } = GenderEnum.Male;
 
     [Parameter] public List<GenericStringItem> SelectedItems { get; set; } = new List<GenericStringItem>();
     [Parameter] public List<GenericStringItem>? Items { get; set; }

@@ -55,7 +55,7 @@ namespace WelbeNix.Web.Components.Shared.MultiUploader
             LabelText = string.Empty;
             IsRequired = false;
             CssClass = string.Empty;
-            FileFormat = FileFormatEnum.Media;
+            FileFormat = FileFormatEnum.Photo;
             CaptureMode = "environment";
             MaxFileSize = 8192000;
             Files = new List<MultiUploaderFile>();

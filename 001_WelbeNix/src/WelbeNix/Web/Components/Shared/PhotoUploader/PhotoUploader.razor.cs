@@ -31,7 +31,7 @@ public partial class PhotoUploader : ComponentBase
     public string LargeFileUrl { get; set; } = string.Empty;
 
     [Parameter]
-    public FileFormatEnum FileFormat { get; set; } = FileFormatEnum.Image;
+    public FileFormatEnum FileFormat { get; set; } = FileFormatEnum.Photo;
 
     [Parameter]
     public string CaptureMode { get; set; } = "environment";
@@ -186,7 +186,7 @@ public partial class PhotoUploader : ComponentBase
 
         // The state becomes ToRemove, not NoFile, and the name, file and URLs are cleared after
         // it.
-        await SetFileStateAsync(FileStateEnum.ToRemove);
+        await SetFileStateAsync(FileStateEnum.Removed);
 
         await SetUserFileNameAsync(string.Empty);
         await SetUploadedFileAsync(null);
@@ -255,7 +255,7 @@ public partial class PhotoUploader : ComponentBase
         {
             // The state is set before the file name and the file, and each setter notifies the
             // parent only when its value actually differs.
-            await SetFileStateAsync(FileStateEnum.ToSave);
+            await SetFileStateAsync(FileStateEnum.NewFile);
 
             await SetUserFileNameAsync(e.File.Name);
             await SetUploadedFileAsync(e.File);

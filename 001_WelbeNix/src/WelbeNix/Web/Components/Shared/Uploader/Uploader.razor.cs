@@ -24,7 +24,7 @@ public partial class Uploader
     public string CssClass { get; set; } = string.Empty;
 
     [Parameter]
-    public FileFormatEnum FileFormat { get; set; } = FileFormatEnum.Image;
+    public FileFormatEnum FileFormat { get; set; } = FileFormatEnum.Photo;
 
     [Parameter]
     public string CaptureMode { get; set; } = "environment";
@@ -45,7 +45,7 @@ public partial class Uploader
     public EventCallback OnUploaded { get; set; }
 
     [Parameter]
-    public FileStateEnum FileState { get; set; } = FileStateEnum.Present;
+    public FileStateEnum FileState { get; set; } = FileStateEnum.ExistingFile;
 
     [Parameter]
     public EventCallback<FileStateEnum> FileStateChanged { get; set; }
@@ -95,7 +95,7 @@ public partial class Uploader
 
         // A newly chosen file exists only in the browser, so it is fetched from the input element
         // by id; a stored file is left to the parent via OnView.
-        if (FileState == FileStateEnum.New)
+        if (FileState == FileStateEnum.NewFile)
         {
             await JsRuntime.InvokeVoidAsync("uploaders.downloadNewfile", Id, UserFileName);
         }
@@ -114,7 +114,7 @@ public partial class Uploader
 
         // State, name and file are cleared in this order, each raising its own change callback
         // before OnRemove runs.
-        await SetFileStateAsync(FileStateEnum.Deleted);
+        await SetFileStateAsync(FileStateEnum.Removed);
         await SetUserFileNameAsync(string.Empty);
         await SetUploadedFileAsync(null);
 
@@ -168,7 +168,7 @@ public partial class Uploader
         try
         {
             // Aperçu du fichier sélectionné
-            await SetFileStateAsync(FileStateEnum.New);
+            await SetFileStateAsync(FileStateEnum.NewFile);
             await SetUserFileNameAsync(e.File.Name);
             await SetUploadedFileAsync(e.File);
 

@@ -1,5 +1,4 @@
 using GaldeZa.Enums;
-using GaldeZa.Extensions;
 using WelbeNix.Common.Dto.Alerte;
 using WelbeNix.Web.Models.Layout;
 using WelbeNix.Web.Services.Alerte;

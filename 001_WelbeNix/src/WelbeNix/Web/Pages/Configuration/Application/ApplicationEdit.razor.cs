@@ -324,7 +324,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
 
             // Only files picked in this visit are uploaded. Files already on the server or left
             // unchanged keep their stored names.
-            if (ApplicationEditDto.ApplicationLogoFichierFileState == FileStateEnum.New)
+            if (ApplicationEditDto.ApplicationLogoFichierFileState == FileStateEnum.NewFile)
             {
                 var uploadLogoFichierRs = await ApplicationService.UploadApplicationLogoFichierAsync(ApplicationLogoFichierUploader.UploadedFile);
                 if (!uploadLogoFichierRs.IsOk)
@@ -333,7 +333,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
                     // After a failed upload the state is set to NotChanged, so the failed file is
                     // not sent again. Because the method returns early, the illustration is
                     // neither uploaded nor saved in this case.
-                    ApplicationEditDto.ApplicationLogoFichierFileState = FileStateEnum.NotChanged;
+                    ApplicationEditDto.ApplicationLogoFichierFileState = FileStateEnum.ExistingFile;
                     return false;
                 }
 
@@ -343,13 +343,13 @@ namespace WelbeNix.Web.Pages.Configuration.Application
                 ApplicationEditDto.ApplicationLogoFichierNewFileName = uploadLogoFichierRs.Content;
             }
 
-            if (ApplicationEditDto.ApplicationIllustrationFichierFileState == FileStateEnum.New)
+            if (ApplicationEditDto.ApplicationIllustrationFichierFileState == FileStateEnum.NewFile)
             {
                 var uploadIllustrationFichierRs = await ApplicationService.UploadApplicationIllustrationFichierAsync(ApplicationIllustrationFichierUploader.UploadedFile);
                 if (!uploadIllustrationFichierRs.IsOk)
                 {
                     await JavascriptService.ShowNotificationAsync(uploadIllustrationFichierRs.Message);
-                    ApplicationEditDto.ApplicationIllustrationFichierFileState = FileStateEnum.NotChanged;
+                    ApplicationEditDto.ApplicationIllustrationFichierFileState = FileStateEnum.ExistingFile;
                     return false;
                 }
 
@@ -383,7 +383,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
                 return;
             }
 
-            if (ApplicationEditDto.ApplicationLogoFichierFileState == FileStateEnum.Server)
+            if (ApplicationEditDto.ApplicationLogoFichierFileState == FileStateEnum.ExistingFile)
             {
                 // Downloads by the application Uid, so it only applies once the application has
                 // been saved. Server-state files only exist after that.
@@ -396,7 +396,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
 
                 await JavascriptService.DownloadFileAsync(
                     downloadLogoFichierRs.Content,
-                    ApplicationEditDto.ApplicationLogoFichierUserFileName.Format());
+                    FileHelper.Format(ApplicationEditDto.ApplicationLogoFichierUserFileName));
             }
         }
 
@@ -410,7 +410,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
                 return;
             }
 
-            if (ApplicationEditDto.ApplicationIllustrationFichierFileState == FileStateEnum.Server)
+            if (ApplicationEditDto.ApplicationIllustrationFichierFileState == FileStateEnum.ExistingFile)
             {
                 var downloadIllustrationFichierRs = await ApplicationService.DownloadApplicationIllustrationFichierAsync(ApplicationEditDto.ApplicationUid);
                 if (!downloadIllustrationFichierRs.IsOk)
@@ -421,7 +421,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
 
                 await JavascriptService.DownloadFileAsync(
                     downloadIllustrationFichierRs.Content,
-                    ApplicationEditDto.ApplicationIllustrationFichierUserFileName.Format());
+                    FileHelper.Format(ApplicationEditDto.ApplicationIllustrationFichierUserFileName));
             }
         }
 
@@ -460,7 +460,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             return new ListingPagingRequestDto()
             {
                 SortColumnName = $"{nameof(ApplicationQuestionListingDto.ApplicationQuestionOrdre)} ",
-                SortDirection = SortDirectionEnum.Asc,
+                SortDirection = SortDirectionEnum.Ascending,
             };
         }
 
@@ -720,7 +720,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             builder.OpenComponent<Components.Shared.RadioButtonList.RadioButtonList>(57);
             builder.AddComponentParameter(58, "LabelText", "Visible sur le portail");
             builder.AddComponentParameter(59, "IsRequired", true);
-            builder.AddComponentParameter(60, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Masculin, false, false, false));
+            builder.AddComponentParameter(60, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Male, false, false, false));
             builder.AddComponentParameter(61, "SelectedItem", ApplicationEditDto.ApplicationVisibleIs);
             builder.AddComponentParameter(62, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => ApplicationEditDto.ApplicationVisibleIs = value));
             builder.CloseComponent();
@@ -756,7 +756,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             // validated.
             builder.AddComponentParameter(84, "IsDisabled", ApplicationEditDto.ApplicationProdIs.Reverse());
             builder.AddComponentParameter(85, "MaxLength", (int?)245);
-            builder.AddComponentParameter(86, "TextFormat", InputTextFormatEnum.Url);
+            builder.AddComponentParameter(86, "TextFormat", InputTextFormatEnum.WebSite);
             builder.AddComponentParameter(87, "Value", ApplicationEditDto.ApplicationProdUrl);
             builder.AddComponentParameter(88, "ValueChanged", EventCallback.Factory.Create<string>(this, value => ApplicationEditDto.ApplicationProdUrl = value));
             builder.AddComponentReferenceCapture(89, component => ApplicationProdUrlInputString = (Components.Shared.InputString.InputString)component);
@@ -780,7 +780,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             builder.AddComponentParameter(102, "IsInFormGroup", false);
             builder.AddComponentParameter(103, "IsDisabled", ApplicationEditDto.ApplicationTestIs.Reverse());
             builder.AddComponentParameter(104, "MaxLength", (int?)245);
-            builder.AddComponentParameter(105, "TextFormat", InputTextFormatEnum.Url);
+            builder.AddComponentParameter(105, "TextFormat", InputTextFormatEnum.WebSite);
             builder.AddComponentParameter(106, "Value", ApplicationEditDto.ApplicationTestUrl);
             builder.AddComponentParameter(107, "ValueChanged", EventCallback.Factory.Create<string>(this, value => ApplicationEditDto.ApplicationTestUrl = value));
             builder.AddComponentReferenceCapture(108, component => ApplicationTestUrlInputString = (Components.Shared.InputString.InputString)component);
@@ -790,7 +790,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             builder.OpenComponent<Components.Shared.Uploader.Uploader>(109);
             builder.AddComponentParameter(110, "LabelText", "Logo");
             builder.AddComponentParameter(111, "IsRequired", true);
-            builder.AddComponentParameter(112, "FileFormat", FileFormatEnum.Image);
+            builder.AddComponentParameter(112, "FileFormat", FileFormatEnum.Photo);
             // The view action only downloads when the file is on the server. See
             // ViewApplicationLogoFichierAsync.
             builder.AddComponentParameter(113, "OnView", EventCallback.Factory.Create(this, ViewApplicationLogoFichierAsync));
@@ -807,7 +807,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             builder.OpenComponent<Components.Shared.Uploader.Uploader>(119);
             builder.AddComponentParameter(120, "LabelText", "Illustration");
             builder.AddComponentParameter(121, "IsRequired", true);
-            builder.AddComponentParameter(122, "FileFormat", FileFormatEnum.Image);
+            builder.AddComponentParameter(122, "FileFormat", FileFormatEnum.Photo);
             builder.AddComponentParameter(123, "OnView", EventCallback.Factory.Create(this, ViewApplicationIllustrationFichierAsync));
             builder.AddComponentParameter(124, "UserFileName", ApplicationEditDto.ApplicationIllustrationFichierUserFileName);
             builder.AddComponentParameter(125, "UserFileNameChanged", EventCallback.Factory.Create<string>(this, value => ApplicationEditDto.ApplicationIllustrationFichierUserFileName = value));
@@ -819,7 +819,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             builder.OpenComponent<Components.Shared.AutoComplete.AutoComplete>(129);
             builder.AddComponentParameter(130, "LabelText", "Responsable");
             builder.AddComponentParameter(131, "IsRequired", true);
-            builder.AddComponentParameter(132, "Gender", GenderEnum.Masculin);
+            builder.AddComponentParameter(132, "Gender", GenderEnum.Male);
             builder.AddComponentParameter(133, "ApiRequestUri", "Utilisateur/SearchAdministrateur");
             builder.AddComponentParameter(134, "SelectedItem", ApplicationEditDto.ApplicationUtilisateurResponsable);
             builder.AddComponentParameter(135, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => ApplicationEditDto.ApplicationUtilisateurResponsable = value));
@@ -829,7 +829,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             // This manager has no IsRequired flag and no validation rule.
             builder.OpenComponent<Components.Shared.AutoComplete.AutoComplete>(137);
             builder.AddComponentParameter(138, "LabelText", "Responsable 2");
-            builder.AddComponentParameter(139, "Gender", GenderEnum.Masculin);
+            builder.AddComponentParameter(139, "Gender", GenderEnum.Male);
             builder.AddComponentParameter(140, "ApiRequestUri", "Utilisateur/SearchAdministrateur");
             builder.AddComponentParameter(141, "SelectedItem", ApplicationEditDto.ApplicationUtilisateurResponsable2);
             builder.AddComponentParameter(142, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => ApplicationEditDto.ApplicationUtilisateurResponsable2 = value));
@@ -901,7 +901,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             builder.OpenComponent<Components.Shared.RadioButtonList.RadioButtonList>(170);
             builder.AddComponentParameter(171, "LabelText", "Envoyer un mail à l'activation de l'application ?");
             builder.AddComponentParameter(172, "IsRequired", true);
-            builder.AddComponentParameter(173, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Masculin, false, false, false));
+            builder.AddComponentParameter(173, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Male, false, false, false));
             builder.AddComponentParameter(174, "SelectedItem", ApplicationEditDto.ApplicationActivationSendMailIs);
             builder.AddComponentParameter(175, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => ApplicationEditDto.ApplicationActivationSendMailIs = value));
             builder.CloseComponent();
@@ -934,7 +934,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             builder.OpenComponent<Components.Shared.RadioButtonList.RadioButtonList>(189);
             builder.AddComponentParameter(190, "LabelText", "Envoyer des identifiants via ce mail d'activation ?");
             builder.AddComponentParameter(191, "IsRequired", true);
-            builder.AddComponentParameter(192, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Masculin, false, false, false));
+            builder.AddComponentParameter(192, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Male, false, false, false));
             builder.AddComponentParameter(193, "SelectedItem", ApplicationEditDto.ApplicationActivationSendMailIdentifiantIs);
             builder.AddComponentParameter(194, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => ApplicationEditDto.ApplicationActivationSendMailIdentifiantIs = value));
             builder.CloseComponent();

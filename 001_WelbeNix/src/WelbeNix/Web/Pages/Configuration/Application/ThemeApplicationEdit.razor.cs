@@ -259,7 +259,7 @@ namespace WelbeNix.Web.Pages.Configuration.Application
             return new ListingPagingRequestDto()
             {
                 SortColumnName = "ApplicationOrdre ",
-                SortDirection = SortDirectionEnum.Asc
+                SortDirection = SortDirectionEnum.Ascending
             };
         }
 

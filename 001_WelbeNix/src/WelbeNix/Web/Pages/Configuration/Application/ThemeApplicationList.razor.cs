@@ -132,7 +132,7 @@ public class ThemeApplicationList  : ComponentBase
         return new ListingPagingRequestDto
         {
             SortColumnName = "ThemeApplicationOrdre ",
-            SortDirection = SortDirectionEnum.Ascendant
+            SortDirection = SortDirectionEnum.Ascending
         };
     }
 
@@ -170,7 +170,7 @@ public class ThemeApplicationList  : ComponentBase
                 }
                 else
                 {
-                    await JavascriptService.ShowNotificationAsync(moveUpResult.Message, title: "Erreur", titleIcon: NotificationIconEnum.Error, backgroundColor: NotificationColorEnum.OrangeLight);
+                    await JavascriptService.ShowNotificationAsync(moveUpResult.Message, title: "Erreur", icon: NotificationIconEnum.Error, color: NotificationColorEnum.OrangeLight);
                 }
                 break;
 
@@ -184,7 +184,7 @@ public class ThemeApplicationList  : ComponentBase
                 }
                 else
                 {
-                    await JavascriptService.ShowNotificationAsync(moveDownResult.Message, title: "Erreur", titleIcon: NotificationIconEnum.Error, backgroundColor: NotificationColorEnum.OrangeLight);
+                    await JavascriptService.ShowNotificationAsync(moveDownResult.Message, title: "Erreur", icon: NotificationIconEnum.Error, color: NotificationColorEnum.OrangeLight);
                 }
                 break;
 
@@ -206,7 +206,7 @@ public class ThemeApplicationList  : ComponentBase
                     {
                         // The delete error uses its own title so it can be told apart from move
                         // and export errors.
-                        await JavascriptService.ShowNotificationAsync(deleteResult.Message, titleIcon: NotificationIconEnum.Error, title: "Erreur de suppression", backgroundColor: NotificationColorEnum.OrangeLight);
+                        await JavascriptService.ShowNotificationAsync(deleteResult.Message, icon: NotificationIconEnum.Error, title: "Erreur de suppression", color: NotificationColorEnum.OrangeLight);
                     }
                 }
                 break;
@@ -244,11 +244,11 @@ public class ThemeApplicationList  : ComponentBase
         {
             // The file name is the page title, the current date as dd-MM-yyyy, and ".xlsx". For
             // example: "Thématiques des applications 05-03-2024.xlsx" before Format is applied.
-            await JavascriptService.DownloadFileAsync(downloadResult.Content, (PageHeaderContent.PageTitle + " " + DateTime.Today.ToString("dd-MM-yyyy") + ".xlsx").Format("_"));
+            await JavascriptService.DownloadFileAsync(downloadResult.Content, FileHelper.Format(PageHeaderContent.PageTitle + " " + DateTime.Today.ToString("dd-MM-yyyy") + ".xlsx", "_"));
         }
         else
         {
-            await JavascriptService.ShowNotificationAsync(downloadResult.Message, title: "Erreur", titleIcon: NotificationIconEnum.Error, backgroundColor: NotificationColorEnum.OrangeLight);
+            await JavascriptService.ShowNotificationAsync(downloadResult.Message, title: "Erreur", icon: NotificationIconEnum.Error, color: NotificationColorEnum.OrangeLight);
         }
     }
     #endregion

@@ -158,7 +158,7 @@ namespace WelbeNix.Web.Pages.Configuration.Departement
             return new ListingPagingRequestDto
             {
                 SortColumnName = "DepartementNom ",
-                SortDirection = SortDirectionEnum.Asc,
+                SortDirection = SortDirectionEnum.Ascending,
             };
         }
 
@@ -174,8 +174,7 @@ namespace WelbeNix.Web.Pages.Configuration.Departement
                     {
                         DepartementEditPopupContent = new PopupContent<DepartementEditDto>(edit.Content!,
                                                                                           "Modifier un département",
-                                                                                          "col-4",
-                                                                                          isEdit: true);
+                                                                                          "col-4");
                     }
                     else
                     {
@@ -243,9 +242,8 @@ namespace WelbeNix.Web.Pages.Configuration.Departement
 
         protected void DepartementAdd()
         {
-            // Adding reuses the edit popup with an empty DTO. isEdit is true here as well, so the
-            // popup opens in its editable form.
-            DepartementEditPopupContent = new PopupContent<DepartementEditDto>(new DepartementEditDto(), "Ajouter un département", "col-4", isEdit: true);
+            // Adding reuses the edit popup with an empty DTO, so the popup opens in its editable form.
+            DepartementEditPopupContent = new PopupContent<DepartementEditDto>(new DepartementEditDto(), "Ajouter un département", "col-4");
         }
 
         protected async Task AfterSubmitDepartementEditAsync()

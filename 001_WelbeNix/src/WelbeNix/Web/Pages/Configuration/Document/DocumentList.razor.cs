@@ -13,7 +13,6 @@ using WelbeNix.Web.Components.Configuration.Document;
 using WelbeNix.Web.Components.Layout;
 using WelbeNix.Web.Components.Shared.InputString;
 using WelbeNix.Web.Components.Shared.ToolTip;
-using WelbeNix.Web.Extensions;
 using WelbeNix.Web.Models.Layout;
 using WelbeNix.Web.Services.Authentication;
 using WelbeNix.Web.Services.Document;
@@ -619,7 +618,7 @@ public class DocumentList: ComponentBase
                 OpenClickableCell(builder, 131, "default-action txt-right", openFichier);
                 // The size is shown only for the Fichier type; other file types leave the cell
                 // blank.
-                if (documentFichierDto.TypeDocumentFichierId == WelbeNix.Common.Enums.TypeDocumentFichier.TypeDocumentFichierEnum.Fichier)
+                if (documentFichierDto.TypeDocumentFichierId == WelbeNix.Common.Enums.TypeDocumentFichier.TypeDocumentFichierEnum.Document)
                     builder.AddContent(134, FileHelper.FormatSize(documentFichierDto.DocumentFichierPoids));
                 builder.CloseElement();
 

@@ -114,7 +114,7 @@ public partial class MaintenanceServerErrorList : ComponentBase
     {
         // Sorting by identifier in descending order lists the newest errors first, assuming
         // identifiers grow as errors are recorded.
-        return new ListingPagingRequestDto { SortColumnName = "ServerErrorId", SortDirection = SortDirectionEnum.Desc };
+        return new ListingPagingRequestDto { SortColumnName = "ServerErrorId", SortDirection = SortDirectionEnum.Descending };
     }
 
     #endregion ServerError - Show

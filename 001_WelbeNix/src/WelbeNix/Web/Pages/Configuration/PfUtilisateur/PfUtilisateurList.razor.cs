@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 
-using GaldeZa.Components.Alert;
 using GaldeZa.Dto;
 using GaldeZa.Enums;
 using GaldeZa.Helpers;
@@ -20,7 +19,6 @@ using GaldeZa.Services;
 
 using WelbeNix.Common.Dto.PfUtilisateur;
 using WelbeNix.Common.Dto.Utilisateur;
-using WelbeNix.Models;
 using WelbeNix.Web.Components.Configuration.PfUtilisateur;
 using WelbeNix.Web.Components.Layout;
 using WelbeNix.Web.Components.Shared.ContentLoading;

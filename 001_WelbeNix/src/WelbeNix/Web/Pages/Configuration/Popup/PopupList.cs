@@ -232,7 +232,7 @@ namespace WelbeNix.Web.Pages.Configuration.Popup
             return new ListingPagingRequestDto
             {
                 SortColumnName = "PopupOrdre ",
-                SortDirection = SortDirectionEnum.Asc
+                SortDirection = SortDirectionEnum.Ascending
             };
         }
 
@@ -334,7 +334,7 @@ namespace WelbeNix.Web.Pages.Configuration.Popup
             {
                 // The file name is the page title followed by today's date, for example "Popups
                 // 05-03-2024.xlsx" before Format("_") is applied.
-                await JavascriptService.DownloadFileAsync(result.Content, (this.PageHeaderContent.PageTitle + " " + DateTime.Today.ToString("dd-MM-yyyy") + ".xlsx").Format("_"));
+                await JavascriptService.DownloadFileAsync(result.Content, FileHelper.Format(this.PageHeaderContent.PageTitle + " " + DateTime.Today.ToString("dd-MM-yyyy") + ".xlsx", "_"));
             }
             else
             {

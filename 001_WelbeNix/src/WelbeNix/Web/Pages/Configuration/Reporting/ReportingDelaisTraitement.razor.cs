@@ -11,15 +11,10 @@ using WelbeNix.Common.Dto.Reporting;
 using WelbeNix.Common.Dto.Utilisateur;
 using WelbeNix.Common.Enums.Application;
 using WelbeNix.Web.Components.Layout;
-using WelbeNix.Web.Components.Shared.ButtonCustom;
-using WelbeNix.Web.Components.Shared.ButtonCustomWithIcon;
 using WelbeNix.Web.Components.Shared.Chart;
 using WelbeNix.Web.Components.Shared.ContentLoading;
 using WelbeNix.Web.Components.Shared.DropDownList;
-using WelbeNix.Web.Components.Shared.InputText;
-using WelbeNix.Web.Components.Shared.Progress;
 using WelbeNix.Web.Dto.Reporting;
-using WelbeNix.Web.Models.Buttons;
 using WelbeNix.Web.Models.Layout;
 using WelbeNix.Web.Services.Authentication;
 using WelbeNix.Web.Services.Reporting;
@@ -149,11 +144,11 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
         {
             this.ReportingDelaisTraitementRequestDto = new ReportingDelaisTraitementRequestDto()
             {
-                SocieteSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Feminin)),
-                SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Feminin)),
-                DepartementSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Masculin)),
+                SocieteSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Female)),
+                SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Female)),
+                DepartementSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Male)),
                 AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
-                MoisSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Masculin)),
+                MoisSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Male)),
             };
         }
 
@@ -283,12 +278,12 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
             if (this.ReportingDelaisTraitementRequestDto.SocieteSelectedItem != null && this.ReportingDelaisTraitementRequestDto.SocieteSelectedItem.IsValidAndNotEmptyGuid() == true)
             {
                 this.SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString?societeUid={this.ReportingDelaisTraitementRequestDto.SocieteSelectedItem!.Id.ToGuid()}";
-                this.ReportingDelaisTraitementRequestDto.SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Feminin);
+                this.ReportingDelaisTraitementRequestDto.SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Female);
             }
             else
             {
                 this.SocieteAgenceApiRequestUri = "SocieteAgence/GetListOfGenericString";
-                this.ReportingDelaisTraitementRequestDto.SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Feminin);
+                this.ReportingDelaisTraitementRequestDto.SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Female);
             }
         }
 

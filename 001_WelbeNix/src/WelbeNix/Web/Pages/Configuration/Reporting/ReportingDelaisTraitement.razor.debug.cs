@@ -56,7 +56,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                         __builder2.OpenComponent<WelbeNix.Web.Components.Shared.DropDownList.DropDownList>(16);
                         __builder2.AddComponentParameter(17, "LabelText", "Société");
                         __builder2.AddComponentParameter(18, "AllowAll", true);
-                        __builder2.AddComponentParameter(19, "Gender", GenderEnum.Feminin);
+                        __builder2.AddComponentParameter(19, "Gender", GenderEnum.Female);
                         __builder2.AddComponentParameter(20, "AllDefaultItem", true);
                         __builder2.AddComponentParameter(21, "FormGroupCssClass", "col-4");
                         __builder2.AddComponentParameter(22, "ApiRequestUri", "Societe/GetListOfGenericString");
@@ -74,7 +74,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                         __builder2.OpenComponent<WelbeNix.Web.Components.Shared.DropDownList.DropDownList>(26);
                         __builder2.AddComponentParameter(27, "LabelText", "Agence");
                         __builder2.AddComponentParameter(28, "AllowAll", true);
-                        __builder2.AddComponentParameter(29, "Gender", GenderEnum.Feminin);
+                        __builder2.AddComponentParameter(29, "Gender", GenderEnum.Female);
                         __builder2.AddComponentParameter(30, "AllDefaultItem", true);
                         __builder2.AddComponentParameter(31, "FormGroupCssClass", "col-4");
                         // Bound to the URI field, so changing the company reloads the agency items
@@ -88,7 +88,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                         __builder2.OpenComponent<WelbeNix.Web.Components.Shared.DropDownList.DropDownList>(36);
                         __builder2.AddComponentParameter(37, "LabelText", "Département");
                         __builder2.AddComponentParameter(38, "AllowAll", true);
-                        __builder2.AddComponentParameter(39, "Gender", GenderEnum.Masculin);
+                        __builder2.AddComponentParameter(39, "Gender", GenderEnum.Male);
                         __builder2.AddComponentParameter(40, "AllDefaultItem", true);
                         __builder2.AddComponentParameter(41, "FormGroupCssClass", "col-4");
                         __builder2.AddComponentParameter(42, "ApiRequestUri", "Departement/GetListOfGenericString");
@@ -100,7 +100,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                         __builder2.OpenComponent<WelbeNix.Web.Components.Shared.DropDownList.DropDownList>(46);
                         __builder2.AddComponentParameter(47, "LabelText", "Année");
                         __builder2.AddComponentParameter(48, "AllowAll", false);
-                        __builder2.AddComponentParameter(49, "Gender", GenderEnum.Feminin);
+                        __builder2.AddComponentParameter(49, "Gender", GenderEnum.Female);
                         __builder2.AddComponentParameter(50, "FormGroupCssClass", "col-4");
                         // Years run from two years ago up to the current year. For example, in
                         // 2024 the choices are 2022, 2023 and 2024. AllowAll is false, so a year
@@ -115,7 +115,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                         __builder2.OpenComponent<WelbeNix.Web.Components.Shared.DropDownList.DropDownList>(55);
                         __builder2.AddComponentParameter(56, "LabelText", "Mois");
                         __builder2.AddComponentParameter(57, "AllowAll", true);
-                        __builder2.AddComponentParameter(58, "Gender", GenderEnum.Masculin);
+                        __builder2.AddComponentParameter(58, "Gender", GenderEnum.Male);
                         __builder2.AddComponentParameter(59, "FormGroupCssClass", "col-4");
                         // Months come from a fixed helper list. AllowAll is true, so the -2 item
                         // set by the reset is available.

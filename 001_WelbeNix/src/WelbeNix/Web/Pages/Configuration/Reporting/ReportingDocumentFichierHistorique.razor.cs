@@ -1,7 +1,6 @@
 using GaldeZa.Constants;
 using GaldeZa.Enums;
 using GaldeZa.Helpers;
-using GaldeZa.Helpers.Extensions;
 using GaldeZa.Models;
 using GaldeZa.Services;
 using Microsoft.AspNetCore.Components;
@@ -123,8 +122,8 @@ public class ReportingDocumentFichierHistorique : ComponentBase
             DocumentFichierHistoriqueDateDuValeur = new DateTime(DateTime.Today.Year, 1, 1),
             DocumentFichierHistoriqueDateAuIs = true,
             DocumentFichierHistoriqueDateAuValeur = new DateTime(DateTime.Today.Year, 12, 31),
-            DocumentDossierSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Masculine),
-            UtilisateurSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Masculine),
+            DocumentDossierSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Male),
+            UtilisateurSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Male),
         };
     }
 
@@ -286,7 +285,7 @@ public class ReportingDocumentFichierHistorique : ComponentBase
                 content.OpenComponent<AutoComplete>(49);
                 content.AddComponentParameter(50, "LabelText", "Utilisateur");
                 content.AddComponentParameter(51, "AllowAll", true);
-                content.AddComponentParameter(52, "Gender", GenderEnum.Masculine);
+                content.AddComponentParameter(52, "Gender", GenderEnum.Male);
                 content.AddComponentParameter(53, "AllDefaultItem", true);
                 content.AddComponentParameter(54, "FormGroupCssClass", "col-4");
                 content.AddComponentParameter(55, "ApiRequestUri", "Utilisateur/Search");
@@ -297,7 +296,7 @@ public class ReportingDocumentFichierHistorique : ComponentBase
                 content.OpenComponent<DropDownList>(59);
                 content.AddComponentParameter(60, "LabelText", "Dossier parent");
                 content.AddComponentParameter(61, "AllowAll", true);
-                content.AddComponentParameter(62, "Gender", GenderEnum.Masculine);
+                content.AddComponentParameter(62, "Gender", GenderEnum.Male);
                 content.AddComponentParameter(63, "AllDefaultItem", true);
                 content.AddComponentParameter(64, "FormGroupCssClass", "col-4");
                 content.AddComponentParameter(65, "ApiRequestUri", "DocumentDossier/GetListOfGenericString");

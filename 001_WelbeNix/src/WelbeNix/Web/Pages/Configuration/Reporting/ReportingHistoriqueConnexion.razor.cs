@@ -1,4 +1,3 @@
-using GaldeZa.BaseClasses.Api;
 using GaldeZa.Constants;
 using GaldeZa.Dto;
 using GaldeZa.Enums;
@@ -15,9 +14,7 @@ using WelbeNix.Web.Components.Shared.ContentLoading;
 using WelbeNix.Web.Components.Shared.DrillDown;
 using WelbeNix.Web.Components.Shared.DropDownList;
 using WelbeNix.Web.Components.Shared.Listing;
-using WelbeNix.Web.Dtos.Utilisateur;
 using WelbeNix.Web.Models.Layout;
-using WelbeNix.Web.Models.Page;
 using WelbeNix.Web.Services.Authentication;
 using WelbeNix.Web.Services.Reporting;
 
@@ -94,7 +91,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
             {
                 PageTitle = "Reporting - Historique de connexion des utilisateurs",
                 BackUrl = "home/",
-                BreadCrumbs = [new PageHeaderBreadCrumb(text: "Accueil", link: "home/")]
+                BreadCrumbs = [new PageHeaderBreadCrumb(text: "Accueil", url: "home/")]
             };
 
             SocieteAgenceApiRequestUri = "SocieteAgence/GetListOfGenericString";
@@ -123,9 +120,9 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
         {
             ReportingHistoriqueConnexionDrillDownRequestDto = new()
             {
-                SocieteSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Feminine)),
-                SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Feminine)),
-                DepartementSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Masculine)),
+                SocieteSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Female)),
+                SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Female)),
+                DepartementSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Male)),
                 AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
             };
         }
@@ -160,7 +157,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
 
             // The filter is saved before the request is sent, so returning to the page restores
             // the filter the user last asked for even if the fetch fails.
-            await JavascriptService.SaveFilterHistoryAsync(key: "ReportingHistoriqueConnexionDrillDownRequestDto", value: ReportingHistoriqueConnexionDrillDownRequestDto);
+            await JavascriptService.SaveFilterHistoryAsync(listingRequestDtoName: "ReportingHistoriqueConnexionDrillDownRequestDto", listingRequestDto: ReportingHistoriqueConnexionDrillDownRequestDto);
 
             // A new drill-down invalidates any user list built from a row of the old one, so both
             // the listing request and its data are dropped before the new report is fetched.
@@ -194,7 +191,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
 
             if (downloadResult.IsOk)
             {
-                await JavascriptService.DownloadFileAsync(content: downloadResult.Content!, fileName: FileHelper.Format($"{PageHeaderContent!.PageTitle} - {ReportingHistoriqueConnexionDrillDownRequestDto!.AnneeSelectedItem!.Text}.xlsx"));
+                await JavascriptService.DownloadFileAsync(fileUrl: downloadResult.Content!, fileName: FileHelper.Format($"{PageHeaderContent!.PageTitle} - {ReportingHistoriqueConnexionDrillDownRequestDto!.AnneeSelectedItem!.Text}.xlsx"));
             }
             else
             {
@@ -254,12 +251,12 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
             if (ReportingHistoriqueConnexionDrillDownRequestDto.SocieteSelectedItem != null && ReportingHistoriqueConnexionDrillDownRequestDto.SocieteSelectedItem.IsValidAndNotEmptyGuid())
             {
                 SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString?societeUid={ReportingHistoriqueConnexionDrillDownRequestDto.SocieteSelectedItem.Id.ToGuid()}";
-                ReportingHistoriqueConnexionDrillDownRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine);
+                ReportingHistoriqueConnexionDrillDownRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
             }
             else
             {
                 SocieteAgenceApiRequestUri = "SocieteAgence/GetListOfGenericString";
-                ReportingHistoriqueConnexionDrillDownRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine);
+                ReportingHistoriqueConnexionDrillDownRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
             }
         }
 
@@ -321,7 +318,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
 
             if (downloadResult.IsOk)
             {
-                await JavascriptService.DownloadFileAsync(content: downloadResult.Content!, fileName: FileHelper.Format($"Utilisateurs concernés - {ReportingHistoriqueConnexionDrillDownRequestDto!.AnneeSelectedItem!.Text}.xlsx"));
+                await JavascriptService.DownloadFileAsync(fileUrl: downloadResult.Content!, fileName: FileHelper.Format($"Utilisateurs concernés - {ReportingHistoriqueConnexionDrillDownRequestDto!.AnneeSelectedItem!.Text}.xlsx"));
             }
             else
             {
@@ -382,7 +379,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                 builder.OpenComponent<DropDownList>(16);
                 builder.AddComponentParameter(17, "LabelText", "Société");
                 builder.AddComponentParameter(18, "AllowAll", true);
-                builder.AddComponentParameter(19, "Gender", GenderEnum.Feminine);
+                builder.AddComponentParameter(19, "Gender", GenderEnum.Female);
                 builder.AddComponentParameter(20, "AllDefaultItem", true);
                 builder.AddComponentParameter(21, "FormGroupCssClass", "col-4");
                 builder.AddComponentParameter(22, "ApiRequestUri", "Societe/GetListOfGenericString");
@@ -397,7 +394,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                 builder.OpenComponent<DropDownList>(26);
                 builder.AddComponentParameter(27, "LabelText", "Agence");
                 builder.AddComponentParameter(28, "AllowAll", true);
-                builder.AddComponentParameter(29, "Gender", GenderEnum.Feminine);
+                builder.AddComponentParameter(29, "Gender", GenderEnum.Female);
                 builder.AddComponentParameter(30, "AllDefaultItem", true);
                 builder.AddComponentParameter(31, "FormGroupCssClass", "col-4");
                 builder.AddComponentParameter(32, "ApiRequestUri", SocieteAgenceApiRequestUri);
@@ -411,7 +408,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                 builder.OpenComponent<DropDownList>(36);
                 builder.AddComponentParameter(37, "LabelText", "Département");
                 builder.AddComponentParameter(38, "AllowAll", true);
-                builder.AddComponentParameter(39, "Gender", GenderEnum.Masculine);
+                builder.AddComponentParameter(39, "Gender", GenderEnum.Male);
                 builder.AddComponentParameter(40, "AllDefaultItem", true);
                 builder.AddComponentParameter(41, "FormGroupCssClass", "col-4");
                 builder.AddComponentParameter(42, "ApiRequestUri", "Departement/GetListOfGenericString");
@@ -425,7 +422,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                 builder.OpenComponent<DropDownList>(46);
                 builder.AddComponentParameter(47, "LabelText", "Année");
                 builder.AddComponentParameter(48, "AllowAll", false);
-                builder.AddComponentParameter(49, "Gender", GenderEnum.Feminine);
+                builder.AddComponentParameter(49, "Gender", GenderEnum.Female);
                 builder.AddComponentParameter(50, "FormGroupCssClass", "col-4");
                 // The year list offers the current year and the two years before it. For example,
                 // in 2025 it offers 2023 to 2025.

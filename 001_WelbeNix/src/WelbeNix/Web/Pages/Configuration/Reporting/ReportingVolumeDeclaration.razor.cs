@@ -104,9 +104,9 @@ public partial class ReportingVolumeDeclaration : ComponentBase
     {
         ReportingVolumeDeclarationRequestDto = new ReportingVolumeDeclarationRequestDto()
         {
-            SocieteSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.F)),
-            SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.F)),
-            DepartementSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.M)),
+            SocieteSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Female)),
+            SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Female)),
+            DepartementSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Male)),
             AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
         };
     }
@@ -239,13 +239,13 @@ public partial class ReportingVolumeDeclaration : ComponentBase
         {
             SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString?societeUid={ReportingVolumeDeclarationRequestDto.SocieteSelectedItem.Id.ToGuid()}";
 
-            ReportingVolumeDeclarationRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.F);
+            ReportingVolumeDeclarationRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
         }
         else
         {
             SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString";
 
-            ReportingVolumeDeclarationRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.F);
+            ReportingVolumeDeclarationRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
         }
     }
 
@@ -274,7 +274,7 @@ public partial class ReportingVolumeDeclaration : ComponentBase
         {
             ReportingVolumeDeclarationUtilisateurListingData = await ReportingVolumeDeclarationService.GetReportingVolumeDeclarationUtilisateurListingAsync(reportingVolumeDeclarationUtilisateurListingRequestDto, new ListingPagingRequestDto() { SortColumnName = "UtilisateurNom, UtilisateurPrenom, UtilisateurMatriculeCode" }, CurrentUtilisateurSessionDto),
             ReportingVolumeDeclarationUtilisateurListingRequestDto = reportingVolumeDeclarationUtilisateurListingRequestDto,
-        }, "Liste des utilisateurs déclarés", size: "col-12", hasFooter: true);
+        }, "Liste des utilisateurs déclarés", size: "col-12");
     }
 
     protected string SocieteAgenceApiRequestUri { get; set; } = string.Empty;

@@ -172,7 +172,7 @@ namespace WelbeNix.Web.Pages.Configuration.Societe
             return new ListingPagingRequestDto()
             {
                 SortColumnName = "SocieteCode, SocieteNom ",
-                SortDirection = SortDirectionEnum.Asc,
+                SortDirection = SortDirectionEnum.Ascending,
             };
         }
 
@@ -262,7 +262,7 @@ namespace WelbeNix.Web.Pages.Configuration.Societe
             {
                 // The file name is the page title plus today's date, e.g. "Sociétés
                 // 05-03-2024.xlsx", then passed through Format with "_".
-                await JavascriptService.DownloadFileAsync(response.Content, (PageHeaderContent.PageTitle + " " + DateTime.Today.ToString("dd-MM-yyyy") + ".xlsx").Format("_"));
+                await JavascriptService.DownloadFileAsync(response.Content, FileHelper.Format(PageHeaderContent.PageTitle + " " + DateTime.Today.ToString("dd-MM-yyyy") + ".xlsx", "_"));
             }
             else
             {

@@ -1,5 +1,4 @@
 using GaldeZa.Enums;
-using GaldeZa.Extensions;
 using GaldeZa.Models;
 using GaldeZa.Services;
 using Microsoft.AspNetCore.Components;
@@ -394,19 +393,19 @@ public class UtilisateurAdd : ComponentBase
                     // component BuildApplicationQuestions rendered for that same format and
                     // question Uid. A format not listed here adds no rule, so such a required
                     // question is never blocked.
-                    if(question.FormatQuestionId == FormatQuestionEnum.TextUnLigne)
+                    if(question.FormatQuestionId == FormatQuestionEnum.Texte)
                     {
                         this.ValidationService.AddRule(ValidationInputStringRule.TestEnum.ValueNotEmpty, this.UtilisateurApplicationQuestionTexteReponseValeurInputString[question.UtilisateurApplicationQuestionUid]);
                     }
-                    else if(question.FormatQuestionId == FormatQuestionEnum.TextMuLigne)
+                    else if(question.FormatQuestionId == FormatQuestionEnum.TexteMultiligne)
                     {
                         this.ValidationService.AddRule(ValidationInputMultilineRule.TestEnum.ValueNotEmpty, this.UtilisateurApplicationQuestionTexteReponseValeurInputMultiline[question.UtilisateurApplicationQuestionUid]);
                     }
-                    else if (question.FormatQuestionId == FormatQuestionEnum.ListeValeurs)
+                    else if (question.FormatQuestionId == FormatQuestionEnum.ListeDeValeurs)
                     {
                         this.ValidationService.AddRule(ValidationRadioButtonListRule.TestEnum.HasSeletedItem, this.UtilisateurApplicationQuestionLvReponseRadioButtonList[question.UtilisateurApplicationQuestionUid]);
                     }
-                    else if (question.FormatQuestionId == FormatQuestionEnum.QuestionChoixMultiple)
+                    else if (question.FormatQuestionId == FormatQuestionEnum.QuestionAChoixMultiple)
                     {
                         this.ValidationService.AddRule(ValidationCheckBoxListRule.TestEnum.HasSeletedItem, this.UtilisateurApplicationQuestionQcmReponseCheckBoxList[question.UtilisateurApplicationQuestionUid]);
                     }
@@ -681,7 +680,7 @@ public class UtilisateurAdd : ComponentBase
         builder.OpenComponent<InputString>(108);
         builder.AddComponentParameter(109, "LabelText", "Téléphone");
         builder.AddComponentParameter(110, "MaxLength", (int?)20);
-        builder.AddComponentParameter(111, "TextFormat", InputTextFormatEnum.Phone);
+        builder.AddComponentParameter(111, "TextFormat", InputTextFormatEnum.PhoneNumber);
         builder.AddComponentParameter(112, "FormGroupCssClass", "col-6");
         builder.AddComponentParameter(113, "Value", UtilisateurAddDto.UtilisateurTel);
         builder.AddComponentParameter(114, "ValueChanged", EventCallback.Factory.Create<string>(this, value => UtilisateurAddDto.UtilisateurTel = value));
@@ -775,7 +774,7 @@ public class UtilisateurAdd : ComponentBase
         // has no manager.
         builder.AddComponentParameter(165, "IsRequired", UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Utilisateur);
         builder.AddComponentParameter(166, "AllowAll", false);
-        builder.AddComponentParameter(167, "Gender", GenderEnum.Masculine);
+        builder.AddComponentParameter(167, "Gender", GenderEnum.Male);
         // Only administrators and managers are searched, so every suggestion is a valid manager.
         builder.AddComponentParameter(168, "ApiRequestUri", "Utilisateur/SearchAdministrateurOrManager");
         builder.AddComponentParameter(169, "IsDisabled", UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() == (byte)ProfilUtilisateurEnum.Utilisateur);
@@ -856,7 +855,7 @@ public class UtilisateurAdd : ComponentBase
         builder.OpenElement(193, "div");
         builder.AddAttribute(194, "style", "max-width: 150px");
         builder.OpenComponent<CheckBox>(195);
-        builder.AddComponentParameter(196, "Text", EnvironnementApplication.ToString(EnvironnementApplicationEnum.Prod));
+        builder.AddComponentParameter(196, "Text", EnvironnementApplication.ToString(EnvironnementApplicationEnum.Production));
         // An environment the application does not offer stays visible but cannot be ticked.
         builder.AddComponentParameter(197, "IsDisabled", !application.ApplicationProdIs);
         builder.AddComponentParameter(198, "Checked", application.EnvironnementApplicationProdIs);
@@ -929,7 +928,7 @@ public class UtilisateurAdd : ComponentBase
                 builder.CloseElement();
             }
 
-            if (question.FormatQuestionId == FormatQuestionEnum.TextUnLigne)
+            if (question.FormatQuestionId == FormatQuestionEnum.Texte)
             {
                 builder.OpenComponent<InputString>(230);
                 builder.AddComponentParameter(231, "LabelText", question.UtilisateurApplicationQuestionNom);
@@ -943,7 +942,7 @@ public class UtilisateurAdd : ComponentBase
                 builder.AddComponentReferenceCapture(237, value => UtilisateurApplicationQuestionTexteReponseValeurInputString[question.UtilisateurApplicationQuestionUid] = (InputString)value);
                 builder.CloseComponent();
             }
-            else if (question.FormatQuestionId == FormatQuestionEnum.TextMuLigne)
+            else if (question.FormatQuestionId == FormatQuestionEnum.TexteMultiligne)
             {
                 builder.OpenComponent<InputMultiline>(238);
                 builder.AddComponentParameter(239, "LabelText", question.UtilisateurApplicationQuestionNom);
@@ -954,7 +953,7 @@ public class UtilisateurAdd : ComponentBase
                 builder.AddComponentReferenceCapture(244, value => UtilisateurApplicationQuestionTexteReponseValeurInputMultiline[question.UtilisateurApplicationQuestionUid] = (InputMultiline)value);
                 builder.CloseComponent();
             }
-            else if (question.FormatQuestionId == FormatQuestionEnum.ListeValeurs)
+            else if (question.FormatQuestionId == FormatQuestionEnum.ListeDeValeurs)
             {
                 builder.OpenComponent<RadioButtonList>(245);
                 builder.AddComponentParameter(246, "LabelText", question.UtilisateurApplicationQuestionNom);
@@ -966,7 +965,7 @@ public class UtilisateurAdd : ComponentBase
                 builder.AddComponentReferenceCapture(252, value => UtilisateurApplicationQuestionLvReponseRadioButtonList[question.UtilisateurApplicationQuestionUid] = (RadioButtonList)value);
                 builder.CloseComponent();
             }
-            else if (question.FormatQuestionId == FormatQuestionEnum.QuestionChoixMultiple)
+            else if (question.FormatQuestionId == FormatQuestionEnum.QuestionAChoixMultiple)
             {
                 builder.OpenComponent<CheckBoxList>(253);
                 builder.AddComponentParameter(254, "LabelText", question.UtilisateurApplicationQuestionNom);

@@ -1,5 +1,4 @@
 using GaldeZa.Enums;
-using GaldeZa.Extensions;
 using GaldeZa.Models;
 using GaldeZa.Services;
 using Microsoft.AspNetCore.Components;
@@ -714,13 +713,13 @@ public class UtilisateurEdit : ComponentBase
 
         AddInputString(builder, 2, "Matricule", false, 20, null, "col-12 pr-0", utilisateurEditDto.UtilisateurMatriculeCode,
             value => UtilisateurEditDto!.UtilisateurMatriculeCode = value, component => UtilisateurMatriculeCodeInputString = component);
-        AddInputString(builder, 3, "Nom", true, 100, InputTextFormatEnum.Uppercase, "col-6", utilisateurEditDto.UtilisateurNom,
+        AddInputString(builder, 3, "Nom", true, 100, InputTextFormatEnum.UpperCase, "col-6", utilisateurEditDto.UtilisateurNom,
             value => UtilisateurEditDto!.UtilisateurNom = value, component => UtilisateurNomInputString = component);
         AddInputString(builder, 4, "Prénom", true, 100, InputTextFormatEnum.Capitalize, "col-6 pr-0", utilisateurEditDto.UtilisateurPrenom,
             value => UtilisateurEditDto!.UtilisateurPrenom = value, component => UtilisateurPrenomInputString = component);
         AddInputString(builder, 5, "Fonction", false, 100, null, "col-6", utilisateurEditDto.UtilisateurFonction,
             value => UtilisateurEditDto!.UtilisateurFonction = value, component => UtilisateurFonctionInputString = component);
-        AddInputString(builder, 6, "E-mail", true, 100, InputTextFormatEnum.Lowercase, "col-6 pr-0", utilisateurEditDto.UtilisateurMail,
+        AddInputString(builder, 6, "E-mail", true, 100, InputTextFormatEnum.LoweCase, "col-6 pr-0", utilisateurEditDto.UtilisateurMail,
             value => UtilisateurEditDto!.UtilisateurMail = value, component => UtilisateurEmailInputString = component);
 
         AddDropDownList(builder, 7, "Société", "col-6", null, "Societe/GetListOfGenericString", utilisateurEditDto.Societe,
@@ -739,7 +738,7 @@ public class UtilisateurEdit : ComponentBase
         AddDropDownList(builder, 10, "Département", "col-6 pr-0", null, "Departement/GetListOfGenericString", utilisateurEditDto.Departement,
             value => UtilisateurEditDto!.Departement = value, component => DepartementDropDownList = component);
 
-        AddInputString(builder, 11, "Téléphone", false, 20, InputTextFormatEnum.Telephone, "col-6", utilisateurEditDto.UtilisateurTel,
+        AddInputString(builder, 11, "Téléphone", false, 20, InputTextFormatEnum.PhoneNumber, "col-6", utilisateurEditDto.UtilisateurTel,
             value => UtilisateurEditDto!.UtilisateurTel = value, component => UtilisateurTelInputString = component);
 
         builder.OpenElement(12, "div");
@@ -928,14 +927,14 @@ public class UtilisateurEdit : ComponentBase
         StatutUtilisateurApplicationEnum? statutUtilisateurApplicationId = utilisateurApplicationViewDto.StatutUtilisateurApplicationId;
         // Annulee is handled the same as having no request, so a cancelled access can be requested
         // or activated again from scratch.
-        bool sansDemande = !statutUtilisateurApplicationId.HasValue || statutUtilisateurApplicationId.Value == StatutUtilisateurApplicationEnum.Annulee;
+        bool sansDemande = !statutUtilisateurApplicationId.HasValue || statutUtilisateurApplicationId.Value == StatutUtilisateurApplicationEnum.Annule;
 
         // Rows whose status is set but is none of these four, and is not Annulee, are left out
         // entirely. A null status or Annulee counts as "no request" and still gets a row.
-        if (!sansDemande && statutUtilisateurApplicationId!.Value is not (StatutUtilisateurApplicationEnum.AValider
-                or StatutUtilisateurApplicationEnum.DemandeValidee
-                or StatutUtilisateurApplicationEnum.Active
-                or StatutUtilisateurApplicationEnum.Refusee))
+        if (!sansDemande && statutUtilisateurApplicationId!.Value is not (StatutUtilisateurApplicationEnum.EnAttenteValidationManager
+                or StatutUtilisateurApplicationEnum.EnAttenteActivation
+                or StatutUtilisateurApplicationEnum.Realise
+                or StatutUtilisateurApplicationEnum.Refuse))
             return;
 
         builder.OpenElement(0, "tr");
@@ -973,7 +972,7 @@ public class UtilisateurEdit : ComponentBase
         // DemandeValidee) or Active, so an Active row hides the buttons for administrators too,
         // not just managers. The hidden div keeps the column width the same as rows that show
         // buttons.
-        if (isManager && statutUtilisateurApplicationId is StatutUtilisateurApplicationEnum.DemandeValidee or StatutUtilisateurApplicationEnum.Active)
+        if (isManager && statutUtilisateurApplicationId is StatutUtilisateurApplicationEnum.EnAttenteActivation or StatutUtilisateurApplicationEnum.Realise)
         {
             builder.AddMarkupContent(13, "<td class=\"txt-left\"><div class=\"btn btn-utilisateur-application bg-orange-light\" style=\"visibility:hidden\"></div></td>");
         }
@@ -995,7 +994,7 @@ public class UtilisateurEdit : ComponentBase
         // The request button always creates the request as already validated (DemandeValidee),
         // whoever clicks it, and UtilisateurApplicationAddAsync also forces ApplicationForceIs.
         var demanderAcces = (ButtonCssClass + "ico-add-white",
-            OnClick(() => UtilisateurApplicationAddAsync(utilisateurApplicationViewDto.ApplicationUid, utilisateurApplicationViewDto.ApplicationNom, StatutUtilisateurApplicationEnum.DemandeValidee)),
+            OnClick(() => UtilisateurApplicationAddAsync(utilisateurApplicationViewDto.ApplicationUid, utilisateurApplicationViewDto.ApplicationNom, StatutUtilisateurApplicationEnum.EnAttenteActivation)),
             "Demander un accès");
         var validerDemande = (ButtonCssClass + "ico-tick-white mr-0",
             OnClick(() => UtilisateurApplicationDemandeValideAsync(utilisateurApplicationViewDto.UtilisateurApplicationUid!.Value)),
@@ -1011,7 +1010,7 @@ public class UtilisateurEdit : ComponentBase
         {
             // A manager can only request access again after a refusal. Validating or refusing a
             // pending request stays with the two buttons below.
-            if (sansDemande || utilisateurApplicationViewDto.StatutUtilisateurApplicationId == StatutUtilisateurApplicationEnum.Refusee)
+            if (sansDemande || utilisateurApplicationViewDto.StatutUtilisateurApplicationId == StatutUtilisateurApplicationEnum.Refuse)
                 return new[] { demanderAcces };
 
             return new[] { validerDemande, refuserDemande };
@@ -1034,15 +1033,15 @@ public class UtilisateurEdit : ComponentBase
         // reaching here, in practice Refusee, offers a new request or a direct activation.
         return utilisateurApplicationViewDto.StatutUtilisateurApplicationId switch
         {
-            StatutUtilisateurApplicationEnum.AValider => new[] { validerDemande, activerApplication, refuserDemande },
-            StatutUtilisateurApplicationEnum.DemandeValidee => new[]
+            StatutUtilisateurApplicationEnum.EnAttenteValidationManager => new[] { validerDemande, activerApplication, refuserDemande },
+            StatutUtilisateurApplicationEnum.EnAttenteActivation => new[]
             {
                 activerApplication,
                 (ButtonCssClass + "ico-cross-white",
                     OnClick(() => UtilisateurApplicationRefusAsync(utilisateurApplicationViewDto.UtilisateurApplicationUid!.Value)),
                     "Refuser l'activation")
             },
-            StatutUtilisateurApplicationEnum.Active => new[]
+            StatutUtilisateurApplicationEnum.Realise => new[]
             {
                 (ButtonCssClass + "ico-cross-white mr-0",
                     OnClick(() => UtilisateurApplicationDeleteAsync(utilisateurApplicationViewDto)),

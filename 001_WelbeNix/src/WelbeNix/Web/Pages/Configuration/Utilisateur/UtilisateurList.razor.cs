@@ -107,43 +107,43 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             if (!string.IsNullOrEmpty(Filter) && UtilisateurListingRequestDto != null)
             {
                 //application(s) en attente de leur responsable d'application
-                if (Filter.Equals(StatutUtilisateurApplicationEnum.ApplicationUtilisateurEnAttenteResponsableApplication.ToString(), StringComparison.CurrentCultureIgnoreCase))
+                if (Filter.Equals(StatutUtilisateurApplicationEnum.EnAttenteActivation.ToString(), StringComparison.CurrentCultureIgnoreCase))
                 {
                     // The pending-for-responsable case widens the status list to three statuses
                     // and fixes the manager to the current user. The "pending manager" radio is
                     // set to true.
                     UtilisateurListingRequestDto.StatutUtilisateurSelectedItems =
                     [
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.EnAttenteValidationResponsableApplication).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.EnAttenteValidationResponsableApplication)),
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.Bloque).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Bloque)),
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.SortieDeContrat).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.SortieDeContrat))
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.AValider).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.AValider)),
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.Inactif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Inactif)),
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.Inactif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Inactif))
                     ];
                     UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem = BooleanHelper.ToGenericStringItem(true);
                     UtilisateurListingRequestDto.UtilisateurManagerSelectedItem = CurrentUtilisateurSessionDto.ToGenericStringItem();
                 }
 
                 //application(s) en attente d'activation par le manager
-                else if (Filter.Equals(StatutUtilisateurApplicationEnum.ApplicationUtilisateurEnAttenteManager.ToString(), StringComparison.CurrentCultureIgnoreCase))
+                else if (Filter.Equals(StatutUtilisateurApplicationEnum.EnAttenteValidationManager.ToString(), StringComparison.CurrentCultureIgnoreCase))
                 {
                     // This case sets the other radio and the responsable autocomplete instead of
                     // the manager. The status list is the same as in the previous branch.
                     UtilisateurListingRequestDto.StatutUtilisateurSelectedItems =
                     [
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.EnAttenteValidationResponsableApplication).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.EnAttenteValidationResponsableApplication)),
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.Bloque).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Bloque)),
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.SortieDeContrat).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.SortieDeContrat))
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.AValider).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.AValider)),
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.Inactif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Inactif)),
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.Inactif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Inactif))
                     ];
                     UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem = BooleanHelper.ToGenericStringItem(true);
                     UtilisateurListingRequestDto.ApplicationUtilisateurResponsableSelectedItem = CurrentUtilisateurSessionDto.ToGenericStringItem();
                 }
 
-                else if (Filter.Equals(StatutUtilisateurEnum.EnAttenteValidationResponsableApplication.ToString(), StringComparison.CurrentCultureIgnoreCase))
+                else if (Filter.Equals(StatutUtilisateurEnum.AValider.ToString(), StringComparison.CurrentCultureIgnoreCase))
                 {
                     // A single status is selected here, and the other criteria keep their restored
                     // values.
                     UtilisateurListingRequestDto.StatutUtilisateurSelectedItems =
                     [
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.EnAttenteValidationResponsableApplication).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.EnAttenteValidationResponsableApplication)),
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.AValider).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.AValider)),
                     ];
                 }
             }
@@ -172,14 +172,14 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
                 StatutUtilisateurSelectedItems = StatutUtilisateur.ToListOfGenericStringItem(true, true, true, true, false, false, false)
                                                                   .FindAll(x => ByteExtension.ToByte(x.Id) != 4),
                 ProfilUtilisateurSelectedItems = ProfilUtilisateur.ToListOfGenericStringItem(CurrentUtilisateurSessionDto, false, false, false),
-                UtilisateurManagerSelectedItem = CurrentUtilisateurSessionDto?.IsManager() ?? false ? CurrentUtilisateurSessionDto.ToGenericStringItem() : Constants.ToGenericStringItem(-2, GenderEnum.Masculine),
-                UtilisateurApplicationEnAttenteManagerSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine),
-                UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine),
-                ApplicationUtilisateurResponsableSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine),
-                ApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine),
-                SocieteSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine),
-                SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine),
-                DepartementSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Masculine)
+                UtilisateurManagerSelectedItem = CurrentUtilisateurSessionDto?.IsManager() ?? false ? CurrentUtilisateurSessionDto.ToGenericStringItem() : Constants.ToGenericStringItem(-2, GenderEnum.Male),
+                UtilisateurApplicationEnAttenteManagerSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
+                UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
+                ApplicationUtilisateurResponsableSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
+                ApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
+                SocieteSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
+                SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
+                DepartementSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Male)
             };
         }
 
@@ -324,7 +324,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             
             // When disabled, the Application selection is reset to the -2 item. A value the user
             // can no longer change is then not sent with the listing request.
-            if (ApplicationIsDisabled) UtilisateurListingRequestDto!.ApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine);
+            if (ApplicationIsDisabled) UtilisateurListingRequestDto!.ApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
         }
 
         protected void SocieteOnSelectedItemChanged()
@@ -338,12 +338,12 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
                 SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString?societeUid={GuidExtension.ToGuid(UtilisateurListingRequestDto.SocieteSelectedItem.Id)}";
                 // The branch selection is reset in both branches, so a branch from another company
                 // never stays selected.
-                UtilisateurListingRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine);
+                UtilisateurListingRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
             }
             else
             {
                 SocieteAgenceApiRequestUri = "SocieteAgence/GetListOfGenericString";
-                UtilisateurListingRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Feminine);
+                UtilisateurListingRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
             }
         }
 
@@ -525,7 +525,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
 
             builder.OpenComponent<RadioButtonList>(46);
             builder.AddAttribute(47, "LabelText", "Application(s) 'En attente validation Manager'");
-            builder.AddAttribute(48, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Feminine, true, false, false));
+            builder.AddAttribute(48, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Female, true, false, false));
             builder.AddAttribute(49, "FormGroupCssClass", "col-4");
             builder.AddAttribute(50, "SelectedItem", UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem);
             builder.AddAttribute(51, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value =>
@@ -538,7 +538,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             builder.OpenComponent<DropDownList>(53);
             builder.AddAttribute(54, "LabelText", "Application");
             builder.AddAttribute(55, "AllowAll", true);
-            builder.AddAttribute(56, "Gender", GenderEnum.Feminine);
+            builder.AddAttribute(56, "Gender", GenderEnum.Female);
             builder.AddAttribute(57, "AllDefaultItem", true);
             builder.AddAttribute(58, "FormGroupCssClass", "col-4");
             builder.AddAttribute(59, "IsDisabled", ApplicationIsDisabled);
@@ -557,7 +557,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
 
             builder.OpenComponent<RadioButtonList>(71);
             builder.AddAttribute(72, "LabelText", "Application(s) 'En attente d'activation'");
-            builder.AddAttribute(73, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Feminine, true, false, false));
+            builder.AddAttribute(73, "Items", BooleanHelper.ToOuiNonListOfGenericStringItem(GenderEnum.Female, true, false, false));
             builder.AddAttribute(74, "FormGroupCssClass", "col-4");
             builder.AddAttribute(75, "SelectedItem", UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem);
             builder.AddAttribute(76, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value =>
@@ -570,7 +570,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             builder.OpenComponent<AutoComplete>(78);
             builder.AddAttribute(79, "LabelText", "Responsable d'application(s)");
             builder.AddAttribute(80, "AllowAll", true);
-            builder.AddAttribute(81, "Gender", GenderEnum.Masculine);
+            builder.AddAttribute(81, "Gender", GenderEnum.Male);
             builder.AddAttribute(82, "AllDefaultItem", true);
             builder.AddAttribute(83, "FormGroupCssClass", "col-4");
             builder.AddAttribute(84, "ApiRequestUri", "Utilisateur/SearchAdministrateurOrManager");
@@ -581,7 +581,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             builder.OpenComponent<AutoComplete>(88);
             builder.AddAttribute(89, "LabelText", "Manager associé");
             builder.AddAttribute(90, "AllowAll", true);
-            builder.AddAttribute(91, "Gender", GenderEnum.Masculine);
+            builder.AddAttribute(91, "Gender", GenderEnum.Male);
             builder.AddAttribute(92, "AllDefaultItem", true);
             builder.AddAttribute(93, "FormGroupCssClass", "col-4");
             // For managers the "Manager associé" autocomplete is read-only. This keeps the value
@@ -595,7 +595,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             builder.OpenComponent<DropDownList>(99);
             builder.AddAttribute(100, "LabelText", "Société");
             builder.AddAttribute(101, "AllowAll", true);
-            builder.AddAttribute(102, "Gender", GenderEnum.Feminine);
+            builder.AddAttribute(102, "Gender", GenderEnum.Female);
             builder.AddAttribute(103, "AllDefaultItem", true);
             builder.AddAttribute(104, "FormGroupCssClass", "col-4");
             builder.AddAttribute(105, "ApiRequestUri", "Societe/GetListOfGenericString");
@@ -610,7 +610,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             builder.OpenComponent<DropDownList>(109);
             builder.AddAttribute(110, "LabelText", "Agence");
             builder.AddAttribute(111, "AllowAll", true);
-            builder.AddAttribute(112, "Gender", GenderEnum.Feminine);
+            builder.AddAttribute(112, "Gender", GenderEnum.Female);
             builder.AddAttribute(113, "AllDefaultItem", true);
             builder.AddAttribute(114, "FormGroupCssClass", "col-4");
             // The URI changes with the selected company in SocieteOnSelectedItemChanged.
@@ -622,7 +622,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             builder.OpenComponent<DropDownList>(119);
             builder.AddAttribute(120, "LabelText", "Département");
             builder.AddAttribute(121, "AllowAll", true);
-            builder.AddAttribute(122, "Gender", GenderEnum.Masculine);
+            builder.AddAttribute(122, "Gender", GenderEnum.Male);
             builder.AddAttribute(123, "AllDefaultItem", true);
             builder.AddAttribute(124, "FormGroupCssClass", "col-4");
             builder.AddAttribute(125, "ApiRequestUri", "Departement/GetListOfGenericString");
