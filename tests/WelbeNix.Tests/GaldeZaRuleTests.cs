@@ -17,7 +17,7 @@ public class GaldeZaRuleTests : BunitContext
     public GaldeZaRuleTests()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
-        Program.AddServices(Services, new AppSettingsService { Application = new AppSettingsApplication { ApiUrl = "http://127.0.0.1:5080" } });
+        WelbeNix.Web.ServiceRegistration.AddServices(Services, new AppSettingsService { Application = new AppSettingsApplication { ApiUrl = "http://127.0.0.1:5080" } });
     }
 
     [Fact]
