@@ -110,6 +110,14 @@ public static class Listing
         return fileStore.Write("exports", FileName(name) + ".xlsx", Save(workbook));
     }
 
+    /// <summary>True when the search term is empty or one of the values contains it (case and accents ignored).</summary>
+    public static bool Matches(string? searchTerm, params string?[] values)
+    {
+        if (string.IsNullOrWhiteSpace(searchTerm)) return true;
+        var term = GaldeZa.Helpers.StringAccentHelper.RemoveAccent(searchTerm.Trim());
+        return values.Any(v => v != null && GaldeZa.Helpers.StringAccentHelper.RemoveAccent(v).Contains(term, StringComparison.OrdinalIgnoreCase));
+    }
+
     public static object? GetValue(object row, string? columnName)
     {
         if (string.IsNullOrWhiteSpace(columnName)) return null;

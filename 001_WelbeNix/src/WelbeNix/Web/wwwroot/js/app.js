@@ -187,4 +187,65 @@
         input: fitHeight,
         blur: element => { if (element) element.style.height = ""; }
     };
+
+    // Waits for an element that Blazor renders after the call (the call comes before the first render).
+    function waitForElement(find, timeout) {
+        return new Promise(resolve => {
+            const started = Date.now();
+            (function poll() {
+                const element = find();
+                if (element || Date.now() - started > (timeout || 5000)) resolve(element);
+                else setTimeout(poll, 50);
+            })();
+        });
+    }
+
+    // ---------- rich-text editors (CKEditor 5 classic build) ----------
+    const editors = new Map();
+    window.ckEditors = {
+        init: async (textareaId, dotNetObjectReference) => {
+            const textarea = await waitForElement(() => document.getElementById(textareaId));
+            if (!textarea || editors.has(textareaId) || !window.ClassicEditor) return;
+            const editor = await ClassicEditor.create(textarea, { language: "fr" });
+            editors.set(textareaId, editor);
+            editor.model.document.on("change:data", () => {
+                dotNetObjectReference.invokeMethodAsync("EditorDataChangedAsync", editor.getData()).catch(() => { });
+            });
+        },
+        destroy: textareaId => {
+            const editor = editors.get(textareaId);
+            editors.delete(textareaId);
+            if (editor) editor.destroy().catch(() => { });
+        }
+    };
+
+    // ---------- PDF viewer (pdf.js generic viewer in /js/pdf/web/viewer.html) ----------
+    window.pdfViewers = {
+        // Opens the PDF in the component's iframe, names its download, and adds a "Fermer" button
+        // to the viewer's toolbar that calls back CloseAsync.
+        show: async (pdfUrl, pdfUserFileName, dotNetObjectReference) => {
+            const iframe = await waitForElement(() => document.querySelector("iframe.pdfviewer-iframe"));
+            if (!iframe) return;
+            iframe.addEventListener("load", async () => {
+                const viewer = iframe.contentWindow;
+                const application = viewer && viewer.PDFViewerApplication;
+                if (!application) return;
+                await application.initializedPromise;
+                application.eventBus.on("documentloaded", () => { application._contentDispositionFilename = pdfUserFileName; });
+                const toolbar = viewer.document.getElementById("toolbarViewerRight");
+                if (toolbar && !viewer.document.getElementById("welbenixClose")) {
+                    const close = viewer.document.createElement("button");
+                    close.id = "welbenixClose";
+                    close.className = "toolbarButton";
+                    close.title = "Fermer";
+                    close.textContent = "Fermer";
+                    close.style.width = "auto";
+                    close.style.padding = "0 8px";
+                    close.addEventListener("click", () => dotNetObjectReference.invokeMethodAsync("CloseAsync").catch(() => { }));
+                    toolbar.prepend(close);
+                }
+            }, { once: true });
+            iframe.src = "/js/pdf/web/viewer.html?file=" + encodeURIComponent(pdfUrl);
+        }
+    };
 })();
