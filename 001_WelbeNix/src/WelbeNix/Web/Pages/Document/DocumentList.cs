@@ -188,9 +188,9 @@ public class DocumentList : ComponentBase
         // Any type other than Fichier is handled as a video link.
         if (documentFichierPortailDto.TypeDocumentFichierId == TypeDocumentFichierEnum.Document)
         {
-            // Only extensions listed for the GIF picture format open in the photo viewer. PDFs
-            // open in the PDF viewer and everything else is downloaded.
-            if (FileFormat.GetExtensions(FileFormatEnum.Gif).Contains(documentFichierPortailDto.DocumentFichierFichierExtension))
+            // Images (the Photo format's extensions) open in the photo viewer. PDFs open in the
+            // PDF viewer and everything else is downloaded.
+            if (FileFormat.GetExtensions(FileFormatEnum.Photo).Contains(documentFichierPortailDto.DocumentFichierFichierExtension))
                 await ShowDocumentFichierImageAsync(documentFichierPortailDto.DocumentFichierUid);
             else if (FileFormat.GetExtensions(FileFormatEnum.Pdf).Contains(documentFichierPortailDto.DocumentFichierFichierExtension))
                 await ShowDocumentFichierPdfAsync(documentFichierPortailDto);

@@ -275,9 +275,9 @@ public partial class DocumentFichierEdit
                 __builder2.OpenComponent<Uploader>(22);
                 __builder2.AddComponentParameter(23, "LabelText", "Fichier");
                 __builder2.AddComponentParameter(24, "IsRequired", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((true)));
-                // The uploader accepts only PDF or Word files; the flags are combined with a
-                // bitwise OR.
-                __builder2.AddComponentParameter(25, "FileFormat", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<GaldeZa.Enums.FileFormatEnum>((FileFormatEnum.Pdf | FileFormatEnum.Word)));
+                // FileFormatEnum is not a set of flags (Pdf | Word is Pdf): Document accepts PDF,
+                // Word and the other office, image and zip formats.
+                __builder2.AddComponentParameter(25, "FileFormat", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<GaldeZa.Enums.FileFormatEnum>((FileFormatEnum.Document)));
                 __builder2.AddComponentParameter(26, "OnView", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, ViewDocumentFichierAsync)));
                 __builder2.AddComponentParameter(27, "UserFileName", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((PopupContent.Content.DocumentFichierUserFileName)));
                 __builder2.AddComponentParameter(28, "UserFileNameChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<string>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => PopupContent.Content.DocumentFichierUserFileName = __value, PopupContent.Content.DocumentFichierUserFileName))));

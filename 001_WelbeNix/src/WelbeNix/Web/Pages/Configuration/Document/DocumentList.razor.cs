@@ -124,6 +124,9 @@ public class DocumentList: ComponentBase
         
         // The first load shows the folder view at DocumentDossierUid, not the search result.
         await ShowAsync();
+        // The {Add} segment opens the add-document popup in the folder just loaded.
+        if (!string.IsNullOrEmpty(Add))
+            DocumentFichierAdd();
         await base.OnInitializedAsync();
     }
     
