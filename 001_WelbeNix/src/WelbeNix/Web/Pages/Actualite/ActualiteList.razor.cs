@@ -84,7 +84,7 @@ public partial class ActualiteList
         // Sender is overwritten only when one is given, so the first load keeps whatever sender
         // came with the restored filter.
         if (!string.IsNullOrEmpty(sender)) ActualiteListRequestPortailDto!.Sender = sender;
-        await JavascriptService.SaveFilterHistoryAsync("ActualiteListRequestDto", ActualiteListRequestPortailDto);
+        await JavascriptService.SaveFilterHistoryAsync("ActualiteListRequestPortailDto", ActualiteListRequestPortailDto);
 
         // Clearing the list first hides the results section while the request runs, so results
         // from the previous filter are never shown under the new one.

@@ -112,7 +112,7 @@ public partial class ActualiteEdit : ComponentBase
     private async Task<bool> SaveAsync()
     {
         // Files are uploaded before the item is saved because the save sends the new stored file
-        // names returned by the upload calls. A file is uploaded only in the Saisi state, so a
+        // names returned by the upload calls. A file is uploaded only in the NewFile state, so a
         // save that keeps the stored file sends no upload.
         if (PopupContent.Content.ActualiteDocumentFichierFileState == FileStateEnum.NewFile)
         {
@@ -168,7 +168,7 @@ public partial class ActualiteEdit : ComponentBase
 
     private async Task ViewActualiteDocumentFichierAsync()
     {
-        // Only a file in the Charge state can be downloaded. A file that was just chosen or that
+        // Only a file in the ExistingFile state can be downloaded. A file that was just chosen or that
         // failed to upload is not on the server under this item's Uid yet.
         if (PopupContent.Content.ActualiteDocumentFichierFileState != FileStateEnum.ExistingFile) return;
         var ldo_DownloadFileResult = await ActualiteService.DownloadActualiteDocumentFichierAsync(PopupContent.Content.ActualiteUid);

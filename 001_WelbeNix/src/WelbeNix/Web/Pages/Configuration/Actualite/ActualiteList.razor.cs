@@ -167,9 +167,7 @@ public class ActualiteList : ComponentBase
         ListingPagingRequestDto? listingPagingRequestDto = null)
     {
         // Only a named action ("search" or "show") updates Sender and clears the Add route flag.
-        // Sort, paging and post-edit refreshes pass an empty sender, so they keep the last Sender
-        // and leave Add unchanged. Because of that, a refresh while Add is still set reopens the
-        // add popup.
+        // Sort, paging and post-edit refreshes pass an empty sender, so they keep the last Sender.
         if (!string.IsNullOrEmpty(sender))
         {
             Add = null;
@@ -197,9 +195,10 @@ public class ActualiteList : ComponentBase
                                                                    CurrentUtilisateurSessionDto);
 
         // The add popup opens only after the list is loaded, so the page behind it is already
-        // filled when the route carries an Add segment.
+        // filled when the route carries an Add segment. It opens once: later refreshes leave it shut.
         if (!string.IsNullOrEmpty(Add))
         {
+            Add = null;
             ActualiteEdit();
         }
     }
