@@ -45,8 +45,8 @@ public class ConfigListService(IJavascriptService javascriptService, IListingSer
     /// </summary>
     private static ListingData GetListingData()
     {
-        // Two text columns with width 0; rows are keyed by ConfigId, and editing is the default
-        // action for every user, with no delete action.
+        // Three text columns with width 0 (the value comes as text); rows are keyed by ConfigId,
+        // and editing is the default action for every user, with no delete action.
         ListingData listingData = new()
         {
             Columns =
@@ -56,6 +56,9 @@ public class ConfigListService(IJavascriptService javascriptService, IListingSer
                     },
                     {
                         "Libellé", null, "ConfigNom", DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 0
+                    },
+                    {
+                        "Valeur", null, "ConfigValeur", DataTypeEnum.String, null, HorizontalAlignmentEnum.Left, 0
                     }
                 },
             RowIdentifierColumnName = "ConfigId",
