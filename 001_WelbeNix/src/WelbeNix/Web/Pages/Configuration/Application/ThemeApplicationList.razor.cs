@@ -278,17 +278,15 @@ public class ThemeApplicationList  : ComponentBase
                 layoutBuilder.CloseComponent();
             }
 
-            // Nothing below is rendered until a session exists. This avoids drawing the page for a
-            // user who is about to be redirected.
-            if (CurrentUtilisateurSessionDto != null)
+            // Nothing below is rendered until a session exists and the header is built. This avoids
+            // drawing the page for a user who is about to be redirected.
+            if (CurrentUtilisateurSessionDto != null && PageHeaderContent != null)
             {
                 layoutBuilder.OpenElement(8, "section");
                 layoutBuilder.AddAttribute(9, "class", "row");
                 layoutBuilder.OpenElement(10, "article");
                 layoutBuilder.AddAttribute(11, "class", "col-12");
                 layoutBuilder.OpenComponent<CollapseCard>(12);
-                // This reads PageHeaderContent without a null check. It is set during
-                // initialization as soon as the session is known.
                 layoutBuilder.AddComponentParameter(13, "Title", "Liste des " + PageHeaderContent.PageTitle.ToLower());
                 layoutBuilder.AddAttribute(14, "TitleChildContent", new RenderFragment(titleBuilder =>
                 {
