@@ -366,7 +366,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
                 this.options.plugins = new Plugins();
                 this.options.plugins.datalabels = new Datalabels();
                 this.options.plugins.datalabels.display = true;
-                this.options.plugins.datalabels.colors = "#09367a";
+                this.options.plugins.datalabels.color = "#09367a";
                 this.options.plugins.datalabels.anchor = "end";
                 this.options.plugins.datalabels.align = "end";
                 // Data labels sit at the top end of each bar. With clamp on, they stay inside the
@@ -469,7 +469,7 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
         {
             public bool display { get; set; }
             public bool clamp { get; set; }
-            public string colors { get; set; } = string.Empty;
+            public string color { get; set; } = string.Empty;
             public string anchor { get; set; } = string.Empty;
             public string align { get; set; } = string.Empty;
         }

@@ -321,7 +321,7 @@ public partial class ReportingVolumeDeclaration : ComponentBase
                 {
                     datalabels = new Datalabels()
                     {
-                        colors = "#09367a",
+                        color = "#09367a",
                         anchor = "end",
                         align = "end",
                         clamp = true
@@ -440,7 +440,7 @@ public partial class ReportingVolumeDeclaration : ComponentBase
     public class Datalabels
     {
         public bool clamp { get; set; }
-        public string colors { get; set; } = string.Empty;
+        public string color { get; set; } = string.Empty;
         public string anchor { get; set; } = string.Empty;
         public string align { get; set; } = string.Empty;
         public string formatter { get; set; } = string.Empty;
