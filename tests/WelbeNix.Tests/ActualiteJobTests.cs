@@ -158,17 +158,23 @@ public class ActualiteJobTests : StandInTestContext
         WaitFor(page, () => Assert.Contains("A LA UNE", page.Markup));
         Assert.Contains("Bilan de novembre", page.Markup);
 
-        page.FindAll(".date-filter a.month").Single(a => a.TextContent == "Novembre").Click();
-        WaitFor(page, () => Assert.DoesNotContain("Séminaire 2026", page.Markup));
-        Assert.Contains("Novembre 2025", page.Markup);
+        page.InvokeAsync(() => page.FindAll(".date-filter a.month").Single(a => a.TextContent == "Novembre").Click()).Wait();
+        WaitFor(page, () =>
+        {
+            Assert.DoesNotContain("Séminaire 2026", page.Markup);
+            Assert.Contains("Novembre 2025", page.Markup);
+        });
 
         // Back on the page, the saved filter is read again under the key it was saved under.
         var saved = JSInterop.Invocations.Last(i => i.Identifier == "filters.setItem").Arguments;
         JSInterop.Setup<bool>("filters.contains", saved[0], saved[1]).SetResult(true);
         JSInterop.Setup<string>("filters.getItem", saved[0], saved[1]).SetResult((string)saved[2]!);
         page = RenderPage<ActualitePortailList>("/actualite/list");
-        WaitFor(page, () => Assert.Contains("Bilan de novembre", page.Markup));
-        Assert.DoesNotContain("Séminaire 2026", page.Markup);
+        WaitFor(page, () =>
+        {
+            Assert.Contains("Bilan de novembre", page.Markup);
+            Assert.DoesNotContain("Séminaire 2026", page.Markup);
+        });
     }
 
     [Fact]
@@ -206,7 +212,7 @@ public class ActualiteJobTests : StandInTestContext
     };
 
     private static void Click(IRenderedComponent<IComponent> page, string text) =>
-        page.FindAll("a").Last(a => a.TextContent.Trim() == text).Click();
+        page.InvokeAsync(() => page.FindAll("a").Last(a => a.TextContent.Trim() == text).Click()).Wait();
 
     /// <summary>Clicks a row action of the listing, found and clicked between two renders.</summary>
     private static void ClickRow(IRenderedComponent<IComponent> page, int row, string action) =>
