@@ -36,7 +36,7 @@ public class ReferenceDataJobTests : StandInTestContext
         await SignInAsync();
         var page = RenderPage<ConfigList>("/configuration/maintenance/config/list/");
         WaitFor(page, () => Assert.Equal(6, Rows(page).Count));
-        Assert.Equal(["Général/Paramètre non utilisé/Non", "Général/Paramètre non utilisé/0,00", "Général/Paramètre non utilisé/0"], Rows(page).Take(3));
+        Assert.Equal(["Général/Paramètre booléen non utilisé/Non", "Général/Paramètre décimal non utilisé/0,00", "Général/Paramètre entier non utilisé/0"], Rows(page).Take(3));
 
         Edit(page, 1, () => Click(page, ".popup div.checkbox"));
         Edit(page, 2, () => TypeIn(page.Find(".popup input.inputdecimal"), "-3"), "doit être un nombre positif");
@@ -44,7 +44,7 @@ public class ReferenceDataJobTests : StandInTestContext
         Edit(page, 2, () => TypeIn(page.Find(".popup input.inputdecimal"), "7"));
         Edit(page, 3, () => TypeIn(page.Find(".popup input.inputint32"), "42"));
 
-        WaitFor(page, () => Assert.Equal(["Général/Paramètre non utilisé/Oui", "Général/Paramètre non utilisé/7,00", "Général/Paramètre non utilisé/42"], Rows(page).Take(3)));
+        WaitFor(page, () => Assert.Equal(["Général/Paramètre booléen non utilisé/Oui", "Général/Paramètre décimal non utilisé/7,00", "Général/Paramètre entier non utilisé/42"], Rows(page).Take(3)));
         Assert.True(Store.ConfigBools[0].ConfigBoolValeur);
         Assert.Equal(7m, Store.ConfigDecs[0].ConfigDecValeur);
         Assert.Equal(42, Store.ConfigInts[0].ConfigIntValeur);

@@ -26,9 +26,9 @@ public partial class Store
     {
         Options = options;
 
-        ConfigBools.Add(new ConfigBoolEditDto { ConfigBoolId = (byte)ConfigBoolEnum.NotUsed, ConfigBoolGroupeNom = "Général", ConfigBoolNom = "Paramètre non utilisé" });
-        ConfigDecs.Add(new ConfigDecEditDto { ConfigDecId = (byte)ConfigDecEnum.NotUsed, ConfigDecGroupeNom = "Général", ConfigDecNom = "Paramètre non utilisé" });
-        ConfigInts.Add(new ConfigIntEditDto { ConfigIntId = (byte)ConfigIntEnum.NotUsed, ConfigIntGroupeNom = "Général", ConfigIntNom = "Paramètre non utilisé" });
+        ConfigBools.Add(new ConfigBoolEditDto { ConfigBoolId = (byte)ConfigBoolEnum.NotUsed, ConfigBoolGroupeNom = "Général", ConfigBoolNom = "Paramètre booléen non utilisé" });
+        ConfigDecs.Add(new ConfigDecEditDto { ConfigDecId = (byte)ConfigDecEnum.NotUsed, ConfigDecGroupeNom = "Général", ConfigDecNom = "Paramètre décimal non utilisé" });
+        ConfigInts.Add(new ConfigIntEditDto { ConfigIntId = (byte)ConfigIntEnum.NotUsed, ConfigIntGroupeNom = "Général", ConfigIntNom = "Paramètre entier non utilisé" });
         ConfigStrs.Add(new ConfigStrEditDto { ConfigStrId = (byte)ConfigStrEnum.SupportOasis, ConfigStrGroupeNom = "Support", ConfigStrNom = "Support Oasis" });
         ConfigStrs.Add(new ConfigStrEditDto { ConfigStrId = (byte)ConfigStrEnum.SupportObvorio, ConfigStrGroupeNom = "Support", ConfigStrNom = "Support Obvorio" });
         ConfigStrs.Add(new ConfigStrEditDto { ConfigStrId = (byte)ConfigStrEnum.SupportChat, ConfigStrGroupeNom = "Support", ConfigStrNom = "Chat support" });

@@ -1,8 +1,12 @@
+using System.Globalization;
 using GaldeZa.Models;
 using GaldeZa.Services;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
 using WelbeNix.Web;
+
+// Portail en français : dates, nombres et noms de mois en fr-FR, quelle que soit la langue du navigateur.
+CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("fr-FR");
 
 var builder = WebAssemblyHostBuilder.CreateDefault(args);
 builder.RootComponents.Add<App>("#app");
