@@ -13,7 +13,7 @@ namespace WelbeNix.Api.Controllers;
 public class AuthenticationController : StandInController
 {
     private const int SignInAttemptMax = 5;
-    private const string PasswordRuleMessage = "Le mot de passe doit contenir au moins 8 caractères, une majuscule, une minuscule, un chiffre et un caractère spécial (#!-*@$.,).";
+    public const string PasswordRuleMessage = "Le mot de passe doit contenir au moins 8 caractères, une majuscule, une minuscule, un chiffre et un caractère spécial (#!-*@$.,).";
 
     [HttpPost, Anonymous]
     public IActionResult SignIn([FromBody] AuthenticationSignInDto authenticationSignInDto)

@@ -121,7 +121,7 @@ public partial class UtilisateurApplicationController : StandInController
         utilisateurUid == CurrentUtilisateur.UtilisateurUid || IsAdministrateur || IsManager ? null : Refuse("Vous n'avez pas les droits nécessaires.");
 
     /// <summary>An unanswered question of the application's questionnaire, as a question to answer.</summary>
-    private static UtilisateurApplicationQuestionEditDto ToAnswer(ApplicationQuestionEditDto question, int index) => new()
+    internal static UtilisateurApplicationQuestionEditDto ToAnswer(ApplicationQuestionEditDto question, int index) => new()
     {
         ApplicationQuestionUid = question.ApplicationQuestionUid,
         FormatQuestionId = (FormatQuestionEnum)byte.Parse(question.FormatQuestion.Id),
@@ -134,7 +134,7 @@ public partial class UtilisateurApplicationController : StandInController
     };
 
     /// <summary>Copies the answers sent for the request's questions (matched by question); a choice must be one of the offered ones.</summary>
-    private static void SetAnswers(UtilisateurApplication utilisateurApplication, List<UtilisateurApplicationQuestionEditDto> answers)
+    internal static void SetAnswers(UtilisateurApplication utilisateurApplication, List<UtilisateurApplicationQuestionEditDto> answers)
     {
         foreach (var question in utilisateurApplication.UtilisateurApplicationQuestionEditDtos)
         {

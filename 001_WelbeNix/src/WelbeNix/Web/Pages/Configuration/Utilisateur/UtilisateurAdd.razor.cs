@@ -191,14 +191,14 @@ public class UtilisateurAdd : ComponentBase
             return;
         }
 
-        // Switching to Utilisateur always drops the manager. Any other profile keeps a manager
+        // Switching to Administrateur always drops the manager (as on the edit page). Any other profile keeps a manager
         // already chosen, and only an empty one is filled with the signed-in user, so an explicit
         // choice is never overwritten.
-        if (UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() == (byte)ProfilUtilisateurEnum.Utilisateur)
+        if (UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() == (byte)ProfilUtilisateurEnum.Administrateur)
         {
             UtilisateurAddDto.UtilisateurUtilisateurManager = null;
         }
-        else if(UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Utilisateur && UtilisateurAddDto.UtilisateurUtilisateurManager == null)
+        else if(UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Administrateur && UtilisateurAddDto.UtilisateurUtilisateurManager == null)
         {
             // The signed-in user is the default manager; the page is reachable only by an
             // administrator or manager, so this person is always eligible.
@@ -240,11 +240,11 @@ public class UtilisateurAdd : ComponentBase
             return;
         }
 
-        if (UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() == (byte)ProfilUtilisateurEnum.Utilisateur)
+        if (UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() == (byte)ProfilUtilisateurEnum.Administrateur)
         {
             UtilisateurAddDto.UtilisateurUtilisateurManager = null;
         }
-        else if (UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Utilisateur && UtilisateurAddDto.UtilisateurUtilisateurManager == null)
+        else if (UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Administrateur && UtilisateurAddDto.UtilisateurUtilisateurManager == null)
         {
             UtilisateurAddDto.UtilisateurUtilisateurManager = CurrentUtilisateurSessionDto.ToGenericStringItem();
         }
@@ -293,7 +293,7 @@ public class UtilisateurAdd : ComponentBase
 
         this.UtilisateurAddDto = utilisateurAddDtoResult.Content;
 
-        // Applies the profile rule to the loaded defaults, so a non-Utilisateur default profile
+        // Applies the profile rule to the loaded defaults, so a non-Administrateur default profile
         // starts with the signed-in user as manager.
         ProfilUtilisateurOnSelectedItemChanged();
 
@@ -352,9 +352,9 @@ public class UtilisateurAdd : ComponentBase
 
         this.ValidationService.AddRule(ValidationDropDownListRule.TestEnum.HasSeletedItemAndNotEmpty, this.DepartementDropDownList);
 
-        // A manager is required for every profile except Utilisateur, matching the IsRequired and
+        // A manager is required for every profile except Administrateur (as on the edit page), matching the IsRequired and
         // IsDisabled flags on the manager AutoComplete.
-        if (UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Utilisateur)
+        if (UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Administrateur)
         {
             this.ValidationService.AddRule(ValidationAutoCompleteRule.TestEnum.HasSeletedItemAndNotEmpty, this.UtilisateurUtilisateurManagerAutoComplete);
         }
@@ -770,14 +770,14 @@ public class UtilisateurAdd : ComponentBase
 
         builder.OpenComponent<AutoComplete>(163);
         builder.AddComponentParameter(164, "LabelText", "Manager associé");
-        // Required and disabled are opposites driven by the profile: only the Utilisateur profile
+        // Required and disabled are opposites driven by the profile: only the Administrateur profile
         // has no manager.
-        builder.AddComponentParameter(165, "IsRequired", UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Utilisateur);
+        builder.AddComponentParameter(165, "IsRequired", UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() != (byte)ProfilUtilisateurEnum.Administrateur);
         builder.AddComponentParameter(166, "AllowAll", false);
         builder.AddComponentParameter(167, "Gender", GenderEnum.Male);
         // Only administrators and managers are searched, so every suggestion is a valid manager.
         builder.AddComponentParameter(168, "ApiRequestUri", "Utilisateur/SearchAdministrateurOrManager");
-        builder.AddComponentParameter(169, "IsDisabled", UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() == (byte)ProfilUtilisateurEnum.Utilisateur);
+        builder.AddComponentParameter(169, "IsDisabled", UtilisateurAddDto.ProfilUtilisateur.Id.ToByte() == (byte)ProfilUtilisateurEnum.Administrateur);
         builder.AddComponentParameter(170, "SelectedItem", UtilisateurAddDto.UtilisateurUtilisateurManager);
         builder.AddComponentParameter(171, "SelectedItemChanged", EventCallback.Factory.Create<GenericStringItem>(this, value => UtilisateurAddDto.UtilisateurUtilisateurManager = value));
         builder.AddComponentReferenceCapture(172, value => UtilisateurUtilisateurManagerAutoComplete = (AutoComplete)value);

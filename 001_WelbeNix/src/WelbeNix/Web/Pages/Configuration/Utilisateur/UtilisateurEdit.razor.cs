@@ -968,11 +968,10 @@ public class UtilisateurEdit : ComponentBase
             builder.CloseElement();
         }
 
-        // The pattern binds only the first constant: it parses as (isManager && status is
-        // DemandeValidee) or Active, so an Active row hides the buttons for administrators too,
-        // not just managers. The hidden div keeps the column width the same as rows that show
-        // buttons.
-        if (isManager && statutUtilisateurApplicationId is StatutUtilisateurApplicationEnum.EnAttenteActivation or StatutUtilisateurApplicationEnum.Realise)
+        // A manager has no button once the request is validated or active (an administrator
+        // keeps his); the parentheses keep the "or" pattern inside the manager test. The hidden
+        // div keeps the column width the same as rows that show buttons.
+        if (isManager && statutUtilisateurApplicationId is (StatutUtilisateurApplicationEnum.EnAttenteActivation or StatutUtilisateurApplicationEnum.Realise))
         {
             builder.AddMarkupContent(13, "<td class=\"txt-left\"><div class=\"btn btn-utilisateur-application bg-orange-light\" style=\"visibility:hidden\"></div></td>");
         }

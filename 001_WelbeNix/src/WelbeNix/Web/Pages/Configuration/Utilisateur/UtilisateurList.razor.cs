@@ -106,32 +106,32 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             //filtre appliqué depuis le menu de droite dans les listes de validation utilisateur
             if (!string.IsNullOrEmpty(Filter) && UtilisateurListingRequestDto != null)
             {
-                //application(s) en attente de leur responsable d'application
-                if (Filter.Equals(StatutUtilisateurApplicationEnum.EnAttenteActivation.ToString(), StringComparison.CurrentCultureIgnoreCase))
+                //application(s) en attente de validation par leur manager (lien de l'accueil d'un manager)
+                if (Filter.Equals(StatutUtilisateurApplicationEnum.EnAttenteValidationManager.ToString(), StringComparison.CurrentCultureIgnoreCase))
                 {
-                    // The pending-for-responsable case widens the status list to three statuses
-                    // and fixes the manager to the current user. The "pending manager" radio is
-                    // set to true.
+                    // The pending-for-manager case selects the statuses of users who may have
+                    // requests and fixes the manager to the current user. The "pending manager"
+                    // radio is set to true.
                     UtilisateurListingRequestDto.StatutUtilisateurSelectedItems =
                     [
                         new GenericStringItem(((byte)StatutUtilisateurEnum.AValider).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.AValider)),
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.Inactif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Inactif)),
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.Inactif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Inactif))
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.Actif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Actif)),
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.Anomalie).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Anomalie))
                     ];
                     UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem = BooleanHelper.ToGenericStringItem(true);
                     UtilisateurListingRequestDto.UtilisateurManagerSelectedItem = CurrentUtilisateurSessionDto.ToGenericStringItem();
                 }
 
-                //application(s) en attente d'activation par le manager
-                else if (Filter.Equals(StatutUtilisateurApplicationEnum.EnAttenteValidationManager.ToString(), StringComparison.CurrentCultureIgnoreCase))
+                //application(s) en attente d'activation par leur responsable d'application (lien de l'accueil d'un administrateur)
+                else if (Filter.Equals(StatutUtilisateurApplicationEnum.EnAttenteActivation.ToString(), StringComparison.CurrentCultureIgnoreCase))
                 {
                     // This case sets the other radio and the responsable autocomplete instead of
                     // the manager. The status list is the same as in the previous branch.
                     UtilisateurListingRequestDto.StatutUtilisateurSelectedItems =
                     [
                         new GenericStringItem(((byte)StatutUtilisateurEnum.AValider).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.AValider)),
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.Inactif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Inactif)),
-                        new GenericStringItem(((byte)StatutUtilisateurEnum.Inactif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Inactif))
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.Actif).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Actif)),
+                        new GenericStringItem(((byte)StatutUtilisateurEnum.Anomalie).ToString(), StatutUtilisateur.ToString(StatutUtilisateurEnum.Anomalie))
                     ];
                     UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem = BooleanHelper.ToGenericStringItem(true);
                     UtilisateurListingRequestDto.ApplicationUtilisateurResponsableSelectedItem = CurrentUtilisateurSessionDto.ToGenericStringItem();
