@@ -6,20 +6,15 @@ using GaldeZa.Models;
 using GaldeZa.Services;
 using Microsoft.Extensions.DependencyInjection;
 using WelbeNix.Web.Components.Shared.InputString;
+using WelbeNix.Tests.Infrastructure;
 
 namespace WelbeNix.Tests;
 
 /// <summary>
 /// The GaldeZa rules the jobs rest on, run through their own code.
 /// </summary>
-public class GaldeZaRuleTests : BunitContext
+public class GaldeZaRuleTests : RuleTestContext
 {
-    public GaldeZaRuleTests()
-    {
-        JSInterop.Mode = JSRuntimeMode.Loose;
-        WelbeNix.Web.ServiceRegistration.AddServices(Services, new AppSettingsService { Application = new AppSettingsApplication { ApiUrl = "http://127.0.0.1:5080" } });
-    }
-
     [Fact]
     public async Task ValidationService_stops_at_the_first_failing_rule_and_flags_its_field()
     {

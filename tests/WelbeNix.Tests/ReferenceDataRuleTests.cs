@@ -6,20 +6,15 @@ using GaldeZa.Services;
 using WelbeNix.Web.Components.Shared.DropDownList;
 using WelbeNix.Web.Components.Shared.InputDecimal;
 using WelbeNix.Web.Components.Shared.InputInt32;
+using WelbeNix.Tests.Infrastructure;
 
 namespace WelbeNix.Tests;
 
 /// <summary>
 /// The listing arguments and the field rules the reference-data pages rest on.
 /// </summary>
-public class ReferenceDataRuleTests : BunitContext
+public class ReferenceDataRuleTests : RuleTestContext
 {
-    public ReferenceDataRuleTests()
-    {
-        JSInterop.Mode = JSRuntimeMode.Loose;
-        WelbeNix.Web.ServiceRegistration.AddServices(Services, new AppSettingsService { Application = new AppSettingsApplication { ApiUrl = "http://127.0.0.1:5080" } });
-    }
-
     [Fact]
     public void Listing_arguments_build_the_next_request_from_the_current_paging()
     {

@@ -4,20 +4,15 @@ using GaldeZa.Services;
 using WelbeNix.Web.Components.Shared.AutoComplete;
 using WelbeNix.Web.Components.Shared.InputDatePicker;
 using WelbeNix.Web.Components.Shared.InputString;
+using WelbeNix.Tests.Infrastructure;
 
 namespace WelbeNix.Tests;
 
 /// <summary>
 /// The field rules the user forms rest on: the e-mail, the entry date and the autocompletes (manager, copies).
 /// </summary>
-public class UtilisateurRuleTests : BunitContext
+public class UtilisateurRuleTests : RuleTestContext
 {
-    public UtilisateurRuleTests()
-    {
-        JSInterop.Mode = JSRuntimeMode.Loose;
-        WelbeNix.Web.ServiceRegistration.AddServices(Services, new AppSettingsService { Application = new AppSettingsApplication { ApiUrl = "http://127.0.0.1:5080" } });
-    }
-
     [Fact]
     public void Email_rule_wants_an_at_sign_a_dot_and_no_space()
     {
