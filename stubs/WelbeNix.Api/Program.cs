@@ -1,5 +1,6 @@
 // Stand-in for the WelbeNix API server (not the real server): it keeps its data in memory, answers the
 // client's POST calls on the same origin, and hosts the Blazor client's files.
+using Microsoft.AspNetCore.StaticFiles;
 using Microsoft.Extensions.FileProviders;
 using WelbeNix.Api.Data;
 using WelbeNix.Api.Infrastructure;
@@ -23,7 +24,11 @@ var app = builder.Build();
 var fileStore = app.Services.GetRequiredService<FileStore>();
 app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(fileStore.FilesFolder), RequestPath = "/files", ServeUnknownFileTypes = true });
 app.UseBlazorFrameworkFiles();
-app.UseStaticFiles();
+// The pdf.js viewer's own files: its labels (locale/*.properties), character maps and standard fonts.
+var contentTypes = new FileExtensionContentTypeProvider();
+contentTypes.Mappings[".properties"] = "text/plain";
+contentTypes.Mappings[".bcmap"] = contentTypes.Mappings[".pfb"] = "application/octet-stream";
+app.UseStaticFiles(new StaticFileOptions { ContentTypeProvider = contentTypes });
 // One API call at a time: the in-memory data needs no other locking.
 app.UseMiddleware<SerializedRequestMiddleware>();
 app.MapControllers();

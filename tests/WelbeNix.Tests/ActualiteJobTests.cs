@@ -21,8 +21,8 @@ using PopupList = WelbeNix.Web.Pages.Configuration.Popup.PopupList;
 namespace WelbeNix.Tests;
 
 /// <summary>
-/// Jobs A12 (home: alerts, news, popup), A13, A16, A17, A29, A30, A34: news, alerts and portal popups,
-/// through the pages and the stand-in.
+/// Jobs on news, alerts and portal popups (home blocks, portal news, administration), through the pages
+/// and the stand-in.
 /// </summary>
 public class ActualiteJobTests : StandInTestContext
 {

@@ -18,8 +18,8 @@ using WelbeNix.Web.Pages.Home;
 namespace WelbeNix.Tests;
 
 /// <summary>
-/// Jobs A40-A43 (themes, applications, questionnaire) and A12/A14/A15 (home tiles, access request, own
-/// request), through the pages and the stand-in.
+/// Jobs on themes, applications and their questionnaire, and on the home tiles, access request and own
+/// request, through the pages and the stand-in.
 /// </summary>
 public class ApplicationJobTests : StandInTestContext
 {

@@ -14,7 +14,7 @@ using WelbeNix.Web.Pages.Home;
 namespace WelbeNix.Tests;
 
 /// <summary>
-/// Jobs A1-A8: sign-in, session, password pages, logout and 404, through the pages and the stand-in.
+/// Jobs on sign-in, session, password pages, logout and 404, through the pages and the stand-in.
 /// </summary>
 public class AuthenticationJobTests : StandInTestContext
 {

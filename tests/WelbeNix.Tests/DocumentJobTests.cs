@@ -12,7 +12,7 @@ using PortailDocumentList = WelbeNix.Web.Pages.Document.DocumentList;
 namespace WelbeNix.Tests;
 
 /// <summary>
-/// Jobs A35 (document library administration) and A18 (portal browsing with viewers), through the pages and the stand-in.
+/// Jobs on the document library: administration, and portal browsing with viewers, through the pages and the stand-in.
 /// </summary>
 public class DocumentJobTests : StandInTestContext
 {
@@ -53,11 +53,18 @@ public class DocumentJobTests : StandInTestContext
         page.InvokeAsync(() => page.FindAll("tbody tr").Single(tr => tr.TextContent.Contains("Présentation")).QuerySelector("a.ico-arrow-outline-up-black")!.Click()).Wait();
         WaitFor(page, () => Assert.Equal(["Présentation", "Plan"], page.FindAll("tbody tr td:nth-child(2)").Select(td => td.TextContent)));
 
-        Click(page, ".breadcrumbs a", "Documents");
-        WaitFor(page, () => Assert.Single(page.FindAll("tbody tr")));
+        // A reset inside a folder goes back to the root, where the next folder is added.
+        page.InvokeAsync(() => page.Find("a.ico-bin-black").Click()).Wait();
+        WaitFor(page, () => Assert.Equal("Documents", page.Find(".document-dossier-list .breadcrumbs").TextContent));
+        Click(page, "a", "Ajouter un dossier");
+        TypeIn(page.Find(".popup input[maxlength='100']"), "Archives");
+        ClickPopup(page, "Valider");
+        WaitFor(page, () => Assert.Equal(["Procédures", "Archives"], page.FindAll("tbody tr td:nth-child(2)").Select(td => td.TextContent)));
+        Assert.Equal(Guid.Empty, Store.DocumentDossiers.Single(x => x.DocumentDossierNom == "Archives").DocumentDossierParentUid);
+
         page.InvokeAsync(() => page.Find("tbody a.ico-cross-black").Click()).Wait();
         WaitFor(page, () => Assert.Contains("Erreur de suppression: Ce dossier contient des dossiers ou des documents : il ne peut pas être supprimé.", Notifications));
-        Assert.Single(Store.DocumentDossiers);
+        Assert.Equal(2, Store.DocumentDossiers.Count);
     }
 
     [Fact]

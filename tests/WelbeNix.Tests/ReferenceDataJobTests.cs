@@ -25,7 +25,7 @@ using WelbeNix.Web.Pages.Configuration.Societe;
 namespace WelbeNix.Tests;
 
 /// <summary>
-/// Jobs A22-A28 and A31-A33: parameters, server errors, départements, sociétés, agences and PF, through the
+/// Jobs on parameters, server errors, départements, sociétés, agences and PF, through the
 /// pages and the stand-in.
 /// </summary>
 public class ReferenceDataJobTests : StandInTestContext

@@ -21,8 +21,8 @@ using WelbeNix.Web.Pages.OneTimeSecret;
 namespace WelbeNix.Tests;
 
 /// <summary>
-/// Jobs A44-A49 (users: list, declare, edit and validate, refuse, mail, access requests), A19 (account),
-/// A20/A21 (one-time secret) and the pending counts of A12, through the pages and the stand-in.
+/// Jobs on users (list, declare, edit and validate, refuse, mail, access requests), the account, the
+/// one-time secret and the home pending counts, through the pages and the stand-in.
 /// </summary>
 public class UtilisateurJobTests : StandInTestContext
 {

@@ -146,6 +146,8 @@ public class DocumentList: ComponentBase
             Sender = string.Empty,
             SearchTerm = string.Empty
         };
+        // After a reset the root is the current folder, for the add popups and the reload after a save.
+        DocumentDossierUid = Guid.Empty;
     }
 
     /// <summary>
