@@ -40,7 +40,7 @@ public class ReportingDocumentFichierHistoriqueController : StandInController
                 DocumentFichierUid = fichier.DocumentFichierUid,
                 DocumentFichierNom = fichier.DocumentFichierNom,
                 UtilisateurUid = historique.UtilisateurUid,
-                UtilisateurNomComplet = utilisateur == null ? string.Empty : $"{utilisateur.UtilisateurNom} {utilisateur.UtilisateurPrenom}",
+                UtilisateurNomComplet = utilisateur == null ? string.Empty : utilisateur.UtilisateurNomComplet,
                 DocumentFichierHistoriqueNb = 1,
             };
         }

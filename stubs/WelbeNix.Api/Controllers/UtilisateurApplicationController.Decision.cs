@@ -43,8 +43,8 @@ public partial class UtilisateurApplicationController
         {
             UtilisateurApplicationUid = request?.UtilisateurApplicationUid ?? Guid.NewGuid(),
             UtilisateurUid = utilisateur.UtilisateurUid,
-            UtilisateurNomComplet = $"{utilisateur.UtilisateurNom} {utilisateur.UtilisateurPrenom}",
-            UtilisateurManagerNomComplet = manager == null ? string.Empty : $"{manager.UtilisateurNom} {manager.UtilisateurPrenom}",
+            UtilisateurNomComplet = utilisateur.UtilisateurNomComplet,
+            UtilisateurManagerNomComplet = manager == null ? string.Empty : manager.UtilisateurNomComplet,
             UtilisateurManagerMail = manager?.UtilisateurMail ?? string.Empty,
             Application = new GenericStringItem(application.ApplicationUid.ToString(), application.ApplicationNom),
             ValidationApplication = application.ValidationApplication,

@@ -221,8 +221,8 @@ public partial class UtilisateurController : StandInController
     private List<GenericStringItem> Found(string? searchterm, Func<Utilisateur, bool> profile) =>
         Store.Utilisateurs
             .Where(x => profile(x) && Listing.Matches(searchterm, x.UtilisateurNom, x.UtilisateurPrenom, x.UtilisateurMail))
-            .OrderBy(x => x.UtilisateurNom + " " + x.UtilisateurPrenom, Listing.Comparer)
-            .Select(x => new GenericStringItem(x.UtilisateurUid.ToString(), $"{x.UtilisateurNom} {x.UtilisateurPrenom}"))
+            .OrderBy(x => x.UtilisateurNomComplet, Listing.Comparer)
+            .Select(x => new GenericStringItem(x.UtilisateurUid.ToString(), x.UtilisateurNomComplet))
             .ToList();
 
     private IEnumerable<object> Rows(UtilisateurListingRequestDto? parameters) => Filtered(parameters).Select(x => new UtilisateurGetDto
@@ -354,7 +354,7 @@ public partial class UtilisateurController : StandInController
         form.ProfilUtilisateurId != ProfilUtilisateurEnum.Administrateur
         && Store.Utilisateurs.Find(x => x.UtilisateurUid.ToString() == form.UtilisateurUtilisateurManager?.Id && x.UtilisateurUid != form.UtilisateurUid
             && x.ProfilUtilisateurId is ProfilUtilisateurEnum.Manager or ProfilUtilisateurEnum.Administrateur) is { } x
-            ? new GenericStringItem(x.UtilisateurUid.ToString(), $"{x.UtilisateurNom} {x.UtilisateurPrenom}") : null;
+            ? new GenericStringItem(x.UtilisateurUid.ToString(), x.UtilisateurNomComplet) : null;
 
     private UtilisateurEditDto ToEditDto(Utilisateur x) => new()
     {
@@ -375,7 +375,7 @@ public partial class UtilisateurController : StandInController
         UtilisateurFinIs = x.UtilisateurFinIs,
         UtilisateurFinDate = x.UtilisateurFinDate,
         UtilisateurUtilisateurManager = Store.ManagerOf(x) is { } manager
-            ? new GenericStringItem(manager.UtilisateurUid.ToString(), $"{manager.UtilisateurNom} {manager.UtilisateurPrenom}") : new GenericStringItem(Guid.Empty.ToString(), string.Empty),
+            ? new GenericStringItem(manager.UtilisateurUid.ToString(), manager.UtilisateurNomComplet) : new GenericStringItem(Guid.Empty.ToString(), string.Empty),
         UtilisateurCommentaire = x.UtilisateurCommentaire,
         UtilisateurCommentaireRefus = x.UtilisateurCommentaireRefus,
         UtilisateurValiditeId = x.UtilisateurValiditeId,

@@ -26,7 +26,7 @@ public partial class Store
             ["UtilisateurMatriculeCode"] = utilisateur.UtilisateurMatriculeCode,
             ["UtilisateurNom"] = utilisateur.UtilisateurNom,
             ["UtilisateurPrenom"] = utilisateur.UtilisateurPrenom,
-            ["UtilisateurNomComplet"] = $"{utilisateur.UtilisateurNom} {utilisateur.UtilisateurPrenom}",
+            ["UtilisateurNomComplet"] = utilisateur.UtilisateurNomComplet,
             ["ProfilUtilisateurNom"] = ProfilUtilisateur.ToString(utilisateur.ProfilUtilisateurId),
             ["StatutUtilisateurNom"] = StatutUtilisateur.ToString(utilisateur.StatutUtilisateurId),
             ["SocieteUid"] = ReportingUid(utilisateur.Societe),

@@ -12,7 +12,7 @@ public partial class Store
 
     /// <summary>"Nom Prénom" of a user, empty when there is none.</summary>
     public string NomComplet(string? utilisateurUid) =>
-        Utilisateurs.Find(x => x.UtilisateurUid.ToString() == utilisateurUid) is { } utilisateur ? $"{utilisateur.UtilisateurNom} {utilisateur.UtilisateurPrenom}" : string.Empty;
+        Utilisateurs.Find(x => x.UtilisateurUid.ToString() == utilisateurUid) is { } utilisateur ? utilisateur.UtilisateurNomComplet : string.Empty;
 
     /// <summary>The user's associated manager, if any.</summary>
     public Utilisateur? ManagerOf(Utilisateur utilisateur) => Utilisateurs.Find(x => x.UtilisateurUid.ToString() == utilisateur.UtilisateurUtilisateurManager?.Id);

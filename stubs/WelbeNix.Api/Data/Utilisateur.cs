@@ -10,6 +10,8 @@ public class Utilisateur : UtilisateurAddDto
     public ProfilUtilisateurEnum ProfilUtilisateurId => byte.TryParse(ProfilUtilisateur?.Id, out var id) ? (ProfilUtilisateurEnum)id : 0;
     public string? UtilisateurCommentaireRefus { get; set; }
     public DateTime UtilisateurCreationDate { get; set; } = DateTime.Now;
+    /// <summary>"Nom Prénom", as every list, report and mail shows a user.</summary>
+    public string UtilisateurNomComplet => $"{UtilisateurNom} {UtilisateurPrenom}";
 
     public UtilisateurSessionDto ToUtilisateurSessionDto() => new()
     {
