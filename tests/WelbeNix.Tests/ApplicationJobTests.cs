@@ -127,6 +127,14 @@ public class ApplicationJobTests : StandInTestContext
         WaitFor(page, () => Assert.Contains("Suppression impossible: La question doit contenir au moins une réponse", Notifications));
         Click(page, "Valider", last: true);
         WaitFor(page, () => Assert.Contains("Erreur de saisie: Veuillez renseigner le champ 'Valeur'.", Notifications));
+        // The first answer removed, the one left is emptied: it is still checked.
+        Type(page, () => page.Find(".inputstring-btn-action input"), "Chrome");
+        Click(page, "Ajouter une réponse");
+        Type(page, () => page.FindAll(".inputstring-btn-action input")[1], "Edge");
+        On(page, () => page.FindAll(".inputstring-btn-action a")[0], e => e.Click());
+        Type(page, () => page.Find(".inputstring-btn-action input"), "");
+        Click(page, "Valider", last: true);
+        WaitFor(page, () => Assert.Equal(2, Notifications.Count(x => x == "Erreur de saisie: Veuillez renseigner le champ 'Valeur'.")));
 
         Type(page, () => page.Find(".inputstring-btn-action input"), "Edge");
         Click(page, "Ajouter une réponse");

@@ -361,6 +361,7 @@ public class ApplicationQuestionEdit : ComponentBase
             foreach (var applicationQuestionLvEditDto in PopupContent.Content.ApplicationQuestionLvEditDtos)
             {
                 builder.OpenElement(37, "div");
+                builder.SetKey(applicationQuestionLvEditDto);
                 builder.AddAttribute(38, "class", "form-group");
                 builder.OpenElement(39, "div");
                 builder.AddAttribute(40, "class", "row margin-none inputstring-btn-action");
@@ -374,8 +375,8 @@ public class ApplicationQuestionEdit : ComponentBase
                 builder.AddComponentParameter(47, "CssClass", "col");
                 builder.AddComponentParameter(48, "Value", applicationQuestionLvEditDto.ApplicationQuestionLvNom);
                 builder.AddComponentParameter(49, "ValueChanged", EventCallback.Factory.Create<string>(this, value => applicationQuestionLvEditDto.ApplicationQuestionLvNom = value));
-                // Registers this answer's input under its Uid. The entry is overwritten on each
-                // render.
+                // Registers this answer's input under its Uid when the input is created. The row
+                // is keyed by its answer, so a removal does not hand this input to another answer.
                 builder.AddComponentReferenceCapture(50, component => ApplicationQuestionLvInputString[applicationQuestionLvEditDto.ApplicationQuestionLvUid] = (InputString)component);
                 builder.CloseComponent();
                 builder.AddMarkupContent(51, "\r\n                            ");
@@ -410,6 +411,7 @@ public class ApplicationQuestionEdit : ComponentBase
             foreach (var applicationQuestionQcmEditDto in PopupContent.Content.ApplicationQuestionQcmEditDtos)
             {
                 builder.OpenElement(63, "div");
+                builder.SetKey(applicationQuestionQcmEditDto);
                 builder.AddAttribute(64, "class", "form-group");
                 builder.OpenElement(65, "div");
                 builder.AddAttribute(66, "class", "row margin-none inputstring-btn-action");
