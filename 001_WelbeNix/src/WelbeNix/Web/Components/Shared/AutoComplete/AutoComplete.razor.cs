@@ -11,8 +11,9 @@ using System.Net;
 
 namespace WelbeNix.Web.Components.Shared.AutoComplete
 {
-    public class AutoComplete : ComponentBase
+    public class AutoComplete : ComponentBase, IDisposable
     {
+        private DotNetObjectReference<AutoComplete>? dotNetObjectReference;
         #region injections
 
         [Inject]
@@ -152,10 +153,17 @@ namespace WelbeNix.Web.Components.Shared.AutoComplete
         {
             // Registers the wrapper div id with the JS handler. The handler calls
             // InvokeClickOutside, which closes the list on a click outside. The
-            // DotNetObjectReference created here is not disposed in this class.
-            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ClickOutsideId, DotNetObjectReference.Create(this));
+            // DotNetObjectReference created here is disposed in Dispose.
+            dotNetObjectReference = DotNetObjectReference.Create(this);
+            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ClickOutsideId, dotNetObjectReference);
 
             await base.OnInitializedAsync();
+        }
+
+        public void Dispose()
+        {
+            dotNetObjectReference?.Dispose();
+            dotNetObjectReference = null;
         }
 
         protected override void OnParametersSet()
