@@ -103,6 +103,11 @@ namespace WelbeNix.Web.Components.Shared.CheckBoxList
         private string CurrentApiRequestUri { get; set; } = string.Empty;
 
         /// <summary>
+        /// True si les paramètres ont déjà été reçus une première fois, sinon false
+        /// </summary>
+        private bool HasParametersBeenSet { get; set; }
+
+        /// <summary>
         /// Recharger les items lorsque l'URI d'appel API change.
         /// </summary>
         protected override async Task OnParametersSetAsync()
@@ -110,10 +115,14 @@ namespace WelbeNix.Web.Components.Shared.CheckBoxList
             if (this.CurrentApiRequestUri != this.ApiRequestUri)
             {
                 await this.GetItemsAsync();
-                this.SelectedItems = new List<GenericStringItem>();
-                await this.SelectedItemsChanged.InvokeAsync(this.SelectedItems);
+                if (this.HasParametersBeenSet)
+                {
+                    this.SelectedItems = new List<GenericStringItem>();
+                    await this.SelectedItemsChanged.InvokeAsync(this.SelectedItems);
+                }
             }
             this.CurrentApiRequestUri = this.ApiRequestUri;
+            this.HasParametersBeenSet = true;
 
             await base.OnParametersSetAsync();
         }
