@@ -641,7 +641,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
 
         private async Task SetSelectedItemAsync(GenericStringItem? value)
         {
-            GetFinalItems(value);
+            value = GetFinalItems(value);
             // The comparison is by reference. Clicking the already selected list item again raises
             // no event, while constant entries are new objects and always do.
             if (!ReferenceEquals(value, this.SelectedItem))
