@@ -135,6 +135,11 @@ namespace WelbeNix.Web.Components.Shared.InputDecimal
             {
                 await OnEnterKeyPress.InvokeAsync(e);
             }
+
+            if (e.Key == "Enter")
+            {
+                LastKeyPress = null;
+            }
         }
 
         protected async Task InputAsync(ChangeEventArgs e)
