@@ -84,7 +84,7 @@ namespace WelbeNix.Web.Components.Shared.InputInt32
             // Value.
             if (!FocusValue.HasValue)
             {
-                Text = Value.Format();
+                Text = EmptyValue.HasValue && Value == EmptyValue.Value ? string.Empty : Value.Format();
             }
 
             base.OnParametersSet();
@@ -134,6 +134,11 @@ namespace WelbeNix.Web.Components.Shared.InputInt32
             if (LastKeyPress != null && LastKeyPress.Equals("Enter"))
             {
                 await OnEnterKeyPress.InvokeAsync(e);
+            }
+
+            if (e.Key == "Enter")
+            {
+                LastKeyPress = null;
             }
         }
 
