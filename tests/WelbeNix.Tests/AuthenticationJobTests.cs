@@ -44,6 +44,9 @@ public class AuthenticationJobTests : StandInTestContext
         var page = RenderPage<AuthenticationSignIn>("/");
         page.Find("a.btn").Click();
         Assert.Contains(Notifications, n => n.Contains("E-mail"));
+        // Enter, pressed twice in a field, checks the form each time.
+        for (var i = 0; i < 2; i++) { page.Find("input[placeholder='Mot de passe']").KeyDown("Enter"); page.Find("input[placeholder='Mot de passe']").KeyUp("Enter"); }
+        Assert.Equal(3, Notifications.Count(n => n.Contains("E-mail")));
         Assert.Empty(Store.UtilisateurConnexions);
     }
 

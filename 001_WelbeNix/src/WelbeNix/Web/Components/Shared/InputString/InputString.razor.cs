@@ -212,6 +212,11 @@ namespace WelbeNix.Web.Components.Shared.InputString
             {
                 await OnEnterKeyPress.InvokeAsync(e);
             }
+
+            if (e.Key == "Enter")
+            {
+                LastKeyPress = null;
+            }
         }
 
         /// <summary>
@@ -382,7 +387,7 @@ namespace WelbeNix.Web.Components.Shared.InputString
                 {
                     builder.OpenElement(21, "div");
                     builder.AddAttribute(22, "class", "note " + RemaningCharCssClass);
-                    builder.AddContent(23, Int32Extension.Format(Text.Length));
+                    builder.AddContent(23, Int32Extension.Format(Value.Length));
                     builder.AddContent(24, " / ");
                     builder.AddContent(25, Int32Extension.Format(MaxLength.Value));
                     builder.AddMarkupContent(26, " caractère(s) restant(s)");
