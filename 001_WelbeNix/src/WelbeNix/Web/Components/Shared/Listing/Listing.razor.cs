@@ -68,48 +68,47 @@ namespace WelbeNix.Web.Components.Shared.Listing
                 StateHasChanged();
             }
         }
-        protected void DefaultActionClick(string RowIdentifierValue)
+        protected async Task DefaultActionClick(string RowIdentifierValue)
         {
             // The default action is sent with empty tool tip and CSS values, so handlers should
             // rely on its name only.
-            ActionClick(new ListingAction(ListingData.DefaultAction, string.Empty, string.Empty), RowIdentifierValue);
+            await ActionClick(new ListingAction(ListingData.DefaultAction, string.Empty, string.Empty), RowIdentifierValue);
         }
-        protected void ActionClick(ListingAction action, string RowIdentifierValue)
+        protected async Task ActionClick(ListingAction action, string RowIdentifierValue)
         {
-            // The event is not awaited, so this method returns before the parent's handler
-            // finishes.
-            OnListingActionClick.InvokeAsync(new OnListingActionClickArgs()
+            // The event is awaited, so an error in the parent's handler reaches the renderer.
+            await OnListingActionClick.InvokeAsync(new OnListingActionClickArgs()
             {
                 Action = action,
                 RowIdentifierValue = RowIdentifierValue,
             });
         }
-        protected void SortClick(string columnName, SortDirectionEnum sortDirection)
+        protected async Task SortClick(string columnName, SortDirectionEnum sortDirection)
         {
-            OnListingSortClick.InvokeAsync(new OnListingSortClickArgs()
+            await OnListingSortClick.InvokeAsync(new OnListingSortClickArgs()
             {
                 ColumnName = columnName,
                 SortDirection = sortDirection
             });
         }
-        protected void GotoPageClick(int pageIndex)
+        protected async Task GotoPageClick(int pageIndex)
         {
-            OnListingGotoPageClick.InvokeAsync(new OnListingGotoPageClickArgs()
+            await OnListingGotoPageClick.InvokeAsync(new OnListingGotoPageClickArgs()
             {
                 PageIndex = pageIndex
             });
         }
-        protected void SetResultPerPageClick(ResultPerPageEnum resultPerPage)
+        protected async Task SetResultPerPageClick(ResultPerPageEnum resultPerPage)
         {
             // Choosing the size already in use raises no event; the panel closes either way.
+            ResultPerPageIsVisible = false;
             if (ListingData.Paging.ResultPerPage != resultPerPage)
             {
-                OnListingSetResultPerPageClick.InvokeAsync(new OnListingSetResultPerPageClickArgs()
+                await OnListingSetResultPerPageClick.InvokeAsync(new OnListingSetResultPerPageClickArgs()
                 {
                     ResultPerPage = resultPerPage
                 });
             }
-            ResultPerPageIsVisible = false;
         }
         protected async Task ToggleResultPerPageClickAsync()
         {
