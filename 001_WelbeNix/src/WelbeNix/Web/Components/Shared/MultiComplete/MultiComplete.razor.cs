@@ -11,7 +11,7 @@ using System.Net;
 
 namespace WelbeNix.Web.Components.Shared.MultiComplete;
 
-public class MultiComplete : ComponentBase
+public class MultiComplete : ComponentBase, IDisposable
 {
     #region Properties & Variables
 
@@ -70,6 +70,7 @@ public class MultiComplete : ComponentBase
     private string inputValue = string.Empty;
     private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
     private string CurrentApiRequestUri { get; set; } = string.Empty;
+    private DotNetObjectReference<MultiComplete>? dotNetObjectReference;
 
     #endregion
 
@@ -96,7 +97,8 @@ public class MultiComplete : ComponentBase
     {
         // Registers the root div id with the JavaScript outside-click handler, which calls
         // InvokeClickOutside with the same id; the id must match the one rendered on the root div.
-        await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ClickOutsideId, DotNetObjectReference.Create(this));
+        dotNetObjectReference = DotNetObjectReference.Create(this);
+        await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ClickOutsideId, dotNetObjectReference);
 
         await base.OnInitializedAsync();
     }
@@ -114,6 +116,12 @@ public class MultiComplete : ComponentBase
             // requested here.
             StateHasChanged();
         }
+    }
+
+    public void Dispose()
+    {
+        dotNetObjectReference?.Dispose();
+        dotNetObjectReference = null;
     }
 
     #endregion
@@ -571,8 +579,8 @@ public class MultiComplete : ComponentBase
         {
             builder.OpenElement(66, "div");
             builder.AddAttribute(67, "class", $"verticallist multicomplete readonly {CssClass} {InputCssClass}");
-            // In read-only mode only the current search text is shown, not the selected entries.
-            builder.AddContent(68, InputValue);
+            // In read-only mode the selected entries are shown as text.
+            builder.AddContent(68, string.Join(", ", SelectedItems.ConvertAll(x => x.Text)));
             builder.CloseElement();
             return;
         }
