@@ -269,7 +269,7 @@ public partial class PhotoUploader : ComponentBase
             var photo = new byte[e.File.Size];
             // The limit passed here is the file size itself. Without it, OpenReadStream applies
             // its default cap of 512,000 bytes and throws on larger photos.
-            await e.File.OpenReadStream(e.File.Size).ReadAsync(photo);
+            await e.File.OpenReadStream(e.File.Size).ReadExactlyAsync(photo);
             // The preview is a data URL built in the browser, so it can be shown before anything
             // is saved. GetFinalUrl returns data URLs unchanged.
             ThumbnailFileUrl = "data:" + e.File.ContentType + ";base64," + Convert.ToBase64String(photo);
