@@ -114,8 +114,8 @@ public class DocumentFichierService : IDocumentFichierService
         // OpenReadStream is given the file's own Size as its maximum, which lifts the small
         // default read limit, so files of any size are streamed to the server.
         StreamContent streamContent = new(documentFichierFile.OpenReadStream(documentFichierFile.Size));
-        // The browser's reported content type is passed on as is; an empty or unknown type from
-        // the browser reaches the server unchanged.
+        // The browser's reported content type is passed on as is. It is never empty here, as the
+        // Uploader refuses any type outside the list of its file format.
         streamContent.Headers.ContentType = new MediaTypeHeaderValue(documentFichierFile.ContentType);
         // The form field name is given in quotes so that the multipart header matches the
         // parameter name the server action expects; the original file name is kept.
