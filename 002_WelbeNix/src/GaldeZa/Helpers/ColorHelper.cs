@@ -96,7 +96,7 @@ public static class ColorHelper
     //These value can't be out of limit in normal use but when text.Length = 1 or 2 it is
     if (fixedLuminosity < 0)
     {
-      fixedLuminosity = text.ToLower().Substring(0, 1)[0];
+      fixedLuminosity = text.ToLower().Substring(0, 1)[0] % 256;
     }
 
     if (firstPartHashCode < 0)
