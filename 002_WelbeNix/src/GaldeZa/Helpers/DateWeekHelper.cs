@@ -158,6 +158,7 @@ namespace GaldeZa.Helpers
 
     public static int GetFirstWeekNumberOfTheTrimester(DateTime value)
     {
+      value = value.Date;
       //Months 1 to 3
       if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.Mars, 31))
       {
@@ -182,6 +183,7 @@ namespace GaldeZa.Helpers
     
     public static int GetLastWeekNumberOfTheTrimester(DateTime value)
     {
+      value = value.Date;
       //Months 1 to 3
       if (value <= new DateTime(value.Year, (int) Enums.MonthEnum.Mars, 31))
       {
