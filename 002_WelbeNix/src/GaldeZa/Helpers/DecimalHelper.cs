@@ -157,6 +157,23 @@ namespace GaldeZa.Helpers
 
             try
             {
+                if (IsDecimal(value))
+                {
+                    // Parse returns 0 on overflow, so the conversion is tried here to detect it.
+                    string normalized = Regex.Replace(value, "[" + LocaleGroupSeparator() + NarrowNoBreakSpaceGroupSeparator() + SystemGroupSeparator() + "]*", string.Empty, RegexOptions.None, Constants.Constants.RegexTimeout);
+                    normalized = normalized.Replace(SystemDecimalSeparator(), LocaleDecimalSeparator());
+                    try
+                    {
+                        Convert.ToDecimal(normalized);
+                    }
+                    catch (OverflowException)
+                    {
+                        return true;
+                    }
+                    catch (FormatException)
+                    {
+                    }
+                }
                 if (Convert.ToString(Parse(value)).Length >= 18)
                 {
                     return true;
