@@ -148,6 +148,7 @@ namespace GaldeZa.Helpers
             {
                 value = value.Replace("\\" + escapeCharacter, escapeCharacter);
             }
+            value = value.Replace("\\", "\\\\");
             if (isMultiLine)
             {
                 // Carriage returns are dropped before line feeds become the two-character sequence
