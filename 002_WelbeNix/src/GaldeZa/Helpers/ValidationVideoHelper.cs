@@ -26,7 +26,8 @@ namespace GaldeZa.Helpers
             {
                 return false;
             }
-            if (!new Uri(url).Host.Equals("vimeo.com", StringComparison.CurrentCultureIgnoreCase))
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.Host.Equals("vimeo.com", StringComparison.CurrentCultureIgnoreCase))
             {
                 return false;
             }
@@ -40,7 +41,8 @@ namespace GaldeZa.Helpers
                 return false;
             }
             // Only the www host is accepted; both the "#video=" and "/video/" forms pass.
-            if (!new Uri(url).Host.Equals("www.dailymotion.com", StringComparison.CurrentCultureIgnoreCase))
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.Host.Equals("www.dailymotion.com", StringComparison.CurrentCultureIgnoreCase))
             {
                 return false;
             }
