@@ -6,7 +6,7 @@ using Microsoft.JSInterop;
 
 namespace WelbeNix.Web.Components.Shared.CtxList
 {
-    public partial class CtxList
+    public partial class CtxList : IDisposable
     {
         // Paramètres
 
@@ -48,6 +48,7 @@ namespace WelbeNix.Web.Components.Shared.CtxList
 
         // Id pour trouver le div qui va permetter de "clicker en dehors"
         private string CtxListClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen();
+        private DotNetObjectReference<CtxList>? dotNetObjectReference;
 
         // Variables
 
@@ -56,11 +57,18 @@ namespace WelbeNix.Web.Components.Shared.CtxList
         protected override async Task OnInitializedAsync()
         {
             // On crée la "présence du listener" en JS
-            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", CtxListClickOutsideId, DotNetObjectReference.Create(this));
+            dotNetObjectReference = DotNetObjectReference.Create(this);
+            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", CtxListClickOutsideId, dotNetObjectReference);
 
             // The id is unique per instance, so each list only reacts to outside clicks reported
             // for its own holder.
             await base.OnInitializedAsync();
+        }
+
+        public void Dispose()
+        {
+            dotNetObjectReference?.Dispose();
+            dotNetObjectReference = null;
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
     /// the user types. SelectedItem ids "0", "-1" and "-2" are the Empty, None and All entries, but
     /// only while the matching Allow flag is set.
     /// </summary>
-    public class DropDownList : ComponentBase
+    public class DropDownList : ComponentBase, IDisposable
     {
         #region Properties
         [Inject] private IJavascriptService JavascriptService { get; set; } = null!;
@@ -73,6 +73,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
         /// </summary>
         private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
         private string CurrentApiRequestUri { get; set; } = string.Empty;
+        private DotNetObjectReference<DropDownList>? dotNetObjectReference;
 
         #endregion
 
@@ -82,8 +83,15 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
         {
             // Registers this instance with the JS outside-click handler, which calls
             // InvokeClickOutside with this id.
-            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", this.ClickOutsideId, DotNetObjectReference.Create(this));
+            dotNetObjectReference = DotNetObjectReference.Create(this);
+            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", this.ClickOutsideId, dotNetObjectReference);
             await base.OnInitializedAsync();
+        }
+
+        public void Dispose()
+        {
+            dotNetObjectReference?.Dispose();
+            dotNetObjectReference = null;
         }
 
         protected override void OnParametersSet()

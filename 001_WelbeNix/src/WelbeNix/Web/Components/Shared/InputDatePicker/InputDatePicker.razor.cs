@@ -8,7 +8,7 @@ using WelbeNix.Web.Components.Shared.FormGroup;
 
 namespace WelbeNix.Web.Components.Shared.InputDatePicker;
 
-public partial class InputDatePicker
+public partial class InputDatePicker : IDisposable
 {
     [Inject] private IJSRuntime JsRuntime { get; set; } = null!;
     [Parameter] public bool IsInFormGroup { get; set; } = true;
@@ -40,13 +40,21 @@ public partial class InputDatePicker
     protected bool KeyPressPreventDefault { get; set; } = false;
     private DateTime? FocusValue { get; set; } = null;
     private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
+    private DotNetObjectReference<InputDatePicker>? dotNetObjectReference;
 
     protected override async Task OnInitializedAsync()
     {
         // Registers this component's container id with the page script, which calls
         // InvokeClickOutside when a click falls outside it.
-        await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ClickOutsideId, DotNetObjectReference.Create(this));
+        dotNetObjectReference = DotNetObjectReference.Create(this);
+        await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ClickOutsideId, dotNetObjectReference);
         await base.OnInitializedAsync();
+    }
+
+    public void Dispose()
+    {
+        dotNetObjectReference?.Dispose();
+        dotNetObjectReference = null;
     }
 
     protected override void OnParametersSet()

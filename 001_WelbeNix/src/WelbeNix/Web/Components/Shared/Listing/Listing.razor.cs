@@ -10,7 +10,7 @@ using WelbeNix.Web.Components.Shared.ToolTip;
 
 namespace WelbeNix.Web.Components.Shared.Listing
 {
-    public partial class Listing
+    public partial class Listing : IDisposable
     {
         public Listing()
         {
@@ -50,12 +50,20 @@ namespace WelbeNix.Web.Components.Shared.Listing
 
         protected bool ResultPerPageIsVisible { get; set; }
         protected string ResultPerPageClickOutsideId { get; set; }
+        private DotNetObjectReference<Listing>? dotNetObjectReference;
         protected override async Task OnInitializedAsync()
         {
             // Registers this panel's element id with the JS outside-click handler and passes a
             // reference to this component, so the script can call InvokeClickOutside.
-            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ResultPerPageClickOutsideId, DotNetObjectReference.Create(this));
+            dotNetObjectReference = DotNetObjectReference.Create(this);
+            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ResultPerPageClickOutsideId, dotNetObjectReference);
             await base.OnInitializedAsync();
+        }
+
+        public void Dispose()
+        {
+            dotNetObjectReference?.Dispose();
+            dotNetObjectReference = null;
         }
         [JSInvokable]
         public void InvokeClickOutside(string senderClickOutsideId)

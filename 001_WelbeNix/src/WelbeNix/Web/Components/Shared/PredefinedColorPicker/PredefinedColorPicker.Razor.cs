@@ -8,7 +8,7 @@ using WelbeNix.Web.Components.Shared.FormGroup;
 
 namespace WelbeNix.Web.Components.Shared.PredefinedColorPicker
 {
-    public partial class PredefinedColorPicker
+    public partial class PredefinedColorPicker : IDisposable
     {
         #region [Attributes]
         #region [Depedancy Injection]
@@ -47,6 +47,7 @@ namespace WelbeNix.Web.Components.Shared.PredefinedColorPicker
         /// close it.
         /// </summary>
         private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
+        private DotNetObjectReference<PredefinedColorPicker>? dotNetObjectReference;
         #endregion
 
         #region [Methods]
@@ -55,9 +56,16 @@ namespace WelbeNix.Web.Components.Shared.PredefinedColorPicker
         {
             // Registers this instance with the page script so that clicks outside the container
             // call InvokeClickOutside with this id.
-            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ClickOutsideId, DotNetObjectReference.Create(this));
+            dotNetObjectReference = DotNetObjectReference.Create(this);
+            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", ClickOutsideId, dotNetObjectReference);
 
             await base.OnInitializedAsync();
+        }
+
+        public void Dispose()
+        {
+            dotNetObjectReference?.Dispose();
+            dotNetObjectReference = null;
         }
         #endregion
 
