@@ -49,6 +49,8 @@ public partial class RadioButtonList
 
     private string CurrentApiRequestUri { get; set; } = string.Empty;
 
+    private bool HasParametersBeenSet { get; set; }
+
     #endregion
 
     protected override async Task OnParametersSetAsync()
@@ -60,12 +62,16 @@ public partial class RadioButtonList
             await GetItemsAsync();
 
             // On détermine qu'il n'y a pas de sélection
-            await SetSelectedItemAsync(null);
+            if (HasParametersBeenSet)
+            {
+                await SetSelectedItemAsync(null);
+            }
         }
 
         // The uri is recorded even when loading failed, so a failed request is not retried until
         // the uri changes.
         CurrentApiRequestUri = ApiRequestUri;
+        HasParametersBeenSet = true;
 
         await base.OnParametersSetAsync();
     }
