@@ -85,7 +85,7 @@ namespace WelbeNix.Web.Components.Shared.InputDecimal
             // of reformatting it with Precision decimals.
             if (!FocusValue.HasValue)
             {
-                Text = Value.Format(Precision);
+                Text = EmptyValue.HasValue && Value == EmptyValue.Value ? string.Empty : Value.Format(Precision);
             }
 
             base.OnParametersSet();
