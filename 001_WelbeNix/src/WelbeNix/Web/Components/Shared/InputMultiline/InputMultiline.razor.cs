@@ -291,13 +291,13 @@ namespace WelbeNix.Web.Components.Shared.InputMultiline
                 builder.AddElementReferenceCapture(20, element => TextareaElement = element);
                 builder.CloseElement();
 
-                // Counter only when MaxLength is set; Text.Length is the text as last bound, e.g.
+                // Counter only when MaxLength is set; Value.Length follows each keystroke, e.g.
                 // 40 / 500.
                 if (ShowRemaningChar && MaxLength.HasValue)
                 {
                     builder.OpenElement(21, "div");
                     builder.AddAttribute(22, "class", "note " + RemaningCharCssClass);
-                    builder.AddContent(23, Int32Extension.Format(Text.Length));
+                    builder.AddContent(23, Int32Extension.Format(Value.Length));
                     builder.AddContent(24, " / ");
                     builder.AddContent(25, Int32Extension.Format(MaxLength.Value));
                     builder.AddMarkupContent(26, " caractère(s) restant(s)");
