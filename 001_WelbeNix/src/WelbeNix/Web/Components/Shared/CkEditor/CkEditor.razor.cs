@@ -88,7 +88,8 @@ namespace WelbeNix.Web.Components.Shared.CkEditor
         {
             if (firstRender)
             {
-                await JsRuntime.InvokeVoidAsync("ckEditors.init", Id, DotNetObjectReference.Create(this));
+                dotNetObjectReference = DotNetObjectReference.Create(this);
+                await JsRuntime.InvokeVoidAsync("ckEditors.init", Id, dotNetObjectReference);
             }
 
             await base.OnAfterRenderAsync(firstRender);
@@ -176,6 +177,8 @@ namespace WelbeNix.Web.Components.Shared.CkEditor
         /// </summary>
         private bool disposed;
 
+        private DotNetObjectReference<CkEditor>? dotNetObjectReference;
+
         /// <summary>
         /// Libérer les ressources du composant.
         /// </summary>
@@ -196,6 +199,7 @@ namespace WelbeNix.Web.Components.Shared.CkEditor
             if (!disposed && disposing)
             {
                 JsRuntime.InvokeVoidAsync("ckEditors.destroy", Id);
+                dotNetObjectReference?.Dispose();
             }
 
             disposed = true;

@@ -3,7 +3,7 @@ using Microsoft.JSInterop;
 
 namespace WelbeNix.Web.Components.Shared.PdfViewer;
 
-public partial class PdfViewer : ComponentBase
+public partial class PdfViewer : ComponentBase, IDisposable
 {
     // Paramètres de composant
     [Parameter]
@@ -23,6 +23,8 @@ public partial class PdfViewer : ComponentBase
     [Inject]
     private IJSRuntime JsRuntime { get; set; } = null!;
 
+    private DotNetObjectReference<PdfViewer>? dotNetObjectReference;
+
     // Méthodes protégées
     protected override async Task OnParametersSetAsync()
     {
@@ -30,7 +32,8 @@ public partial class PdfViewer : ComponentBase
         {
             // The viewer is reopened each time parameters are set with both a URL and a file name.
             // The object reference lets the script call CloseAsync.
-            await JsRuntime.InvokeVoidAsync("pdfViewers.show", PdfUrl, PdfUserFileName, DotNetObjectReference.Create(this));
+            dotNetObjectReference ??= DotNetObjectReference.Create(this);
+            await JsRuntime.InvokeVoidAsync("pdfViewers.show", PdfUrl, PdfUserFileName, dotNetObjectReference);
         }
 
         await base.OnParametersSetAsync();
@@ -49,5 +52,11 @@ public partial class PdfViewer : ComponentBase
         await OnClose.InvokeAsync();
 
         StateHasChanged();
+    }
+
+    public void Dispose()
+    {
+        dotNetObjectReference?.Dispose();
+        dotNetObjectReference = null;
     }
 }
