@@ -16,7 +16,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
     /// the user types. SelectedItem ids "0", "-1" and "-2" are the Empty, None and All entries, but
     /// only while the matching Allow flag is set.
     /// </summary>
-    public class DropDownList : ComponentBase
+    public class DropDownList : ComponentBase, IDisposable
     {
         #region Properties
         [Inject] private IJavascriptService JavascriptService { get; set; } = null!;
@@ -73,6 +73,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
         /// </summary>
         private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
         private string CurrentApiRequestUri { get; set; } = string.Empty;
+        private DotNetObjectReference<DropDownList>? dotNetObjectReference;
 
         #endregion
 
@@ -82,8 +83,15 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
         {
             // Registers this instance with the JS outside-click handler, which calls
             // InvokeClickOutside with this id.
-            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", this.ClickOutsideId, DotNetObjectReference.Create(this));
+            dotNetObjectReference = DotNetObjectReference.Create(this);
+            await JsRuntime.InvokeVoidAsync("utils.outsideClickHandler", this.ClickOutsideId, dotNetObjectReference);
             await base.OnInitializedAsync();
+        }
+
+        public void Dispose()
+        {
+            dotNetObjectReference?.Dispose();
+            dotNetObjectReference = null;
         }
 
         protected override void OnParametersSet()
@@ -641,7 +649,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
 
         private async Task SetSelectedItemAsync(GenericStringItem? value)
         {
-            GetFinalItems(value);
+            value = GetFinalItems(value);
             // The comparison is by reference. Clicking the already selected list item again raises
             // no event, while constant entries are new objects and always do.
             if (!ReferenceEquals(value, this.SelectedItem))

@@ -85,7 +85,7 @@ namespace WelbeNix.Web.Components.Shared.InputDecimal
             // of reformatting it with Precision decimals.
             if (!FocusValue.HasValue)
             {
-                Text = Value.Format(Precision);
+                Text = EmptyValue.HasValue && Value == EmptyValue.Value ? string.Empty : Value.Format(Precision);
             }
 
             base.OnParametersSet();
@@ -134,6 +134,11 @@ namespace WelbeNix.Web.Components.Shared.InputDecimal
             if (LastKeyPress != null && LastKeyPress.Equals("Enter"))
             {
                 await OnEnterKeyPress.InvokeAsync(e);
+            }
+
+            if (e.Key == "Enter")
+            {
+                LastKeyPress = null;
             }
         }
 
