@@ -80,7 +80,7 @@ namespace GaldeZa.Services
             {
                 result = new ValidationCheckResult(this, "Erreur de saisie", "Veuillez sélectionner une valeur pour le champ '" + Component.LabelText + "'.");
             }
-            else if (this.Component.SelectedItem.Id == "0")
+            else if (this.Component.SelectedItem.Id == Constants.Constants.Empty.ToString())
             {
                 result = new ValidationCheckResult(this, "Erreur de saisie", "Veuillez sélectionner une valeur pour le champ '" + Component.LabelText + "'.");
             }

@@ -145,17 +145,17 @@ public static class BooleanHelper
 
     if (addAll)
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(-2, gender));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.All, gender));
     }
 
     if (addEmpty)
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(0, gender));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.Empty, gender));
     }
 
     if (addNone)
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(-1, gender));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.None, gender));
     }
 
     returnValue.Add(ToGenericStringItem(true));
@@ -174,17 +174,17 @@ public static class BooleanHelper
 
     if (addAll)
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(-2, gender));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.All, gender));
     }
 
     if (addEmpty)
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(0, gender));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.Empty, gender));
     }
 
     if (addNone)
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(-1, gender));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.None, gender));
     }
 
     returnValue.Add(ToGenericStringItem(false));

@@ -16,17 +16,17 @@ namespace GaldeZa.Helpers
 
       if (addAll)
       {
-        returnValue.Add(Constants.Constants.ToGenericStringItem(-2, GenderEnum.Male));
+        returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.All, GenderEnum.Male));
       }
 
       if (addEmpty)
       {
-        returnValue.Add(Constants.Constants.ToGenericStringItem(0, GenderEnum.Male));
+        returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.Empty, GenderEnum.Male));
       }
 
       if (addNone) 
       {
-        returnValue.Add(Constants.Constants.ToGenericStringItem(-1, GenderEnum.Male));
+        returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.None, GenderEnum.Male));
       }
       
       foreach (MonthEnum month in Enum.GetValues(typeof(MonthEnum)))

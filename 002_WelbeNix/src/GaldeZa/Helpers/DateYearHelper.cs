@@ -26,17 +26,17 @@ public static class DateYearHelper
     
     if (addAll)
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(-2, GenderEnum.Male));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.All, GenderEnum.Male));
     }
 
     if (addEmpty)
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(0, GenderEnum.Male));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.Empty, GenderEnum.Male));
     }
     
     if (addNone) 
     {
-      returnValue.Add(Constants.Constants.ToGenericStringItem(-1, GenderEnum.Male));
+      returnValue.Add(Constants.Constants.ToGenericStringItem(Constants.Constants.None, GenderEnum.Male));
     }
 
     // If minYear is greater than maxYear, only the optional entries are returned.

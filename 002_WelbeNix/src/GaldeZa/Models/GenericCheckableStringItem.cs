@@ -43,9 +43,9 @@ public class GenericCheckableStringItem
 	public bool IsConstant()
 	{
 		return
-			this.Id == 0.ToString() ||
-			this.Id == (-1).ToString() ||
-			this.Id == (-2).ToString();
+			this.Id == Constants.Constants.Empty.ToString() ||
+			this.Id == Constants.Constants.None.ToString() ||
+			this.Id == Constants.Constants.All.ToString();
 	}
 	/// <summary>
 	/// Unlike GenericStringItem, this does not exclude the sentinel ids first; they fail Guid

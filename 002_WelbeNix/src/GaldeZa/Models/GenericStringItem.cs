@@ -45,9 +45,9 @@ public class GenericStringItem
 	public bool IsConstant()
 	{
 		return
-			this.Id == 0.ToString() ||
-			this.Id == (-1).ToString() ||
-			this.Id == (-2).ToString();
+			this.Id == Constants.Constants.Empty.ToString() ||
+			this.Id == Constants.Constants.None.ToString() ||
+			this.Id == Constants.Constants.All.ToString();
 	}
 	/// <summary>
 	/// Requires a parseable, non-empty Guid that is not a sentinel id.

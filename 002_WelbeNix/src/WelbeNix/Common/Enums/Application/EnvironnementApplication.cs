@@ -47,17 +47,17 @@ namespace WelbeNix.Common.Enums.Application
 
             if (addAll)
             {
-                genericStringItems.Add(Constants.ToGenericStringItem(-2, GenderEnum.Male));
+                genericStringItems.Add(Constants.ToGenericStringItem(Constants.All, GenderEnum.Male));
             }
 
             if (addEmpty)
             {
-                genericStringItems.Add(Constants.ToGenericStringItem(0, GenderEnum.Male));
+                genericStringItems.Add(Constants.ToGenericStringItem(Constants.Empty, GenderEnum.Male));
             }
 
             if (addNone)
             {
-                genericStringItems.Add(Constants.ToGenericStringItem(-1, GenderEnum.Male));
+                genericStringItems.Add(Constants.ToGenericStringItem(Constants.None, GenderEnum.Male));
             }
 
             foreach (EnvironnementApplicationEnum environnementApplication in Enum.GetValues(typeof(EnvironnementApplicationEnum)))

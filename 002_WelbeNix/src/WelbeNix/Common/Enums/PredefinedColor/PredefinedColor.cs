@@ -960,17 +960,17 @@ namespace WelbeNix.Common.Enums.PredefinedColor
                 // -2 is the value handed to the shared helper for the "all" entry. The same -2, 0
                 // and -1 values, and the same GenderEnum.Male argument, are used by every list
                 // builder here, so the special keys stay consistent across drop-downs.
-                genericStringItems.Add(Constants.ToGenericStringItem(-2, GenderEnum.Male));
+                genericStringItems.Add(Constants.ToGenericStringItem(Constants.All, GenderEnum.Male));
             }
 
             if (addEmpty)
             {
-                genericStringItems.Add(Constants.ToGenericStringItem(0, GenderEnum.Male));
+                genericStringItems.Add(Constants.ToGenericStringItem(Constants.Empty, GenderEnum.Male));
             }
 
             if (addNone)
             {
-                genericStringItems.Add(Constants.ToGenericStringItem(-1, GenderEnum.Male));
+                genericStringItems.Add(Constants.ToGenericStringItem(Constants.None, GenderEnum.Male));
             }
 
             // Enum.GetValues includes every defined member, so a new member appears in the list

@@ -32,17 +32,17 @@ public static class TypeDocumentFichier
         // The optional sentinels -2, 0 and -1 come first, in that order.
         if (addAll)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Male));
         }
 
         if (addEmpty)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(0, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.Empty, GenderEnum.Male));
         }
 
         if (addNone)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(-1, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.None, GenderEnum.Male));
         }
 
         // Enum.GetValues returns members sorted by underlying value, so the list follows numeric

@@ -38,17 +38,17 @@ public static class ProfilUtilisateur
         // ahead of the real roles.
         if (addAll)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Male));
         }
 
         if (addEmpty)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(0, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.Empty, GenderEnum.Male));
         }
 
         if (addNone)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(-1, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.None, GenderEnum.Male));
         }
 
         // The session profile Id is narrowed to a byte before comparing with the enum value.

@@ -44,17 +44,17 @@ public static class StatutUtilisateur
         // the statuses.
         if (addAll)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Male));
         }
 
         if (addEmpty)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(0, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.Empty, GenderEnum.Male));
         }
 
         if (addNone)
         {
-            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(-1, GenderEnum.Male));
+            list.Add(GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.None, GenderEnum.Male));
         }
 
         // Statuses are appended in a fixed order, regardless of their numeric values.

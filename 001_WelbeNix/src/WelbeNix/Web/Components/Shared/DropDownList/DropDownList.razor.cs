@@ -248,14 +248,14 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
                         builder.AddAttribute(49, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ConstantNoneItemClickAsync));
                         // -1 and -2 are passed to Constants.ToString with the gender to get the
                         // label, the same codes used as item ids.
-                        builder.AddContent(50, Constants.ToString(-1, this.Gender));
+                        builder.AddContent(50, Constants.ToString(Constants.None, this.Gender));
                         builder.CloseElement();
                     }
                     if (this.AllowAll)
                     {
                         builder.OpenElement(51, "a");
                         builder.AddAttribute(52, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ConstantAllItemClickAsync));
-                        builder.AddContent(53, Constants.ToString(-2, this.Gender));
+                        builder.AddContent(53, Constants.ToString(Constants.All, this.Gender));
                         builder.CloseElement();
                     }
                     builder.CloseElement();
@@ -330,15 +330,15 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
             // input becomes empty.
             if (IsEmptySelected())
             {
-                newInputValue = Constants.ToString(0, this.Gender);
+                newInputValue = Constants.ToString(Constants.Empty, this.Gender);
             }
             else if (IsNoneSelected())
             {
-                newInputValue = Constants.ToString(-1, this.Gender);
+                newInputValue = Constants.ToString(Constants.None, this.Gender);
             }
             else if (IsAllSelected())
             {
-                newInputValue = Constants.ToString(-2, this.Gender);
+                newInputValue = Constants.ToString(Constants.All, this.Gender);
             }
             else if (HasSelectedItem())
             {
@@ -544,19 +544,19 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
         {
             // Constant entries are built fresh each time, with the id as the string of the code
             // ("0", "-1", "-2") and the label from Constants.
-            await SetSelectedItemAsync(new GenericStringItem(0.ToString(), Constants.ToString(0, this.Gender)));
+            await SetSelectedItemAsync(new GenericStringItem(Constants.Empty.ToString(), Constants.ToString(Constants.Empty, this.Gender)));
             CloseResult();
         }
 
         protected async Task ConstantNoneItemClickAsync()
         {
-            await SetSelectedItemAsync(new GenericStringItem((-1).ToString(), Constants.ToString(-1, this.Gender)));
+            await SetSelectedItemAsync(new GenericStringItem(Constants.None.ToString(), Constants.ToString(Constants.None, this.Gender)));
             CloseResult();
         }
 
         protected async Task ConstantAllItemClickAsync()
         {
-            await SetSelectedItemAsync(new GenericStringItem((-2).ToString(), Constants.ToString(-2, this.Gender)));
+            await SetSelectedItemAsync(new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, this.Gender)));
             CloseResult();
         }
 
@@ -595,7 +595,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
 
             if (this.AllowEmpty)
             {
-                return this.SelectedItem.Id == 0.ToString();
+                return this.SelectedItem.Id == Constants.Empty.ToString();
             }
 
             return false;
@@ -610,7 +610,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
 
             if (this.AllowNone)
             {
-                return this.SelectedItem.Id == (-1).ToString();
+                return this.SelectedItem.Id == Constants.None.ToString();
             }
 
             return false;
@@ -625,7 +625,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
 
             if (this.AllowAll)
             {
-                return this.SelectedItem.Id == (-2).ToString();
+                return this.SelectedItem.Id == Constants.All.ToString();
             }
 
             return false;
@@ -671,15 +671,15 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
             {
                 if (this.EmptyDefaultItem)
                 {
-                    value = new GenericStringItem(0.ToString(), Constants.ToString(0, this.Gender));
+                    value = new GenericStringItem(Constants.Empty.ToString(), Constants.ToString(Constants.Empty, this.Gender));
                 }
                 else if (NoneDefaultItem)
                 {
-                    value = new GenericStringItem((-1).ToString(), Constants.ToString(-1, this.Gender));
+                    value = new GenericStringItem(Constants.None.ToString(), Constants.ToString(Constants.None, this.Gender));
                 }
                 else if (AllDefaultItem)
                 {
-                    value = new GenericStringItem((-2).ToString(), Constants.ToString(-2, this.Gender));
+                    value = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, this.Gender));
                 }
                 else
                 {

@@ -321,21 +321,21 @@ public class MultiComplete : ComponentBase, IDisposable
     {
         // The constant options use reserved ids: "0" for without, "-1" for none and "-2" for all;
         // they go through the same duplicate check as regular entries.
-        await AddSelectedItemAsync(new GenericStringItem(0.ToString(), "Sans"));
+        await AddSelectedItemAsync(new GenericStringItem(Constants.Empty.ToString(), "Sans"));
 
         CloseResult();
     }
 
     protected async Task ConstantNoneItemClickAsync()
     {
-        await AddSelectedItemAsync(new GenericStringItem((-1).ToString(), Constants.ToString(-1, Gender)));
+        await AddSelectedItemAsync(new GenericStringItem(Constants.None.ToString(), Constants.ToString(Constants.None, Gender)));
 
         CloseResult();
     }
 
     protected async Task ConstantAllItemClickAsync()
     {
-        await AddSelectedItemAsync(new GenericStringItem((-2).ToString(), Constants.ToString(-2, Gender)));
+        await AddSelectedItemAsync(new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, Gender)));
 
         CloseResult();
     }
@@ -556,14 +556,14 @@ public class MultiComplete : ComponentBase, IDisposable
                 {
                     builder.OpenElement(60, "a");
                     builder.AddAttribute(61, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ConstantNoneItemClickAsync()));
-                    builder.AddContent(62, Constants.ToString(-1, Gender));
+                    builder.AddContent(62, Constants.ToString(Constants.None, Gender));
                     builder.CloseElement();
                 }
                 if (AllowAll)
                 {
                     builder.OpenElement(63, "a");
                     builder.AddAttribute(64, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ConstantAllItemClickAsync()));
-                    builder.AddContent(65, Constants.ToString(-2, Gender));
+                    builder.AddContent(65, Constants.ToString(Constants.All, Gender));
                     builder.CloseElement();
                 }
                 builder.CloseElement();

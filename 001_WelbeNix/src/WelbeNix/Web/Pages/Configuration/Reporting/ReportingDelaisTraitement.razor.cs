@@ -144,11 +144,11 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
         {
             this.ReportingDelaisTraitementRequestDto = new ReportingDelaisTraitementRequestDto()
             {
-                SocieteSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Female)),
-                SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Female)),
-                DepartementSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Male)),
+                SocieteSelectedItem = new GenericStringItem(GaldeZa.Constants.Constants.All.ToString(), GaldeZa.Constants.Constants.ToString(GaldeZa.Constants.Constants.All, GenderEnum.Female)),
+                SocieteAgenceSelectedItem = new GenericStringItem(GaldeZa.Constants.Constants.All.ToString(), GaldeZa.Constants.Constants.ToString(GaldeZa.Constants.Constants.All, GenderEnum.Female)),
+                DepartementSelectedItem = new GenericStringItem(GaldeZa.Constants.Constants.All.ToString(), GaldeZa.Constants.Constants.ToString(GaldeZa.Constants.Constants.All, GenderEnum.Male)),
                 AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
-                MoisSelectedItem = new GenericStringItem((-2).ToString(), GaldeZa.Constants.Constants.ToString(-2, GenderEnum.Male)),
+                MoisSelectedItem = new GenericStringItem(GaldeZa.Constants.Constants.All.ToString(), GaldeZa.Constants.Constants.ToString(GaldeZa.Constants.Constants.All, GenderEnum.Male)),
             };
         }
 
@@ -278,12 +278,12 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
             if (this.ReportingDelaisTraitementRequestDto.SocieteSelectedItem != null && this.ReportingDelaisTraitementRequestDto.SocieteSelectedItem.IsValidAndNotEmptyGuid() == true)
             {
                 this.SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString?societeUid={this.ReportingDelaisTraitementRequestDto.SocieteSelectedItem!.Id.ToGuid()}";
-                this.ReportingDelaisTraitementRequestDto.SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Female);
+                this.ReportingDelaisTraitementRequestDto.SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Female);
             }
             else
             {
                 this.SocieteAgenceApiRequestUri = "SocieteAgence/GetListOfGenericString";
-                this.ReportingDelaisTraitementRequestDto.SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(-2, GenderEnum.Female);
+                this.ReportingDelaisTraitementRequestDto.SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Female);
             }
         }
 

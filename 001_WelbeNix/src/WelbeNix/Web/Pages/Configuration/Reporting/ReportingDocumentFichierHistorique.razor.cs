@@ -122,8 +122,8 @@ public class ReportingDocumentFichierHistorique : ComponentBase
             DocumentFichierHistoriqueDateDuValeur = new DateTime(DateTime.Today.Year, 1, 1),
             DocumentFichierHistoriqueDateAuIs = true,
             DocumentFichierHistoriqueDateAuValeur = new DateTime(DateTime.Today.Year, 12, 31),
-            DocumentDossierSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Male),
-            UtilisateurSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Male),
+            DocumentDossierSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Male),
+            UtilisateurSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Male),
         };
     }
 

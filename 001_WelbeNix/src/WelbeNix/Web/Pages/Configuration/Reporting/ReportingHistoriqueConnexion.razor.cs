@@ -120,9 +120,9 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
         {
             ReportingHistoriqueConnexionDrillDownRequestDto = new()
             {
-                SocieteSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Female)),
-                SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Female)),
-                DepartementSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Male)),
+                SocieteSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Female)),
+                SocieteAgenceSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Female)),
+                DepartementSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Male)),
                 AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
             };
         }
@@ -251,12 +251,12 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
             if (ReportingHistoriqueConnexionDrillDownRequestDto.SocieteSelectedItem != null && ReportingHistoriqueConnexionDrillDownRequestDto.SocieteSelectedItem.IsValidAndNotEmptyGuid())
             {
                 SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString?societeUid={ReportingHistoriqueConnexionDrillDownRequestDto.SocieteSelectedItem.Id.ToGuid()}";
-                ReportingHistoriqueConnexionDrillDownRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
+                ReportingHistoriqueConnexionDrillDownRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female);
             }
             else
             {
                 SocieteAgenceApiRequestUri = "SocieteAgence/GetListOfGenericString";
-                ReportingHistoriqueConnexionDrillDownRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
+                ReportingHistoriqueConnexionDrillDownRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female);
             }
         }
 

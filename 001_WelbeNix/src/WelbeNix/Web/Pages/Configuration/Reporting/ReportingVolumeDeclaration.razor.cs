@@ -104,9 +104,9 @@ public partial class ReportingVolumeDeclaration : ComponentBase
     {
         ReportingVolumeDeclarationRequestDto = new ReportingVolumeDeclarationRequestDto()
         {
-            SocieteSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Female)),
-            SocieteAgenceSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Female)),
-            DepartementSelectedItem = new GenericStringItem((-2).ToString(), Constants.ToString(-2, GenderEnum.Male)),
+            SocieteSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Female)),
+            SocieteAgenceSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Female)),
+            DepartementSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Male)),
             AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
         };
     }
@@ -239,13 +239,13 @@ public partial class ReportingVolumeDeclaration : ComponentBase
         {
             SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString?societeUid={ReportingVolumeDeclarationRequestDto.SocieteSelectedItem.Id.ToGuid()}";
 
-            ReportingVolumeDeclarationRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
+            ReportingVolumeDeclarationRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female);
         }
         else
         {
             SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString";
 
-            ReportingVolumeDeclarationRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
+            ReportingVolumeDeclarationRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female);
         }
     }
 

@@ -172,14 +172,14 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
                 StatutUtilisateurSelectedItems = StatutUtilisateur.ToListOfGenericStringItem(true, true, true, true, false, false, false)
                                                                   .FindAll(x => ByteExtension.ToByte(x.Id) != 4),
                 ProfilUtilisateurSelectedItems = ProfilUtilisateur.ToListOfGenericStringItem(CurrentUtilisateurSessionDto, false, false, false),
-                UtilisateurManagerSelectedItem = CurrentUtilisateurSessionDto?.IsManager() ?? false ? CurrentUtilisateurSessionDto.ToGenericStringItem() : Constants.ToGenericStringItem(-2, GenderEnum.Male),
-                UtilisateurApplicationEnAttenteManagerSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
-                UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
-                ApplicationUtilisateurResponsableSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
-                ApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
-                SocieteSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
-                SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female),
-                DepartementSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Male)
+                UtilisateurManagerSelectedItem = CurrentUtilisateurSessionDto?.IsManager() ?? false ? CurrentUtilisateurSessionDto.ToGenericStringItem() : Constants.ToGenericStringItem(Constants.All, GenderEnum.Male),
+                UtilisateurApplicationEnAttenteManagerSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+                UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+                ApplicationUtilisateurResponsableSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+                ApplicationSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+                SocieteSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+                SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+                DepartementSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Male)
             };
         }
 
@@ -315,16 +315,16 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             // An Id of -2 counts as selected here, the same as a true value. With the default
             // items from ResetUtilisateurFilter, the Application dropdown therefore stays enabled.
             var applicationamanagerIsTrue = BooleanHelper.ParseIntString(UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem.Id) || 
-                                                UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem.Id == (-2).ToString();
+                                                UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem.Id == Constants.All.ToString();
             var applicationaresponsableisTrue = BooleanHelper.ParseIntString(UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem.Id) || 
-                                                    UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem.Id == (-2).ToString();
+                                                    UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem.Id == Constants.All.ToString();
             // The Application filter is disabled only when both pending-approval radio lists hold
             // a value that is neither true nor -2.
             ApplicationIsDisabled = !(applicationamanagerIsTrue || applicationaresponsableisTrue);
             
             // When disabled, the Application selection is reset to the -2 item. A value the user
             // can no longer change is then not sent with the listing request.
-            if (ApplicationIsDisabled) UtilisateurListingRequestDto!.ApplicationSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
+            if (ApplicationIsDisabled) UtilisateurListingRequestDto!.ApplicationSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female);
         }
 
         protected void SocieteOnSelectedItemChanged()
@@ -338,12 +338,12 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
                 SocieteAgenceApiRequestUri = $"SocieteAgence/GetListOfGenericString?societeUid={GuidExtension.ToGuid(UtilisateurListingRequestDto.SocieteSelectedItem.Id)}";
                 // The branch selection is reset in both branches, so a branch from another company
                 // never stays selected.
-                UtilisateurListingRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
+                UtilisateurListingRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female);
             }
             else
             {
                 SocieteAgenceApiRequestUri = "SocieteAgence/GetListOfGenericString";
-                UtilisateurListingRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(-2, GenderEnum.Female);
+                UtilisateurListingRequestDto.SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female);
             }
         }
 
