@@ -1,3 +1,4 @@
+using GaldeZa.Constants;
 using GaldeZa.Enums;
 using GaldeZa.Helpers;
 using GaldeZa.Models;
@@ -57,7 +58,7 @@ namespace WelbeNix.Web.Components.Shared.MultiUploader
             CssClass = string.Empty;
             FileFormat = FileFormatEnum.Photo;
             CaptureMode = "environment";
-            MaxFileSize = 8192000;
+            MaxFileSize = Constants.MaxFileSize;
             Files = new List<MultiUploaderFile>();
             HasError = false;
             IsReadOnly = false;

@@ -1,3 +1,4 @@
+using GaldeZa.Constants;
 using GaldeZa.Enums;
 using GaldeZa.Helpers;
 using GaldeZa.Services;
@@ -37,7 +38,7 @@ public partial class PhotoUploader : ComponentBase
     public string CaptureMode { get; set; } = "environment";
 
     [Parameter]
-    public int MaxFileSize { get; set; } = 8000 * 1024; // En octets
+    public int MaxFileSize { get; set; } = Constants.MaxFileSize; // En octets
 
     [Parameter]
     public bool AllowToRemove { get; set; } = true;

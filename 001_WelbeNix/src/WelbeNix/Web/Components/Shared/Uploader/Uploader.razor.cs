@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
+using GaldeZa.Constants;
 using GaldeZa.Enums;
 using GaldeZa.Helpers;
 using GaldeZa.Services;
@@ -30,7 +31,7 @@ public partial class Uploader
     public string CaptureMode { get; set; } = "environment";
 
     [Parameter]
-    public int MaxFileSize { get; set; } = 8192000;
+    public int MaxFileSize { get; set; } = Constants.MaxFileSize;
 
     [Parameter]
     public bool AllowToRemove { get; set; } = true;
