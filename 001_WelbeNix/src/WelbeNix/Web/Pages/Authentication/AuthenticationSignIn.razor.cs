@@ -84,15 +84,15 @@ public partial class AuthenticationSignIn
         {
             byte redirectInt = HttpUtility.ParseQueryString(new Uri(NavigationManager.Uri).Query)["redirect"]!.ToByte();
             string redirectParam = HttpUtility.ParseQueryString(new Uri(NavigationManager.Uri).Query)["redirectparam"]!;
-            if (redirectInt == 1)
+            if (redirectInt == (byte)IndexRedirectionEnum.UtilisateurNew)
             {
                 redirectPage = "/configuration/utilisateur/edit/" + redirectParam;
             }
-            else if (redirectInt == 2)
+            else if (redirectInt == (byte)IndexRedirectionEnum.UtilisateurApplicationNew)
             {
                 redirectPage = "/configuration/utilisateur/edit/" + redirectParam;
             }
-            else if (redirectInt == 3)
+            else if (redirectInt == (byte)IndexRedirectionEnum.OneTimeSecret)
             {
                 redirectPage = "/secret/avertissement/" + redirectParam;
             }

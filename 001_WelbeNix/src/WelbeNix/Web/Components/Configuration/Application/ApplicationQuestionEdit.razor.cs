@@ -110,7 +110,7 @@ public class ApplicationQuestionEdit : ComponentBase
 
         // Format id 3 uses the Lv answer list and needs at least one answer, and every answer must
         // have a value.
-        if (PopupContent.Content.FormatQuestion.Id.ToByte() == 3)
+        if (PopupContent.Content.FormatQuestion.Id.ToByte() == (byte)FormatQuestionEnum.ListeDeValeurs)
         {
             if (PopupContent.Content.ApplicationQuestionLvEditDtos.Count == 0)
             {
@@ -126,7 +126,7 @@ public class ApplicationQuestionEdit : ComponentBase
         }
 
         // Format id 4 follows the same rules, using the Qcm answer list.
-        if (PopupContent.Content.FormatQuestion.Id.ToByte() == 4)
+        if (PopupContent.Content.FormatQuestion.Id.ToByte() == (byte)FormatQuestionEnum.QuestionAChoixMultiple)
         {
             if (PopupContent.Content.ApplicationQuestionQcmEditDtos.Count == 0)
             {
@@ -202,7 +202,7 @@ public class ApplicationQuestionEdit : ComponentBase
     {
         if (PopupContent is null || PopupContent.Content is null) { return; }
 
-        if (PopupContent.Content.FormatQuestion.Id.ToByte() == 3)
+        if (PopupContent.Content.FormatQuestion.Id.ToByte() == (byte)FormatQuestionEnum.ListeDeValeurs)
         {
             if (PopupContent.Content.ApplicationQuestionLvEditDtos.Count == 0)
             {
@@ -210,7 +210,7 @@ public class ApplicationQuestionEdit : ComponentBase
             }
             PopupContent.Content.ApplicationQuestionQcmEditDtos = new();
         }
-        else if (PopupContent.Content.FormatQuestion.Id.ToByte() == 4)
+        else if (PopupContent.Content.FormatQuestion.Id.ToByte() == (byte)FormatQuestionEnum.QuestionAChoixMultiple)
         {
             if (PopupContent.Content.ApplicationQuestionQcmEditDtos.Count == 0)
             {
@@ -351,7 +351,7 @@ public class ApplicationQuestionEdit : ComponentBase
 
         // The answer section is chosen with the same format ids (3 and 4) as CheckAsync and
         // FormatQuestionOnSelectedItemChanged. Changing one requires changing all three places.
-        if (PopupContent.Content.FormatQuestion.Id.ToByte() == 3)
+        if (PopupContent.Content.FormatQuestion.Id.ToByte() == (byte)FormatQuestionEnum.ListeDeValeurs)
         {
             builder.AddMarkupContent(36, "<div class=\"form-group\"><label class=\"required\">Réponses possibles</label></div>");
 
@@ -403,7 +403,7 @@ public class ApplicationQuestionEdit : ComponentBase
             builder.CloseElement();
             builder.CloseElement();
         }
-        else if (PopupContent.Content.FormatQuestion.Id.ToByte() == 4)
+        else if (PopupContent.Content.FormatQuestion.Id.ToByte() == (byte)FormatQuestionEnum.QuestionAChoixMultiple)
         {
             builder.AddMarkupContent(62, "<div class=\"form-group\"><label class=\"required\">Réponses possibles</label></div>");
 

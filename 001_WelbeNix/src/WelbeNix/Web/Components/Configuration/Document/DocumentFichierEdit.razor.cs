@@ -114,12 +114,12 @@ public partial class DocumentFichierEdit : ComponentBase
         // Type 1 renders the uploader, so only then is a file required; type 2 renders the
         // share-link input, so only then is that link tested. A type whose Id is neither adds only
         // the name rule.
-        if (PopupContent.Content.TypeDocumentFichier.Id.ToByte() == 1)
+        if (PopupContent.Content.TypeDocumentFichier.Id.ToByte() == (byte)TypeDocumentFichierEnum.Document)
         {
             ValidationService.AddRule(ValidationUploaderRule.TestEnum.HasFile, DocumentFichierUploader);
         }
 
-        if (PopupContent.Content.TypeDocumentFichier.Id.ToByte() == 2)
+        if (PopupContent.Content.TypeDocumentFichier.Id.ToByte() == (byte)TypeDocumentFichierEnum.VideoYoutube)
         {
             ValidationService.AddRule(ValidationInputStringRule.TestEnum.YouTubeIs, DocumentFichierFichierNomInputString);
         }
@@ -270,7 +270,7 @@ public partial class DocumentFichierEdit
                 __builder2.CloseComponent();
             // Uses the same Id test as CheckAsync: type 1 shows the uploader. Any other type shows
             // the share-link input, although CheckAsync validates that link only for type 2.
-            if (PopupContent.Content.TypeDocumentFichier.Id.ToByte() == 1)
+            if (PopupContent.Content.TypeDocumentFichier.Id.ToByte() == (byte)TypeDocumentFichierEnum.Document)
             {
                 __builder2.OpenComponent<Uploader>(22);
                 __builder2.AddComponentParameter(23, "LabelText", "Fichier");

@@ -212,7 +212,7 @@ namespace WelbeNix.Web.Pages.Configuration.Config
 
                 // Types 1 to 4 pick the yes/no, decimal, integer or text popup. Any other type
                 // does nothing, with no popup and no message.
-                if (typeValeur == 1)
+                if (typeValeur == (byte)ConfigTypeEnum.Bool)
                 {
                     // Dialogue d'édition de la config booléenne
                     GenericContentResult<ConfigBoolEditDto> result = await ConfigBoolService.GetConfigBoolEditDtoAsync(configId);
@@ -225,7 +225,7 @@ namespace WelbeNix.Web.Pages.Configuration.Config
                         await JavascriptService.ShowNotificationAsync(result.Message, "Erreur", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
 
                 }
-                else if (typeValeur == 2)
+                else if (typeValeur == (byte)ConfigTypeEnum.Dec)
                 {
                     // Dialogue d'édition de la config décimale
                     GenericContentResult<ConfigDecEditDto> result = await ConfigDecService.GetConfigDecEditDtoAsync(configId);
@@ -236,7 +236,7 @@ namespace WelbeNix.Web.Pages.Configuration.Config
                     else
                         await JavascriptService.ShowNotificationAsync(result.Message, "Erreur", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
                 }
-                else if (typeValeur == 3)
+                else if (typeValeur == (byte)ConfigTypeEnum.Int)
                 {
                     // Dialogue d'édition de la config entière
                     GenericContentResult<ConfigIntEditDto> result = await ConfigIntService.GetConfigIntEditDtoAsync(configId);
@@ -247,7 +247,7 @@ namespace WelbeNix.Web.Pages.Configuration.Config
                     else
                         await JavascriptService.ShowNotificationAsync(result.Message, "Erreur", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
                 }
-                else if (typeValeur == 4)
+                else if (typeValeur == (byte)ConfigTypeEnum.Str)
                 {
                     // Dialogue d'édition de la config chaîne de caractères
                     GenericContentResult<ConfigStrEditDto> result = await ConfigStrService.GetConfigStrEditDtoAsync(configId);

@@ -170,7 +170,7 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
                 Sender = string.Empty,
                 SearchTerm = string.Empty,
                 StatutUtilisateurSelectedItems = StatutUtilisateur.ToListOfGenericStringItem(true, true, true, true, false, false, false)
-                                                                  .FindAll(x => ByteExtension.ToByte(x.Id) != 4),
+                                                                  .FindAll(x => ByteExtension.ToByte(x.Id) != (byte)StatutUtilisateurEnum.Inactif),
                 ProfilUtilisateurSelectedItems = ProfilUtilisateur.ToListOfGenericStringItem(CurrentUtilisateurSessionDto, false, false, false),
                 UtilisateurManagerSelectedItem = CurrentUtilisateurSessionDto?.IsManager() ?? false ? CurrentUtilisateurSessionDto.ToGenericStringItem() : Constants.ToGenericStringItem(Constants.All, GenderEnum.Male),
                 UtilisateurApplicationEnAttenteManagerSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
