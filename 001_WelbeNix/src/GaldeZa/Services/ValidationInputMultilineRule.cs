@@ -67,8 +67,8 @@ namespace GaldeZa.Services
             {
                 case TestEnum.ValueNotEmpty: return CheckValueNotEmpty();
                 case TestEnum.ValueEmpty: return CheckValueEmpty();
-                case TestEnum.ValueStartWith: return CheckValueStartWidth();
-                case TestEnum.ValueEndWith: return CheckValueEndWidth();
+                case TestEnum.ValueStartWith: return CheckValueStartWith();
+                case TestEnum.ValueEndWith: return CheckValueEndWith();
                 case TestEnum.ValueBetween: return CheckValueBetween();
                 case TestEnum.ValueEqual: return CheckValueEqual();
                 case TestEnum.ValueNotEqual: return CheckValueNotEqual();
@@ -107,7 +107,7 @@ namespace GaldeZa.Services
             return InheritedCheck(this, result);
         }
 
-        private ValidationCheckResult CheckValueStartWidth()
+        private ValidationCheckResult CheckValueStartWith()
         {
             var result = new ValidationCheckResult();
             string start = (string)AdditionalParam;
@@ -119,7 +119,7 @@ namespace GaldeZa.Services
             return InheritedCheck(this, result);
         }
 
-        private ValidationCheckResult CheckValueEndWidth()
+        private ValidationCheckResult CheckValueEndWith()
         {
             var result = new ValidationCheckResult();
             string end = (string)AdditionalParam;

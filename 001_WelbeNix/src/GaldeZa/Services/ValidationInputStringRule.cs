@@ -114,8 +114,8 @@ namespace GaldeZa.Services
                     // follow-up rule through InheritedCheck.
                     case TestEnum.ValueNotEmpty: return this.CheckValueNotEmpty();
                     case TestEnum.ValueEmpty: return this.CheckValueEmpty();
-                    case TestEnum.ValueStartWith: return this.CheckValueStartWidth();
-                    case TestEnum.ValueEndWith: return this.CheckValueEndWidth();
+                    case TestEnum.ValueStartWith: return this.CheckValueStartWith();
+                    case TestEnum.ValueEndWith: return this.CheckValueEndWith();
                     case TestEnum.ValueBetween: return this.CheckValueBetween();
                     case TestEnum.ValueEqual: return this.CheckValueEqual();
                     case TestEnum.ValueNotEqual: return this.CheckValueNotEqual();
@@ -177,7 +177,7 @@ namespace GaldeZa.Services
           }
 
           //Test si commence par
-          private ValidationCheckResult CheckValueStartWidth()
+          private ValidationCheckResult CheckValueStartWith()
           {
                //On initialise la validation de règle
                ValidationCheckResult parentResult = new ValidationCheckResult();
@@ -197,7 +197,7 @@ namespace GaldeZa.Services
           }
 
           //Test si fini par
-          private ValidationCheckResult CheckValueEndWidth()
+          private ValidationCheckResult CheckValueEndWith()
           {
                //On initialise la validation de règle
                ValidationCheckResult parentResult = new ValidationCheckResult();

@@ -11,15 +11,15 @@ namespace GaldeZa.Helpers
     /// </summary>
     public static int GetWeekNumber(DateTime value)
     {
-      CultureInfo ciCurr = CultureInfo.InvariantCulture;
+      CultureInfo invariantCulture = CultureInfo.InvariantCulture;
 
       //Use first Thursday in January to get first week of the year as
       //it will never be in Week 52/53
-      DayOfWeek dayOfWeek = ciCurr.Calendar.GetDayOfWeek(value);
+      DayOfWeek dayOfWeek = invariantCulture.Calendar.GetDayOfWeek(value);
       // Sunday counts as 7 so that it belongs to the week before, e.g. Sunday 2024-01-07 moves to
       // Thursday 2024-01-04, week 1.
       value = value.AddDays(4 - (dayOfWeek == DayOfWeek.Sunday ? 7 : (int) dayOfWeek));
-      var returnValue = ciCurr.Calendar.GetWeekOfYear(value, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
+      var returnValue = invariantCulture.Calendar.GetWeekOfYear(value, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
       return returnValue;
     }
 

@@ -16,18 +16,18 @@ namespace GaldeZa.Helpers
         /// </summary>
         public static string Compress(string value)
         {
-            using (var betOutMemoryStream = new MemoryStream(Encoding.UTF8.GetBytes(value)))
-            using (var compressedBetMemoryStream = new MemoryStream())
+            using (var uncompressedMemoryStream = new MemoryStream(Encoding.UTF8.GetBytes(value)))
+            using (var compressedMemoryStream = new MemoryStream())
             {
                 // The GZipStream must be disposed before ToArray, or the gzip trailer is not yet
                 // written and the output is truncated.
-                using (var gZipStream = new GZipStream(compressedBetMemoryStream, CompressionMode.Compress))
+                using (var gZipStream = new GZipStream(compressedMemoryStream, CompressionMode.Compress))
                 {
-                    betOutMemoryStream.CopyTo(gZipStream);
+                    uncompressedMemoryStream.CopyTo(gZipStream);
                     gZipStream.Flush(); // Added for GZipStream which is not Closed (alternatively, can be closed)
                 }
 
-                return Convert.ToBase64String(compressedBetMemoryStream.ToArray());
+                return Convert.ToBase64String(compressedMemoryStream.ToArray());
             }
         }
 
@@ -37,15 +37,15 @@ namespace GaldeZa.Helpers
         /// </summary>
         public static string Decompress(string compressedValue)
         {
-            using (var compressedBetMemoryStream = new MemoryStream(Convert.FromBase64String(compressedValue)))
-            using (var betOutMemoryStream = new MemoryStream())
+            using (var compressedMemoryStream = new MemoryStream(Convert.FromBase64String(compressedValue)))
+            using (var decompressedMemoryStream = new MemoryStream())
             {
-                using (var gZipStream = new GZipStream(compressedBetMemoryStream, CompressionMode.Decompress))
+                using (var gZipStream = new GZipStream(compressedMemoryStream, CompressionMode.Decompress))
                 {
-                    gZipStream.CopyTo(betOutMemoryStream);
+                    gZipStream.CopyTo(decompressedMemoryStream);
                 }
 
-                return Encoding.UTF8.GetString(betOutMemoryStream.ToArray());
+                return Encoding.UTF8.GetString(decompressedMemoryStream.ToArray());
             }
         }
     }

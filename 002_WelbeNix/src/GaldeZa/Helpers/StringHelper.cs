@@ -499,18 +499,18 @@ namespace GaldeZa.Helpers
                 return stringSearchLength;
             }
 
-            int param = 0;
-            while (param <= stringSearchLength)
+            int searchIndex = 0;
+            while (searchIndex <= stringSearchLength)
             {
-                distance[param, 0] = param;
-                param += 1;
+                distance[searchIndex, 0] = searchIndex;
+                searchIndex += 1;
             }
 
-            int text = 0;
-            while (text <= stringUserLength)
+            int userIndex = 0;
+            while (userIndex <= stringUserLength)
             {
-                distance[0, text] = text;
-                text += 1;
+                distance[0, userIndex] = userIndex;
+                userIndex += 1;
             }
 
             int i = 1;

@@ -100,10 +100,10 @@ namespace GaldeZa.Helpers
             var IBANBIG = new System.Text.StringBuilder();
             // Country code and check digits are moved to the end, as the mod-97 check requires.
             string IBANSWAPED = value.Substring(4, value.Length - 4) + value.Substring(0, 4);
-            int bignum = 55;
+            int letterOffset = 55;
             foreach (char c in IBANSWAPED)
             {
-                IBANBIG.Append(char.IsLetter(c) ? c - bignum : int.Parse(c.ToString()));
+                IBANBIG.Append(char.IsLetter(c) ? c - letterOffset : int.Parse(c.ToString()));
             }
             string IBANBIGS = IBANBIG.ToString();
             // The digit string is reduced one digit at a time, so the running value stays below

@@ -375,9 +375,9 @@ public class MultiComplete : ComponentBase, IDisposable
         ApiRequestUri = apiRequestUri;
     }
 
-    public void SetClearAllowed(bool isCleared)
+    public void SetClearAllowed(bool isAllowed)
     {
-        AllowClear = isCleared;
+        AllowClear = isAllowed;
     }
 
     public void SetEmptyAllowed(bool isAllowed)

@@ -524,14 +524,14 @@ namespace WelbeNix.Web.Pages.Configuration.Application
                         return;
                     }
 
-                    var rsActiviteCle = await ApplicationQuestionService.DeleteAsync(args.RowIdentifierValue.ToGuid());
-                    if (rsActiviteCle.IsOk)
+                    var applicationQuestionDeleteRs = await ApplicationQuestionService.DeleteAsync(args.RowIdentifierValue.ToGuid());
+                    if (applicationQuestionDeleteRs.IsOk)
                     {
                         await ShowApplicationQuestionAsync();
                     }
                     else
                     {
-                        await JavascriptService.ShowNotificationAsync(rsActiviteCle.Message, "Erreur de suppression");
+                        await JavascriptService.ShowNotificationAsync(applicationQuestionDeleteRs.Message, "Erreur de suppression");
                     }
 
                     break;

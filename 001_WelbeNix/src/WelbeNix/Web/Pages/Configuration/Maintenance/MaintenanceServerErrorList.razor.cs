@@ -127,17 +127,17 @@ public partial class MaintenanceServerErrorList : ComponentBase
         {
             // S'il s'agit d'un téléchargement
             case "download":
-                GenericContentResult<string> result_2 = await MaintenanceServerErrorService.DownloadAsync(args.RowIdentifierValue.ToInt32());
+                GenericContentResult<string> downloadResult = await MaintenanceServerErrorService.DownloadAsync(args.RowIdentifierValue.ToInt32());
 
-                if (result_2.IsOk)
+                if (downloadResult.IsOk)
                 {
                     // A new GUID gives each downloaded HTML file a unique name; FileHelper.Format
                     // is given "_" as its second argument.
-                    await JavascriptService.DownloadFileAsync(result_2.Content, FileHelper.Format($"{Guid.NewGuid()}.html", "_"));
+                    await JavascriptService.DownloadFileAsync(downloadResult.Content, FileHelper.Format($"{Guid.NewGuid()}.html", "_"));
                 }
                 else
                 {
-                    await JavascriptService.ShowNotificationAsync(result_2.Message, "Erreur de chargement",
+                    await JavascriptService.ShowNotificationAsync(downloadResult.Message, "Erreur de chargement",
                                NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
                 }
 

@@ -145,18 +145,18 @@ public partial class ReportingVolumeDeclaration : ComponentBase
         ReportingVolumeDeclarationUtilisateurListingRequestDto = null;
         ReportingVolumeDeclarationUtilisateurListingData = null;
 
-        var cta = await ReportingVolumeDeclarationService.GetReportingVolumeDeclarationDtoAsync(ReportingVolumeDeclarationRequestDto);
+        var result = await ReportingVolumeDeclarationService.GetReportingVolumeDeclarationDtoAsync(ReportingVolumeDeclarationRequestDto);
 
-        if (cta.IsOk == false)
+        if (result.IsOk == false)
         {
-            await JavascriptService.ShowNotificationAsync(cta.Message, "Erreur");
+            await JavascriptService.ShowNotificationAsync(result.Message, "Erreur");
 
             ChartReportingVolumeDeclarationDatas = null;
 
             return;
         }
 
-        ReportingVolumeDeclarationDto = cta.Content;
+        ReportingVolumeDeclarationDto = result.Content;
 
         ChartReportingVolumeDeclarationDatas = new ChartReportingVolumeDeclaration();
 
@@ -209,17 +209,17 @@ public partial class ReportingVolumeDeclaration : ComponentBase
             return;
         }
 
-        var cta = await ReportingVolumeDeclarationService.DownloadReportingVolumeDeclarationToExcelAsync(ReportingVolumeDeclarationRequestDto);
+        var downloadResult = await ReportingVolumeDeclarationService.DownloadReportingVolumeDeclarationToExcelAsync(ReportingVolumeDeclarationRequestDto);
 
-        if (cta.IsOk)
+        if (downloadResult.IsOk)
         {
             // Characters from the title and year are passed through FileHelper.Format with "_"
             // before they are used as the download file name.
-            await JavascriptService.DownloadFileAsync(cta.Content, FileHelper.Format($"{PageHeaderContent.PageTitle} - {ReportingVolumeDeclarationRequestDto.AnneeSelectedItem.Text}.xlsx", "_"));
+            await JavascriptService.DownloadFileAsync(downloadResult.Content, FileHelper.Format($"{PageHeaderContent.PageTitle} - {ReportingVolumeDeclarationRequestDto.AnneeSelectedItem.Text}.xlsx", "_"));
         }
         else
         {
-            await JavascriptService.ShowNotificationAsync(cta.Message, "Erreur");
+            await JavascriptService.ShowNotificationAsync(downloadResult.Message, "Erreur");
         }
     }
 

@@ -203,17 +203,17 @@ namespace WelbeNix.Web.Pages.Configuration.Societe
         {
             // The export uses the active filters but always the default sort and paging, not the
             // page or order the user is viewing.
-            var resultIndicente = await SocieteAgenceService.DownloadListingToExcelAsync(SocieteAgenceListingRequestDto, GetApplicationDefaultListingPagingRequestDto(), CurrentUtilisateurSessionDto);
+            var downloadResult = await SocieteAgenceService.DownloadListingToExcelAsync(SocieteAgenceListingRequestDto, GetApplicationDefaultListingPagingRequestDto(), CurrentUtilisateurSessionDto);
 
-            if (resultIndicente.IsOk)
+            if (downloadResult.IsOk)
             {
                 // The file name is built from the page title and today's date, e.g. "Agences
                 // 05-03-2024.xlsx", and then passed through FileHelper.Format with "_".
-                await JavascriptService.DownloadFileAsync(resultIndicente.Content, FileHelper.Format($"{PageHeaderContent.PageTitle} {DateTime.Today:dd-MM-yyyy}.xlsx", "_"));
+                await JavascriptService.DownloadFileAsync(downloadResult.Content, FileHelper.Format($"{PageHeaderContent.PageTitle} {DateTime.Today:dd-MM-yyyy}.xlsx", "_"));
             }
             else
             {
-                await JavascriptService.ShowNotificationAsync(resultIndicente.Message, "Erreur", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
+                await JavascriptService.ShowNotificationAsync(downloadResult.Message, "Erreur", NotificationIconEnum.Error, NotificationColorEnum.OrangeLight);
             }
         }
 

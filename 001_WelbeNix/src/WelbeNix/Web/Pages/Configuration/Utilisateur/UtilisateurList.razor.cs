@@ -314,13 +314,13 @@ namespace WelbeNix.Web.Pages.Configuration.Utilisateur
             
             // An Id of -2 counts as selected here, the same as a true value. With the default
             // items from ResetUtilisateurFilter, the Application dropdown therefore stays enabled.
-            var applicationamanagerIsTrue = BooleanHelper.ParseIntString(UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem.Id) || 
+            var enAttenteManagerIsTrue = BooleanHelper.ParseIntString(UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem.Id) || 
                                                 UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteManagerSelectedItem.Id == Constants.All.ToString();
-            var applicationaresponsableisTrue = BooleanHelper.ParseIntString(UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem.Id) || 
+            var enAttenteResponsableIsTrue = BooleanHelper.ParseIntString(UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem.Id) || 
                                                     UtilisateurListingRequestDto.UtilisateurApplicationEnAttenteResponsableApplicationSelectedItem.Id == Constants.All.ToString();
             // The Application filter is disabled only when both pending-approval radio lists hold
             // a value that is neither true nor -2.
-            ApplicationIsDisabled = !(applicationamanagerIsTrue || applicationaresponsableisTrue);
+            ApplicationIsDisabled = !(enAttenteManagerIsTrue || enAttenteResponsableIsTrue);
             
             // When disabled, the Application selection is reset to the -2 item. A value the user
             // can no longer change is then not sent with the listing request.
