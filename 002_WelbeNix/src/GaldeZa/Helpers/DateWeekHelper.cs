@@ -19,8 +19,7 @@ namespace GaldeZa.Helpers
       // Sunday counts as 7 so that it belongs to the week before, e.g. Sunday 2024-01-07 moves to
       // Thursday 2024-01-04, week 1.
       value = value.AddDays(4 - (dayOfWeek == DayOfWeek.Sunday ? 7 : (int) dayOfWeek));
-      var returnValue = invariantCulture.Calendar.GetWeekOfYear(value, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
-      return returnValue;
+      return invariantCulture.Calendar.GetWeekOfYear(value, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
     }
 
     public static int GetFirstWeekNumberOfTheMonth(DateTime value)

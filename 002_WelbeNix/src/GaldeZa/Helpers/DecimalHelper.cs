@@ -220,7 +220,7 @@ namespace GaldeZa.Helpers
         }
         public static string FormatIntKilo(decimal value)
         {
-            return Convert.ToInt32(ToIntKilo(value)).Format();
+            return ToIntKilo(value).Format();
         }
 
         public static string LocaleGroupSeparator()
@@ -239,7 +239,7 @@ namespace GaldeZa.Helpers
             if (narrowNoBreakSpaceGroupSeparator == null)
             {
                 // Character 8239 is U+202F, the narrow no-break space.
-                narrowNoBreakSpaceGroupSeparator = Convert.ToChar((int)8239).ToString();
+                narrowNoBreakSpaceGroupSeparator = Convert.ToChar(8239).ToString();
             }
 
             return narrowNoBreakSpaceGroupSeparator;

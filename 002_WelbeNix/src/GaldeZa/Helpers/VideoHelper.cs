@@ -15,7 +15,7 @@ namespace GaldeZa.Helpers
             // The id is exactly 11 characters from letters, digits, "_" and "-", taken after /v/,
             // watch/, v= or youtu.be/.
             Regex regExp = new Regex("(?:.+?)?(?:\\/v\\/|watch\\/|\\?v=|\\&v=|youtu\\.be\\/|\\/v=|^youtu\\.be\\/)([a-zA-Z0-9_-]{11})+", RegexOptions.Compiled, Constants.RegexTimeout);
-            Match match = regExp.Match(url.ToString());
+            Match match = regExp.Match(url);
             if (match.Success)
             {
                 return match.Groups[1].Value;

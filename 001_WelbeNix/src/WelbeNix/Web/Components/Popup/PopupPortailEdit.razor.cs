@@ -37,9 +37,7 @@ namespace WelbeNix.Web.Components.Popup
 
         protected async Task ValidateAsync()
         {
-            bool isOk = await SubmitAsync();
-
-            if (!isOk)
+            if (!await SubmitAsync())
                 return;
 
             Close();

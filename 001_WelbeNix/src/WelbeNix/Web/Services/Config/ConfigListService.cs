@@ -47,7 +47,7 @@ public class ConfigListService(IJavascriptService javascriptService, IListingSer
     {
         // Three text columns with width 0 (the value comes as text); rows are keyed by ConfigId,
         // and editing is the default action for every user, with no delete action.
-        ListingData listingData = new()
+        return new ListingData()
         {
             Columns =
                 {
@@ -64,7 +64,5 @@ public class ConfigListService(IJavascriptService javascriptService, IListingSer
             RowIdentifierColumnName = "ConfigId",
             DefaultAction = "edit"
         };
-
-        return listingData;
     }
 }

@@ -113,7 +113,7 @@ namespace WelbeNix.Web.Services.Reporting
             // Each column entry lists header, sub-header, DTO property name, data type, format,
             // alignment, width and three flags; the property names come from nameof, so renaming a
             // DTO property keeps the binding in step.
-            ListingData ret = new()
+            return new ListingData()
             {
                 Columns =
                 {
@@ -129,8 +129,6 @@ namespace WelbeNix.Web.Services.Reporting
                 RowIdentifierColumnName = nameof(ReportingVolumeDeclarationUtilisateurDto.UtilisateurUid),
                 IsSticky = false
             };
-
-            return ret;
         }
     }
 }

@@ -37,8 +37,7 @@ namespace WelbeNix.Web.Components.Configuration.Utilisateur
         {
             // The popup closes only when both validation and saving succeed. On failure it stays
             // open so the user can correct answers or read the error notification.
-            bool resultIs = await this.SubmitAsync();
-            if (!resultIs) return;
+            if (!await this.SubmitAsync()) return;
 
             this.Close();
         }

@@ -133,7 +133,7 @@ namespace WelbeNix.Web.Components.Shared.AutoComplete
             }
         }
 
-        private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
+        private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen();
 
         private string CurrentApiRequestUri { get; set; } = string.Empty;
 

@@ -71,7 +71,7 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
         /// Each instance gets its own id so that the shared outside-click handler can tell which
         /// drop-down a click belongs to.
         /// </summary>
-        private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
+        private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen();
         private string CurrentApiRequestUri { get; set; } = string.Empty;
         private DotNetObjectReference<DropDownList>? dotNetObjectReference;
 

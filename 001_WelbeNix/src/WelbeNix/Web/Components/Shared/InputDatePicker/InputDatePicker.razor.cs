@@ -39,7 +39,7 @@ public partial class InputDatePicker : IDisposable
     protected ElementReference InputElement { get; set; }
     protected bool KeyPressPreventDefault { get; set; } = false;
     private DateTime? FocusValue { get; set; } = null;
-    private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
+    private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen();
     private DotNetObjectReference<InputDatePicker>? dotNetObjectReference;
 
     protected override async Task OnInitializedAsync()

@@ -21,7 +21,7 @@ namespace WelbeNix.Web.Components.Shared.Listing
             // The page-size panel starts closed, and each component gets its own id so several
             // listings on one page stay apart.
             ResultPerPageIsVisible = false;
-            ResultPerPageClickOutsideId = GuidHelper.GenerateWithoutHyphen().ToString();
+            ResultPerPageClickOutsideId = GuidHelper.GenerateWithoutHyphen();
         }
 
         [Inject]

@@ -68,7 +68,7 @@ public class MultiComplete : ComponentBase, IDisposable
     protected Dictionary<string, List<GenericStringItem>>? CacheItems { get; set; }
 
     private string inputValue = string.Empty;
-    private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
+    private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen();
     private string CurrentApiRequestUri { get; set; } = string.Empty;
     private DotNetObjectReference<MultiComplete>? dotNetObjectReference;
 

@@ -46,7 +46,7 @@ namespace WelbeNix.Web.Components.Shared.PredefinedColorPicker
         /// it must differ per instance; otherwise opening one picker would let clicks near another
         /// close it.
         /// </summary>
-        private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen().ToString();
+        private string ClickOutsideId { get; set; } = GuidHelper.GenerateWithoutHyphen();
         private DotNetObjectReference<PredefinedColorPicker>? dotNetObjectReference;
         #endregion
 

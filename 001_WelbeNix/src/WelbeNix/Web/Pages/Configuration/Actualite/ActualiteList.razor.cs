@@ -223,8 +223,7 @@ public class ActualiteList : ComponentBase
 
     protected async Task ActionActualiteListingAsync(OnListingActionClickArgs args)
     {
-        var actionName = args.Action.ActionName;
-        switch (actionName)
+        switch (args.Action.ActionName)
         {
             case "edit" :
                 // The row identifier is converted to a Guid before the edit DTO is fetched. On

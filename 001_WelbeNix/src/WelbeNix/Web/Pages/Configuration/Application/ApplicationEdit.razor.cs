@@ -443,12 +443,10 @@ namespace WelbeNix.Web.Pages.Configuration.Application
                 ApplicationUid = ApplicationUid.Value,
             };
 
-            var rs = await ApplicationQuestionService.GetListingAsync(
+            ApplicationQuestionListingData = await ApplicationQuestionService.GetListingAsync(
                 ApplicationQuestionListingRequestDto,
                 listingPagingRequestDto ?? GetApplicationQuestionDefaultListingPagingRequestDto(),
                 CurrentUtilisateurSessionDto);
-
-            ApplicationQuestionListingData = rs;
         }
 
         /// <summary>

@@ -145,9 +145,7 @@ public class ThemeApplicationList  : ComponentBase
     /// </summary>
     protected async Task ActionThemeApplicationListingAsync(OnListingActionClickArgs args)
     {
-        string action = args.Action.ActionName;
-
-        switch (action)
+        switch (args.Action.ActionName)
         {
             case "edit":
 

@@ -211,11 +211,10 @@ namespace WelbeNix.Web.Pages.Configuration.Popup
             // Clearing the data first makes the render show the loading indicator instead of the
             // previous rows while the request runs.
             PopupListingData = null;
-            ListingData genericResult = await PopupService.GetListingAsync(
+            PopupListingData = await PopupService.GetListingAsync(
                 PopupListingRequestDto,
                 listingPagingRequestDto ?? GetApplicationDefaultListingPagingRequestDto(),
                 CurrentUtilisateurSessionDto);
-            PopupListingData = genericResult;
 
             if (!string.IsNullOrEmpty(Add))
             {

@@ -178,8 +178,7 @@ namespace WelbeNix.Web.Pages.Configuration.Societe
 
         protected async Task ActionSocieteListingAsync(OnListingActionClickArgs args)
         {
-            string actionName = args.Action.ActionName;
-            switch (actionName)
+            switch (args.Action.ActionName)
             {
                 case "edit":
                     // The row identifier is read as a Guid; an edit only opens the popup when the
