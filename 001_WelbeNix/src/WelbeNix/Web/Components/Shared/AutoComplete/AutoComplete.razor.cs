@@ -643,19 +643,19 @@ namespace WelbeNix.Web.Components.Shared.AutoComplete
 
         protected async Task ConstantEmptyItemClickAsync()
         {
-            await SetSelectedItemAsync(new GenericStringItem(Constants.Empty.ToString(), Constants.ToString(Constants.Empty, Gender)));
+            await SetSelectedItemAsync(Constants.ToGenericStringItem(Constants.Empty, Gender));
             CloseResult();
         }
 
         protected async Task ConstantNoneItemClickAsync()
         {
-            await SetSelectedItemAsync(new GenericStringItem(Constants.None.ToString(), Constants.ToString(Constants.None, Gender)));
+            await SetSelectedItemAsync(Constants.ToGenericStringItem(Constants.None, Gender));
             CloseResult();
         }
 
         protected async Task ConstantAllItemClickAsync()
         {
-            await SetSelectedItemAsync(new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, Gender)));
+            await SetSelectedItemAsync(Constants.ToGenericStringItem(Constants.All, Gender));
             CloseResult();
         }
         #endregion
@@ -768,9 +768,9 @@ namespace WelbeNix.Web.Components.Shared.AutoComplete
             // result may still be null.
             if (value == null)
             {
-                if (EmptyDefaultItem) value = new GenericStringItem(Constants.Empty.ToString(), Constants.ToString(Constants.Empty, Gender));
-                else if (NoneDefaultItem) value = new GenericStringItem(Constants.None.ToString(), Constants.ToString(Constants.None, Gender));
-                else if (AllDefaultItem) value = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, Gender));
+                if (EmptyDefaultItem) value = Constants.ToGenericStringItem(Constants.Empty, Gender);
+                else if (NoneDefaultItem) value = Constants.ToGenericStringItem(Constants.None, Gender);
+                else if (AllDefaultItem) value = Constants.ToGenericStringItem(Constants.All, Gender);
                 else value = DefaultItem;
             }
             return value;

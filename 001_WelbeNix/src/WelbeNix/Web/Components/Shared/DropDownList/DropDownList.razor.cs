@@ -544,19 +544,19 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
         {
             // Constant entries are built fresh each time, with the id as the string of the code
             // ("0", "-1", "-2") and the label from Constants.
-            await SetSelectedItemAsync(new GenericStringItem(Constants.Empty.ToString(), Constants.ToString(Constants.Empty, this.Gender)));
+            await SetSelectedItemAsync(Constants.ToGenericStringItem(Constants.Empty, this.Gender));
             CloseResult();
         }
 
         protected async Task ConstantNoneItemClickAsync()
         {
-            await SetSelectedItemAsync(new GenericStringItem(Constants.None.ToString(), Constants.ToString(Constants.None, this.Gender)));
+            await SetSelectedItemAsync(Constants.ToGenericStringItem(Constants.None, this.Gender));
             CloseResult();
         }
 
         protected async Task ConstantAllItemClickAsync()
         {
-            await SetSelectedItemAsync(new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, this.Gender)));
+            await SetSelectedItemAsync(Constants.ToGenericStringItem(Constants.All, this.Gender));
             CloseResult();
         }
 
@@ -671,15 +671,15 @@ namespace WelbeNix.Web.Components.Shared.DropDownList
             {
                 if (this.EmptyDefaultItem)
                 {
-                    value = new GenericStringItem(Constants.Empty.ToString(), Constants.ToString(Constants.Empty, this.Gender));
+                    value = Constants.ToGenericStringItem(Constants.Empty, this.Gender);
                 }
                 else if (NoneDefaultItem)
                 {
-                    value = new GenericStringItem(Constants.None.ToString(), Constants.ToString(Constants.None, this.Gender));
+                    value = Constants.ToGenericStringItem(Constants.None, this.Gender);
                 }
                 else if (AllDefaultItem)
                 {
-                    value = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, this.Gender));
+                    value = Constants.ToGenericStringItem(Constants.All, this.Gender);
                 }
                 else
                 {

@@ -328,14 +328,14 @@ public class MultiComplete : ComponentBase, IDisposable
 
     protected async Task ConstantNoneItemClickAsync()
     {
-        await AddSelectedItemAsync(new GenericStringItem(Constants.None.ToString(), Constants.ToString(Constants.None, Gender)));
+        await AddSelectedItemAsync(Constants.ToGenericStringItem(Constants.None, Gender));
 
         CloseResult();
     }
 
     protected async Task ConstantAllItemClickAsync()
     {
-        await AddSelectedItemAsync(new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, Gender)));
+        await AddSelectedItemAsync(Constants.ToGenericStringItem(Constants.All, Gender));
 
         CloseResult();
     }

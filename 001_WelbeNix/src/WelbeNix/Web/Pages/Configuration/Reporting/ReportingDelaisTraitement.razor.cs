@@ -144,11 +144,11 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
         {
             this.ReportingDelaisTraitementRequestDto = new ReportingDelaisTraitementRequestDto()
             {
-                SocieteSelectedItem = new GenericStringItem(GaldeZa.Constants.Constants.All.ToString(), GaldeZa.Constants.Constants.ToString(GaldeZa.Constants.Constants.All, GenderEnum.Female)),
-                SocieteAgenceSelectedItem = new GenericStringItem(GaldeZa.Constants.Constants.All.ToString(), GaldeZa.Constants.Constants.ToString(GaldeZa.Constants.Constants.All, GenderEnum.Female)),
-                DepartementSelectedItem = new GenericStringItem(GaldeZa.Constants.Constants.All.ToString(), GaldeZa.Constants.Constants.ToString(GaldeZa.Constants.Constants.All, GenderEnum.Male)),
+                SocieteSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Female),
+                SocieteAgenceSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Female),
+                DepartementSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Male),
                 AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
-                MoisSelectedItem = new GenericStringItem(GaldeZa.Constants.Constants.All.ToString(), GaldeZa.Constants.Constants.ToString(GaldeZa.Constants.Constants.All, GenderEnum.Male)),
+                MoisSelectedItem = GaldeZa.Constants.Constants.ToGenericStringItem(GaldeZa.Constants.Constants.All, GenderEnum.Male),
             };
         }
 

@@ -120,9 +120,9 @@ namespace WelbeNix.Web.Pages.Configuration.Reporting
         {
             ReportingHistoriqueConnexionDrillDownRequestDto = new()
             {
-                SocieteSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Female)),
-                SocieteAgenceSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Female)),
-                DepartementSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Male)),
+                SocieteSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+                SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+                DepartementSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Male),
                 AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
             };
         }

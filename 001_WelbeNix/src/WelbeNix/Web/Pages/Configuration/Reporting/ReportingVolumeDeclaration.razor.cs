@@ -104,9 +104,9 @@ public partial class ReportingVolumeDeclaration : ComponentBase
     {
         ReportingVolumeDeclarationRequestDto = new ReportingVolumeDeclarationRequestDto()
         {
-            SocieteSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Female)),
-            SocieteAgenceSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Female)),
-            DepartementSelectedItem = new GenericStringItem(Constants.All.ToString(), Constants.ToString(Constants.All, GenderEnum.Male)),
+            SocieteSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+            SocieteAgenceSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Female),
+            DepartementSelectedItem = Constants.ToGenericStringItem(Constants.All, GenderEnum.Male),
             AnneeSelectedItem = new GenericStringItem(DateTime.Today.Year.ToString(), DateTime.Today.Year.ToString()),
         };
     }
