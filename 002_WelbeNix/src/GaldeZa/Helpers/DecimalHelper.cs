@@ -124,13 +124,7 @@ namespace GaldeZa.Helpers
                 }
 
                 decimal res = 0m;
-                // Group separators must be removed before the decimal separator is swapped, or a
-                // "." used as a group separator in some cultures would become a decimal point.
-                value = Regex.Replace(value, "[" + LocaleGroupSeparator() + NarrowNoBreakSpaceGroupSeparator() + SystemGroupSeparator() + "]*", string.Empty, RegexOptions.None, Constants.Constants.RegexTimeout);
-                value = value.Replace(SystemDecimalSeparator(), LocaleDecimalSeparator());
-                // Convert.ToDecimal reads with the current culture, which is why "." was rewritten
-                // to the locale separator first.
-                res = Round(Convert.ToDecimal(value), precision);
+                res = Round(Convert.ToDecimal(ToConvertibleText(value)), precision);
 
                 if (!allowNegative && res < 0)
                 {
@@ -143,6 +137,18 @@ namespace GaldeZa.Helpers
                 return 0m;
             }
         }
+        /// <summary>
+        /// Convert.ToDecimal reads with the current culture, which is why "." is rewritten to the
+        /// locale separator.
+        /// </summary>
+        private static string ToConvertibleText(string value)
+        {
+            // Group separators must be removed before the decimal separator is swapped, or a
+            // "." used as a group separator in some cultures would become a decimal point.
+            value = Regex.Replace(value, "[" + LocaleGroupSeparator() + NarrowNoBreakSpaceGroupSeparator() + SystemGroupSeparator() + "]*", string.Empty, RegexOptions.None, Constants.Constants.RegexTimeout);
+            return value.Replace(SystemDecimalSeparator(), LocaleDecimalSeparator());
+        }
+
         /// <summary>
         /// Treats a parsed value whose text is 18 characters or longer as too large, e.g.
         /// "123456789012345678" parses to the same 18 digits and counts as overflow; the decimal
@@ -160,11 +166,9 @@ namespace GaldeZa.Helpers
                 if (IsDecimal(value))
                 {
                     // Parse returns 0 on overflow, so the conversion is tried here to detect it.
-                    string normalized = Regex.Replace(value, "[" + LocaleGroupSeparator() + NarrowNoBreakSpaceGroupSeparator() + SystemGroupSeparator() + "]*", string.Empty, RegexOptions.None, Constants.Constants.RegexTimeout);
-                    normalized = normalized.Replace(SystemDecimalSeparator(), LocaleDecimalSeparator());
                     try
                     {
-                        Convert.ToDecimal(normalized);
+                        Convert.ToDecimal(ToConvertibleText(value));
                     }
                     catch (OverflowException)
                     {
