@@ -191,11 +191,10 @@ namespace GaldeZa.Helpers
             List<long> retour = new List<long>();
             for (int i = 0; i < values.Count; i++)
             {
-                // Entries are checked and converted as Int32 before widening, so values outside
-                // the Int32 range are skipped.
-                if (values[i].IsInt32Exact(true))
+                // Entries that are not exact Int64 values are skipped silently.
+                if (values[i].IsInt64Exact(true))
                 {
-                    retour.Add(values[i].ToInt32Exact(true));
+                    retour.Add(values[i].ToInt64Exact(true));
                 }
             }
             return retour;
