@@ -9,8 +9,8 @@ using WelbeNix.Api.Data;
 using WelbeNix.Common.Dto.Application;
 using WelbeNix.Common.Enums.Application;
 using WelbeNix.Common.Enums.FormatQuestion;
-using WelbeNix.Common.Enums.Utilisateur;
 using WelbeNix.Common.Enums.StatutUtilisateurApplication;
+using WelbeNix.Common.Enums.Utilisateur;
 using WelbeNix.Tests.Infrastructure;
 using WelbeNix.Web.Services.Utilisateur;
 using WelbeNix.Web.Pages.Configuration.Application;
@@ -44,7 +44,7 @@ public class ApplicationJobTests : StandInTestContext
         Assert.Equal(bureautique.Id, Store.ThemeApplications.Single().ThemeApplicationUid.ToString());
 
         // A signed-in user who is not an administrator is sent to the logout page, with nothing drawn.
-        Store.Utilisateurs.Single(x => x.UtilisateurMail == AdministrateurMail).ProfilUtilisateur = ProfilUtilisateur.ToGenericStringItem(ProfilUtilisateurEnum.Utilisateur);
+        Store.FindUtilisateurByMail(AdministrateurMail)!.ProfilUtilisateur = ProfilUtilisateur.ToGenericStringItem(ProfilUtilisateurEnum.Utilisateur);
         page = RenderPage<ThemeApplicationList>("/configuration/theme-application/list/");
         WaitFor(page, () => Assert.EndsWith("/authentication/logout/", Navigation.Uri));
         Assert.Empty(page.FindAll("table"));
